@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Achievement progress: the current stage and the count reached.
+/// </summary>
+public class AchivementItemData{
+    public int stage;
+    public int count;
+
+    public AchivementItemData(int stage, int count){
+        this.stage = stage;
+        this.count = count;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AnimalFence : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

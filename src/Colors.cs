@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+
+public static class Colors {
+
+	/// <summary>
+	/// Shared static value, not used by HexToColor, which reads alpha from the string.
+	/// </summary>
+	public static float alpha = 0.25f;
+	
+	/// <summary>
+	/// Each entry is RRGGBBAA, so HexToColor reads its last two digits as alpha.
+	/// </summary>
+	public static string[] colors = new string[] {
+		"FF7B7B96",
+		"9AFF7B96",
+		"857BFF96",
+		"7BF9FF96",
+		"FFF57B96",
+		"FF00ED96",
+		"19FA0B9E",
+		"FA7214A4",
+		"BFF90D9F",
+		"FF8E0064",
+		"0001FF96",
+		"008AFF96",
+		"0800FF96",
+		"FF7BEA64",
+		"00FF4B64",
+		"81323264",
+		"BD985764",
+		"486E2964",
+		"286A5F64",
+		"41397F64"};
+
+	/// <summary>
+	/// Needs at least six hex digits after prefixes are removed; shorter input throws, non-hex
+	/// throws FormatException.
+	/// </summary>
+	public static Color HexToColor(string hex) {
+        hex = hex.Replace ("0x", string.Empty);
+        hex = hex.Replace ("#", string.Empty);
+        byte a = 255;
+        byte r = byte.Parse(hex.Substring(0,2), System.Globalization.NumberStyles.HexNumber);
+        byte g = byte.Parse(hex.Substring(2,2), System.Globalization.NumberStyles.HexNumber);
+        byte b = byte.Parse(hex.Substring(4,2), System.Globalization.NumberStyles.HexNumber);
+        // Alpha is read only for exactly eight digits; six or seven leave it at 255.
+        if(hex.Length == 8){
+            a = byte.Parse (hex.Substring (6, 2), System.Globalization.NumberStyles.HexNumber);
+        }
+        return new Color32(r, g, b, a);
+    }
+}

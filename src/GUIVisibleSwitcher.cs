@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component; it declares no fields or callbacks and changes nothing.
+/// </summary>
+public class GUIVisibleSwitcher : MonoBehaviour {
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class InputController
+{
+	private static IInputController currentController;
+	/// <summary>
+	/// Touch input is fixed here. MouseController is never chosen by this class.
+	/// </summary>
+	static InputController()
+	{
+		currentController = new TouchController();
+	}
+
+	public static Vector3 InputPosition
+	{
+		get { return currentController.InputPosition; }
+	}
+
+	public static bool GetDown
+	{
+		get { return currentController.GetDown; }
+	}
+
+	public static bool GetUp
+	{
+		get { return currentController.GetUp; }
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no fields or methods.
+/// </summary>
+public class SetTriggerCloud 
+{
+
+}
