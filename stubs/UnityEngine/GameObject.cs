@@ -208,7 +208,8 @@ namespace UnityEngine
         {
             if (destroyed) return;
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
-            foreach (Component c in components.ToArray()) c.DestroyNow();
+            foreach (Component c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
+            transform.destroyed = true;
             destroyed = true;
             transform.DetachFromParent();
             sceneRef?.roots.Remove(this);

@@ -113,6 +113,9 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
+        /// <summary>Every open scene, the DontDestroyOnLoad one last: what the host's tree shows.</summary>
+        public static Scene[] OpenScenes() { return SceneManager.LoadedScenes().Select(s => new Scene(s)).ToArray(); }
+
         /// <summary>
         /// A prefab: a GameObject in no scene. Its scripts don't run until Instantiate puts a copy in one.
         /// </summary>

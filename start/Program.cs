@@ -1,0 +1,112 @@
+// The host: starts the server stand-in and points the game's hosts at it, loads the first scene, runs
+// frames and reads the user's input from standard input, one command a line:
+//   frames N | click PATH | send PATH METHOD [ARG] | tree | quit
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Start
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            using (var server = new GameServer.Server())
+            {
+                server.Start();
+                Host.PointSettingsAt(server);
+                Scenes.RegisterAll();
+                SceneManager.LoadScene(Scenes.PreGame);
+                PlayerLoop.RunFrame();
+
+                string line;
+                while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
+                {
+                    try { Host.Command(line); }
+                    catch (Exception e) { Console.WriteLine("Error: " + e.Message); }
+                }
+                Application.Quit();
+            }
+            return 0;
+        }
+    }
+
+    public static class Host
+    {
+        /// <summary>The game's server and asset host are this machine's server stand-in.</summary>
+        public static void PointSettingsAt(GameServer.Server server)
+        {
+            HostMap.Map("assets.example", server.Authority);
+            HostMap.Map("m.game.example", server.Authority);
+        }
+
+        public static void Command(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return;
+            switch (words[0])
+            {
+                case "frames":
+                    PlayerLoop.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
+                    break;
+                case "click":
+                    PlayerLoop.ClickHandler(Find(words[1]));
+                    PlayerLoop.RunFrame();
+                    break;
+                case "send":
+                    Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "tree":
+                    Console.Write(Tree());
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("Unknown command: " + words[0]);
+                    break;
+            }
+        }
+
+        /// <summary>The object at a path "Root/Child/...", active or not, in any open scene.</summary>
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+            foreach (GameObject root in OpenScenes().SelectMany(s => s.GetRootGameObjects()))
+            {
+                if (root.name != parts[0]) continue;
+                Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+                if (t != null) return t.gameObject;
+            }
+            throw new ArgumentException("No object at " + path);
+        }
+
+        static Scene[] OpenScenes() { return PlayerLoop.OpenScenes(); }
+
+        public static string Tree()
+        {
+            var sb = new StringBuilder();
+            foreach (Scene scene in OpenScenes())
+            {
+                GameObject[] roots = scene.GetRootGameObjects();
+                if (roots.Length == 0) continue;
+                sb.AppendLine("Scene " + scene.name);
+                foreach (GameObject root in roots) Write(sb, root.transform, 1);
+            }
+            return sb.ToString();
+        }
+
+        static void Write(StringBuilder sb, Transform t, int depth)
+        {
+            GameObject go = t.gameObject;
+            var components = go.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name);
+            sb.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? "" : " (inactive)");
+            if (components.Any()) sb.Append(" [").Append(string.Join(", ", components)).Append(']');
+            sb.AppendLine();
+            foreach (Transform child in t) Write(sb, child, depth + 1);
+        }
+    }
+}
