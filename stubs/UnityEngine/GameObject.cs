@@ -36,6 +36,7 @@ namespace UnityEngine
             components.Add(t);
             sceneRef = scene;
             scene?.roots.Add(this);
+            lastActive = IsLive;
         }
 
         public GameObject gameObject { get { return this; } }
