@@ -1,4 +1,3 @@
-using Sources.Scripts.UI.Services;
 using UnityEngine;
 
 public class EnergyManager : MonoBehaviour {

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Gameplay.Logic.AdvertisingEvent;
 using LitJson;
-using Sources.Scripts.UI.Services.Windows.WindowTypes.Startga;
 using UnityEngine;
 
 using SaveManagerNamespace;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Storage.Files;
 
 /// <summary>
 /// Counts actions made in a friend's world against thresholds from the guest storage data. The

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using Newtonsoft.Json;
-using GreenSock.Examples;
 
 /// <summary>
 /// Owns one island's tile grid, built from the Resources asset "Islands/&lt;object name&gt;". A map

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GreenSock.Examples;
 
 public class IslandZoneTrigger : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GreenSock.Examples;
 
 public class JohnyCreator : MonoBehaviour {
 

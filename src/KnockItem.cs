@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Junk;
-using ExclusiveBuilding.Data;
 using LitJson;
 
 public class KnockItem: MonoBehaviour

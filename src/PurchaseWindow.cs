@@ -1,4 +1,3 @@
-using BRAVEREX.Data.Schema;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

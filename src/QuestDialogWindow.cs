@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BRAVEREX.Data.Schema;
 using System.Xml.Serialization;
 using TMPro;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using CustomLogger;
 using UnityEngine;
 
-using SimpleJSON;
 using LitJson;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using BRAVEREX.Data.Schema;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CI.QuickSave.Core.Storage;
 using LitJson;
 using UnityEngine;
 

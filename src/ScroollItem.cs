@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using SampleClassLibrary;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using UI.Windows;
 
 /// <summary>
 /// Glow controller paired with a stock item. The handler hides the glow by clearing IsVisible.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SampleClassLibrary;
 
 public class UIShopTypeButton : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using com.calrovo.wifl3.protocol;
 using DebugCommand;
 using UnityEngine;
 using System.Linq;

@@ -1,8 +1,6 @@
-using DebugLogger;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SimpleDebugLogger;
 using UnityEngine.EventSystems;
 
 namespace Quests

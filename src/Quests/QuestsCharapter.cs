@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SimpleDebugLogger;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Socials;
 
 namespace Quests
 {
