@@ -36,6 +36,7 @@ namespace UnityEngine
             components.Add(t);
             sceneRef = scene;
             scene?.roots.Add(this);
+            lastActive = IsLive;   // made at run time in a loaded scene: its scripts wake as they are added
         }
 
         public GameObject gameObject { get { return this; } }

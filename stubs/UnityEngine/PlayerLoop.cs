@@ -44,6 +44,7 @@ namespace UnityEngine
             Call(live, "LateUpdate");
             RunCoroutines(true);
             RunDestroyQueue();
+            Input.EndFrame();
         }
 
         static void Call(MonoBehaviour[] live, string message)

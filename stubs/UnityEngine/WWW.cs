@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's WWW and WWWForm: a real HTTP GET or POST on a background task; the
-// coroutine that yields it resumes when the answer (or the error) is in.
+// coroutine that yields it resumes when the answer (or the error) is in. Asset bundles come through it too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +51,8 @@ namespace UnityEngine
         byte[] body = new byte[0];
         string errorText;
         Dictionary<string, string> headersReceived = new Dictionary<string, string>();
+        int cacheVersion = -1;
+        AssetBundle bundle;
 
         public string url { get; }
         public bool isDone { get { return done; } }
@@ -67,6 +69,23 @@ namespace UnityEngine
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(body); return t; } }
         public Texture2D textureNonReadable { get { return texture; } }
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(body); }
+        public AssetBundle assetBundle { get { return bundle ?? (bundle = done && errorText == null ? AssetBundle.FromBytes(url.Substring(url.LastIndexOf('/') + 1), body) : null); } }
+
+        /// <summary>A bundle from the cache when that version of the URL is there, else downloaded and cached.</summary>
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            byte[] cached = Caching.Read(url, version);
+            if (cached == null) return new WWW(url, version);
+            var hit = new WWW(url, true);
+            hit.Finish(cached, null);
+            return hit;
+        }
+        WWW(string url, int version)
+        {
+            this.url = url;
+            cacheVersion = version;
+            Start(() => new HttpRequestMessage(HttpMethod.Get, url));
+        }
 
         public WWW(string url) { this.url = url; Start(() => new HttpRequestMessage(HttpMethod.Get, url)); }
         public WWW(string url, WWWForm form)
@@ -109,6 +128,7 @@ namespace UnityEngine
                         foreach (var pair in response.Headers.Concat(response.Content.Headers)) h[pair.Key.ToUpperInvariant()] = string.Join(", ", pair.Value);
                         headersReceived = h;
                         if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
+                        else if (cacheVersion >= 0) Caching.Store(url, cacheVersion, body);
                     }
                 }
                 catch (Exception e)
