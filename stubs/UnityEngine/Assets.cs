@@ -63,11 +63,13 @@ namespace UnityEngine
     {
         Color[] pixels;
         public TextureFormat format { get; private set; }
+        public int mipmapCount { get; private set; } = 1;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             this.width = width; this.height = height; this.format = format;
+            if (mipChain) mipmapCount = 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(width, height)), 2));
             pixels = new Color[Math.Max(0, width * height)];
         }
 
