@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine's UnityEvent and UnityAction: an event that a component exposes
+// (Button.onClick, Toggle.onValueChanged...) and that calls its listeners in the order they were added.
+// The components hold their events in [NonSerialized] fields, so a copy made by Instantiate starts
+// with no listeners, as listeners added from code are not copied in the engine either.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) { calls.Add(call); }
+        public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
+    }
+}
