@@ -127,6 +127,9 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
+        // With no camera (an overlay canvas) world and screen points are the same.
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint); }
+
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
         {
             return ScreenPointToLocal(rect, screenPoint, out Vector2 local) && rect.rect.Contains(local);
