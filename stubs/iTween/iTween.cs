@@ -97,7 +97,7 @@ public class iTween : MonoBehaviour
         };
     }
 
-    // Fades the colour of the object's sprite, renderer material or light, and of its children's.
+    // Fades the colour of the object's sprite or renderer material, and of its children's.
     public static void ColorTo(GameObject target, Hashtable args)
     {
         args = Clean(args);
@@ -112,15 +112,8 @@ public class iTween : MonoBehaviour
         tw.prepare = () =>
         {
             Func<Color> get = null; Action<Color> set = null;
-            foreach (Component c in target.GetComponents<Component>())
-            {
-                object holder = Is(c, "SpriteRenderer") || Is(c, "Light") ? c : Is(c, "Renderer") ? c.GetType().GetProperty("material")?.GetValue(c) : null;
-                var prop = holder?.GetType().GetProperty("color");
-                if (prop == null || prop.PropertyType != typeof(Color) || !prop.CanWrite) continue;
-                get = () => (Color)prop.GetValue(holder);
-                set = col => prop.SetValue(holder, col);
-                break;
-            }
+            if (target.GetComponent<SpriteRenderer>() is SpriteRenderer sr) { get = () => sr.color; set = col => sr.color = col; }
+            else if (target.GetComponent<Renderer>() is Renderer r) { get = () => r.material.color; set = col => r.material.color = col; }
             if (get == null) return p => { };
             Color from = get(), to = args["color"] is Color given ? given : from;
             to = new Color(Float(args, "r", to.r), Float(args, "g", to.g), Float(args, "b", to.b), Float(args, "a", to.a));
@@ -284,12 +277,6 @@ public class iTween : MonoBehaviour
     static void Place(Transform tr, bool local, Vector3 v)
     {
         if (local) tr.localPosition = v; else tr.position = v;
-    }
-
-    static bool Is(Component c, string typeName)
-    {
-        for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true;
-        return false;
     }
 
     // A decaying swing: 0 at both ends.
