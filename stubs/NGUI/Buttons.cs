@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIButtonColor and UIButton. The button tints its target widget when pressed or
 // disabled and, when clicked while enabled, runs its onClick delegates with UIButton.current set to
-// it. A disabled button stands for NGUI's button with its collider off: UICamera.Tap doesn't reach it.
+// it. Disabling it turns its collider off, so UICamera.Tap doesn't reach it (without a collider, the
+// button keeps that state itself).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,7 +53,7 @@ public class UIButton : UIButtonColor
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
     string mNormalSprite;
-    internal bool colliderOn = true;
+    bool mColliderOn = true;    // for a button with no collider
 
     protected override void Init()
     {
@@ -62,15 +63,17 @@ public class UIButton : UIButtonColor
     }
 
     protected override bool Usable { get { return isEnabled; } }
+    internal bool Hittable { get { Collider c = GetComponent<Collider>(); return c != null ? c.enabled : mColliderOn; } }
 
     /// <summary>Whether the button takes taps; off, it shows its disabled state.</summary>
     public bool isEnabled
     {
-        get { return enabled && colliderOn; }
+        get { return enabled && Hittable; }
         set
         {
-            if (colliderOn == value) return;
-            colliderOn = value;
+            if (Hittable == value) return;
+            Collider c = GetComponent<Collider>();
+            if (c != null) c.enabled = value; else mColliderOn = value;
             SetState(value ? State.Normal : State.Disabled);
         }
     }

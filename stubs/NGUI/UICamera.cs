@@ -1,16 +1,22 @@
 // Stand-in for NGUI's UICamera: the component that turns touches into messages to the widget under the
 // finger. There is no screen or ray here: the host taps a widget's GameObject with Tap, which sends it
-// OnPress(true), OnPress(false) and OnClick as NGUI does, while currentTouch describes that touch.
+// OnPress(true), OnPress(false) and OnClick as NGUI does, while currentTouch describes that touch. An
+// object whose collider is off (a disabled button's) is not hit and gets nothing.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-    /// <summary>One touch: where it went down and what it is over, and how far it moved since.</summary>
+    /// <summary>One touch: what it is over, and how far it moved since it went down.</summary>
     public class MouseOrTouch
     {
-        public GameObject pressed;
         public GameObject current;
         public Vector2 totalDelta;
+    }
+
+    /// <summary>The camera of the first UI camera: the one the UI is seen through.</summary>
+    public static Camera mainCamera
+    {
+        get { UICamera ui = FindObjectOfType<UICamera>(); return ui != null ? ui.GetComponent<Camera>() : null; }
     }
 
     /// <summary>The UI camera handling the event being sent.</summary>
@@ -20,14 +26,16 @@ public class UICamera : MonoBehaviour
 
     /// <summary>
     /// What a tap on the object does: the press, the release and the click, each sent to its scripts
-    /// while it is active. A disabled UIButton's object gets nothing, as its collider is off in NGUI.
+    /// while it is active.
     /// </summary>
     public static void Tap(GameObject target)
     {
         if (target == null || !target.activeInHierarchy) return;
-        foreach (UIButton b in target.GetComponents<UIButton>()) if (!b.colliderOn) return;
+        Collider c = target.GetComponent<Collider>();
+        if (c != null && !c.enabled) return;
+        foreach (UIButton b in target.GetComponents<UIButton>()) if (!b.Hittable) return;
         current = FindObjectOfType<UICamera>();
-        currentTouch = new MouseOrTouch { pressed = target, current = target };
+        currentTouch = new MouseOrTouch { current = target };
         try
         {
             Notify(target, "OnPress", true);

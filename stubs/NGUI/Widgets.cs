@@ -10,17 +10,15 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
+    /// <summary>What an edge is tied to: the same edge of the target, plus absolute pixels.</summary>
     [Serializable]
     public class AnchorPoint
     {
         public Transform target;
-        public float relative;
         public int absolute;
-        public AnchorPoint() { }
-        public AnchorPoint(float relative) { this.relative = relative; }
     }
 
-    public AnchorPoint rightAnchor = new AnchorPoint(1f);
+    public AnchorPoint rightAnchor = new AnchorPoint();
 
     public abstract float alpha { get; set; }
     /// <summary>Bottom-left, top-left, top-right, bottom-right, in world space.</summary>
@@ -31,17 +29,14 @@ public class UIWidget : UIRect
 {
     public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
 
-    Color mColor = Color.white;
     int mWidth = 100, mHeight = 100;
-    int mDepth;
     AspectRatioSource mKeep;
     float mAspect = 1f;
-    Material mMaterial;
 
-    public Color color { get { return mColor; } set { mColor = value; } }
-    public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
-    public int depth { get { return mDepth; } set { mDepth = value; } }
-    public virtual Material material { get { return mMaterial; } set { mMaterial = value; } }
+    public Color color { get; set; } = Color.white;
+    public override float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
+    public int depth { get; set; }
+    public Material material { get; set; }
 
     // With a locked aspect ratio one side follows the other; while free, the ratio follows the size.
     public AspectRatioSource keepAspectRatio { get { return mKeep; } set { mKeep = value; } }
@@ -108,15 +103,14 @@ public class UIWidget : UIRect
         return b;
     }
 
-    // The right edge follows the anchor target: its left-to-right span at relative, plus absolute pixels.
+    // The right edge follows the anchor target's right edge, plus absolute pixels; the left edge stays.
     void Update()
     {
-        Transform target = rightAnchor.target;
+        Transform target = rightAnchor?.target;
         Transform parent = transform.parent;
         if (target == null || parent == null) return;
         Vector3[] tc = target.GetComponent<UIRect>() is UIRect r ? r.worldCorners : new[] { target.position, target.position, target.position, target.position };
-        float left = parent.InverseTransformPoint(tc[0]).x, right = parent.InverseTransformPoint(tc[2]).x;
-        float edge = Mathf.LerpUnclamped(left, right, rightAnchor.relative) + rightAnchor.absolute;
+        float edge = parent.InverseTransformPoint(tc[2]).x + rightAnchor.absolute;
         Vector3 p = transform.localPosition;
         float scale = transform.localScale.x == 0f ? 1f : transform.localScale.x;
         float myLeft = p.x - mWidth * 0.5f * scale;
@@ -127,28 +121,22 @@ public class UIWidget : UIRect
     }
 }
 
-public class UIBasicSprite : UIWidget
-{
-    float mFillAmount = 1f;
-    /// <summary>How much of a filled sprite shows, 0 to 1.</summary>
-    public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
-}
+/// <summary>The sprite-like widgets' base.</summary>
+public class UIBasicSprite : UIWidget { }
 
 /// <summary>A sprite out of an atlas, by name. There are no atlases here, so its size is the one it was given.</summary>
 public class UISprite : UIBasicSprite
 {
-    string mSpriteName;
-    public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+    public string spriteName { get; set; }
 }
 
 /// <summary>A widget that shows a Unity Sprite; pixel-perfect means the sprite's own size.</summary>
 public class UI2DSprite : UIBasicSprite
 {
-    Sprite mSprite;
-    public Sprite sprite2D { get { return mSprite; } set { mSprite = value; } }
+    public Sprite sprite2D { get; set; }
     public override void MakePixelPerfect()
     {
-        if (mSprite != null) SetNativeSize(mSprite.rect.width, mSprite.rect.height);
+        if (sprite2D != null) SetNativeSize(sprite2D.rect.width, sprite2D.rect.height);
         else base.MakePixelPerfect();
     }
 }
@@ -156,8 +144,7 @@ public class UI2DSprite : UIBasicSprite
 /// <summary>A widget that shows a texture.</summary>
 public class UITexture : UIBasicSprite
 {
-    Texture mTexture;
-    public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+    public Texture mainTexture { get; set; }
 }
 
 /// <summary>A bitmap font (a prefab in NGUI). There are no glyphs here: labels measure text by their font size.</summary>
@@ -177,7 +164,6 @@ public class UILabel : UIWidget
     static readonly Regex markup = new Regex(@"\[(?:[0-9a-fA-F]{6}(?:[0-9a-fA-F]{2})?|-|/?[bisu]|/?sub|/?sup|/?url(?:=[^\]]*)?)\]");
 
     string mText = "";
-    UIFont mFont;
     int mFontSize = 16;
     Overflow mOverflow;
     int mMaxLineCount;
@@ -187,7 +173,7 @@ public class UILabel : UIWidget
     public Color effectColor = Color.black;
 
     public string text { get { return mText; } set { mText = value ?? ""; Refit(); } }
-    public UIFont bitmapFont { get { return mFont; } set { mFont = value; } }
+    public UIFont bitmapFont { get; set; }
     public int fontSize { get { return mFontSize; } set { mFontSize = Mathf.Max(1, value); Refit(); } }
     public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; Refit(); } }
     public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = Mathf.Max(0, value); Refit(); } }
@@ -245,18 +231,16 @@ public class UILabel : UIWidget
 public class UIPanel : UIRect
 {
     float mAlpha = 1f;
-    int mDepth;
-    Vector2 mClipOffset;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-    public int depth { get { return mDepth; } set { mDepth = value; } }
-    public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
+    public int depth { get; set; }
+    public Vector2 clipOffset { get; set; }
 
     public override Vector3[] worldCorners
     {
         get
         {
-            Vector3 centre = transform.TransformPoint(mClipOffset.x, mClipOffset.y, 0f);
+            Vector3 centre = transform.TransformPoint(clipOffset.x, clipOffset.y, 0f);
             return new[] { centre, centre, centre, centre };
         }
     }

@@ -162,7 +162,8 @@ namespace UnityEngine
                 foreach (object item in source) result.Add(CopyValue(item, map, depth + 1));
                 return result;
             }
-            if (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != engineAssembly && type.Assembly != typeof(object).Assembly && !(value is IEnumerable))
+            // Serializable classes of plug-in stand-ins in the global namespace (NGUI's) are copied as the game's are.
+            if (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false) && (type.Assembly != engineAssembly || type.Namespace == null) && type.Assembly != typeof(object).Assembly && !(value is IEnumerable))
             {
                 object result = type.IsValueType ? value : Activator.CreateInstance(type, true);
                 if (!type.IsValueType)
