@@ -18,14 +18,16 @@ public class UIButtonColor : MonoBehaviour
 
     void Awake() { Init(); }
 
-    protected virtual void Init()
+    protected void Init()
     {
         if (mInitDone) return;
         mInitDone = true;
         if (tweenTarget == null) tweenTarget = gameObject;
         UIWidget w = tweenTarget.GetComponent<UIWidget>();
         mDefaultColor = w != null ? w.color : Color.white;
+        OnInit();
     }
+    protected virtual void OnInit() { }
 
     protected virtual bool Usable { get { return enabled; } }
 
@@ -55,10 +57,9 @@ public class UIButton : UIButtonColor
     string mNormalSprite;
     bool mColliderOn = true;    // for a button with no collider
 
-    protected override void Init()
+    protected override void OnInit()
     {
-        base.Init();
-        UISprite s = tweenTarget != null ? tweenTarget.GetComponent<UISprite>() : null;
+        UISprite s = tweenTarget.GetComponent<UISprite>();
         if (mNormalSprite == null && s != null) mNormalSprite = s.spriteName;
     }
 
@@ -90,6 +91,7 @@ public class UIButton : UIButtonColor
         }
     }
 
+    // Only the normal sprite is known here, so every state shows it.
     protected override void SetState(State state)
     {
         base.SetState(state);
