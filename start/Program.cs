@@ -5,6 +5,7 @@ using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 namespace Start
@@ -52,8 +53,7 @@ namespace Start
                     PlayerLoop.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
                     break;
                 case "click":
-                    PlayerLoop.ClickHandler(Find(words[1]));
-                    PlayerLoop.RunFrame();
+                    Tap(Find(words[1]));
                     break;
                 case "send":
                     Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
@@ -69,6 +69,26 @@ namespace Start
                     Console.WriteLine("Unknown command: " + words[0]);
                     break;
             }
+        }
+
+        /// <summary>
+        /// A tap on the object: a UI object gets the event system's press and click (its button's
+        /// handlers run), an NGUI widget gets UICamera's press and click, a world object gets a mouse
+        /// press and release at its screen position, so the game's own input code picks it.
+        /// </summary>
+        public static void Tap(GameObject target)
+        {
+            if (target.GetComponent<RectTransform>() != null) EventSystem.Tap(target);
+            else if (target.GetComponentInParent<UIWidget>() != null || target.GetComponentInParent<UIPanel>() != null) UICamera.Tap(target);
+            else
+            {
+                Camera camera = Camera.main;
+                Vector3 point = camera != null ? camera.WorldToScreenPoint(target.transform.position) : target.transform.position;
+                Input.SetMouse(point, true);
+                PlayerLoop.RunFrame();
+                Input.SetMouse(point, false);
+            }
+            PlayerLoop.RunFrame();
         }
 
         /// <summary>The object at a path "Root/Child/...", active or not, in any open scene.</summary>

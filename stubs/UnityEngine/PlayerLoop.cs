@@ -20,8 +20,6 @@ namespace UnityEngine
         public static float FrameTime { get; set; } = 1f / 30f;
         /// <summary>Set by Application.Quit; the host stops running frames.</summary>
         public static bool QuitRequested { get; internal set; }
-        /// <summary>What a tap on an object does; the UI stand-ins route it to their event handlers.</summary>
-        public static Action<GameObject> ClickHandler { get; set; } = DefaultClick;
 
         public static void RegisterScene(string name, Action<Scene> builder) { SceneManager.Register(name, builder); }
 
@@ -121,13 +119,6 @@ namespace UnityEngine
         /// A prefab: a GameObject in no scene. Its scripts don't run until Instantiate puts a copy in one.
         /// </summary>
         public static GameObject CreatePrefab(string name) { return new GameObject(name, (SceneData)null); }
-
-        static void DefaultClick(GameObject go)
-        {
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        }
 
         /// <summary>Clears every scene, script, timer and the clock: a new start of the player.</summary>
         public static void Reset()
