@@ -81,6 +81,17 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+        // Each mip level halves the size; level 0 is the texture itself.
+        public Color[] GetPixels(int miplevel) { return (Color[])Mip(miplevel).Clone(); }
+        public void SetPixels(Color[] colors, int miplevel) { Color[] level = Mip(miplevel); Array.Copy(colors, level, Math.Min(colors.Length, level.Length)); }
+        Color[] Mip(int level)
+        {
+            if (level == 0) return pixels;
+            if (level < 0 || level >= mipmapCount) throw new ArgumentException("Invalid mip level");
+            mips ??= new Color[mipmapCount][];
+            return mips[level] ??= new Color[Math.Max(1, width >> level) * Math.Max(1, height >> level)];
+        }
+        Color[][] mips;
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }

@@ -13,6 +13,7 @@ namespace UnityEngine
 
         [SerializeField] int m_Mask;
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
         /// <summary>The host names a user layer, as a project's Tags and Layers settings do.</summary>

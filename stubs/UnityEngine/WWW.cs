@@ -121,7 +121,9 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (HttpResponseMessage response = await client.SendAsync(make()))
+                    HttpRequestMessage request = make();
+                    request.RequestUri = new Uri(HostMap.Resolve(request.RequestUri.ToString()));
+                    using (HttpResponseMessage response = await client.SendAsync(request))
                     {
                         body = await response.Content.ReadAsByteArrayAsync();
                         var h = new Dictionary<string, string> { { "STATUS", "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase } };
