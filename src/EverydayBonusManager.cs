@@ -47,10 +47,10 @@ public class EverydayBonusManager : MonoBehaviour
 
         // A zero checkpoint means a first run. Setting it to tomorrow makes the first bonus wait
         // until then.
-        if ((int)SaveManager.PrefsManager.GetObj(SaveManager.PrefsTypes.TimeCheckpoint) == 0)
+        if ((int)SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.TimeCheckpoint) == 0)
         {
             int tomoTime = UnixTime.instance.GetTommorowTime();
-            SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.TimeCheckpoint, tomoTime);
+            SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.TimeCheckpoint, tomoTime);
         }
 
         CheckForBonus();
@@ -70,7 +70,7 @@ public class EverydayBonusManager : MonoBehaviour
             return;
         }
 
-        timeChecpoint = (int) SaveManager.PrefsManager.GetObj(SaveManager.PrefsTypes.TimeCheckpoint);
+        timeChecpoint = (int) SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.TimeCheckpoint);
 
         // Before the checkpoint, today's bonus was already taken, so only the interface is
         // restored.
@@ -81,7 +81,7 @@ public class EverydayBonusManager : MonoBehaviour
         }
 
 
-        dayNumber = (int)SaveManager.PrefsManager.GetObj(SaveManager.PrefsTypes.DayNumber);
+        dayNumber = (int)SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.DayNumber);
 
         // Stored values outside 1..5 restart the streak at day 1, so a 6 written by SetNewPrefs
         // becomes 1 here.
@@ -103,7 +103,7 @@ public class EverydayBonusManager : MonoBehaviour
     void OpenDailyWindow()
     {
         Hashtable param = new Hashtable();
-        string paramName = SaveManager.PrefsTypes.DayNumber.ToString();
+        string paramName = SaveManagerNamespace.PrefsTypes.DayNumber.ToString();
         param.Add(paramName, dayNumber);
 
         WindowManager.instance.AddWindowToQueue<EverydayBonusWindow>(WindowPriority.Normal, param);
@@ -114,14 +114,14 @@ public class EverydayBonusManager : MonoBehaviour
         // No wrap is applied here. The range guard in CheckForBonus brings 6 back to 1.
         dayNumber++;
 
-        SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.DayNumber, dayNumber);
-        SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.TimeCheckpoint, UnixTime.instance.GetTommorowTime());
+        SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.DayNumber, dayNumber);
+        SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.TimeCheckpoint, UnixTime.instance.GetTommorowTime());
     }
 
 
     void CheckShineInCalendarButton() 
     {
-        int currTime = (int)SaveManager.PrefsManager.GetObj(SaveManager.PrefsTypes.TimeForCalendarShine);
+        int currTime = (int)SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.TimeForCalendarShine);
 
         if (UnixTime.instance.GetNowTime() < currTime)
         {
@@ -137,7 +137,7 @@ public class EverydayBonusManager : MonoBehaviour
     {
         int time = UnixTime.instance.GetTommorowTime();
 
-        SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.TimeForCalendarShine, time);
+        SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.TimeForCalendarShine, time);
 
         SetCalendarShineEnabled(false);
     }

@@ -146,7 +146,7 @@ public class GuestBonusManager : MonoBehaviour
 
 
         // The cast assumes the stored pref is an int.
-        madeActions = (int)SaveManager.PrefsManager.GetObj(SaveManager.PrefsTypes.MadeGuestActions);
+        madeActions = (int)SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.MadeGuestActions);
     }
 
     public event Action<ButtonUpdateParametr> OnButtonViewUpdate;
@@ -254,7 +254,7 @@ public class GuestBonusManager : MonoBehaviour
 
     void SaveGuestManagerPrefs()
     {
-        SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.MadeGuestActions, madeActions);
+        SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.MadeGuestActions, madeActions);
     }
 
     void OnDisable()

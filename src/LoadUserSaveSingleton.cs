@@ -40,7 +40,7 @@ public class LoadUserSaveSingleton
 
         AssetBundleLoader.instance.ClearLoadedBundlesList();
 
-        SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.NeedSyncSave, 1);
+        SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.NeedSyncSave, 1);
         SceneManager.LoadScene("4");
     }
 
@@ -85,7 +85,7 @@ public class LoadUserSaveSingleton
 
     static void SaveToPrefs(JToken prefsData)
     {
-        var syncPrefsList = SaveManager.PrefsData.GetSyncList(); //все явно сохраняемые префы
+        var syncPrefsList = SaveManagerNamespace.PrefsData.GetSyncList(); //все явно сохраняемые префы
         // Only prefs in the sync list are restored. Each must exist in prefsData, or tokenValue is
         // null and ToString throws.
         foreach (var prefsType in syncPrefsList)
@@ -94,13 +94,13 @@ public class LoadUserSaveSingleton
         }
     }
 
-    static void SaveOnePrefs(JToken prefsData, SaveManager.PrefsTypes type)
+    static void SaveOnePrefs(JToken prefsData, SaveManagerNamespace.PrefsTypes type)
     {
         string stringType = type.ToString();
         var tokenValue = prefsData[stringType];
 
         string obj = tokenValue.ToString();
-        SaveManager.PrefsManager.SetObjWithCheckDataType(type, obj);
+        SaveManagerNamespace.PrefsManager.SetObjWithCheckDataType(type, obj);
     }
 
     public static void DeleteAllPrefs()
@@ -127,7 +127,7 @@ public class LoadUserSaveSingleton
         }
 
         string data = JsonConvert.SerializeObject(adder);
-        SaveManager.PrefsManager.SetObj(SaveManager.PrefsTypes.User, data);
+        SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.User, data);
         App.WriteFile("UserSAVEFromServer", data);
     }
 
@@ -151,7 +151,7 @@ public class LoadUserSaveSingleton
             DebugLogger.Log(this, data);
 
             // Each world is stored under its id, with data wrapped as {id: worldData}.
-            SaveManager.PrefsManager.SetObjLoadFromSave(SaveManager.PrefsTypes.SceneName, sceneName, data);
+            SaveManagerNamespace.PrefsManager.SetObjLoadFromSave(SaveManagerNamespace.PrefsTypes.SceneName, sceneName, data);
             LoadTempedWorkers(currWorldData, sceneName);
         }
     }
@@ -163,7 +163,7 @@ public class LoadUserSaveSingleton
         var workersObj = worldData[TemebdWorkersProp];
         string data = workersObj.ToString();
 
-        SaveManager.PrefsManager.SetObjLoadFromSave(SaveManager.PrefsTypes.TempedWorkers, sceneName, data);
+        SaveManagerNamespace.PrefsManager.SetObjLoadFromSave(SaveManagerNamespace.PrefsTypes.TempedWorkers, sceneName, data);
     }
 
     void LoadUniques(JToken parent)
