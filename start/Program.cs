@@ -17,6 +17,7 @@ namespace Start
             using (var server = new GameServer.Server())
             {
                 server.Start();
+                Routes.RegisterAll(server);
                 Host.PointSettingsAt(server);
                 Scenes.RegisterAll();
                 SceneManager.LoadScene(Scenes.PreGame);
@@ -41,6 +42,7 @@ namespace Start
         {
             HostMap.Map("assets.example", server.Authority);
             HostMap.Map("m.game.example", server.Authority);
+            WebRequestPost.ServerUrl = server.BaseUrl;
         }
 
         public static void Command(string line)
