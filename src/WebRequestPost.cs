@@ -54,7 +54,7 @@ public static class WebRequestPost
 	/// <summary>
 	/// Statistics go to their own path on the game server; every other route to its address.
 	/// </summary>
-	public static string GetUrl(RouteType route)
+	private static string GetUrl(RouteType route)
 	{
 		return route == RouteType.STATISTICS ? ServerUrl + "statistics" : ServerUrl;
 	}
