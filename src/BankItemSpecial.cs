@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using CustomLogger;
 using IAPSystem;
+using IapTypes = IAPSystem.IapTypes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using IAPSystem.IapTypes;
 using IAPSystem;
+using IapTypes = IAPSystem.IapTypes;
 using TMPro;
 using UnityEngine.UI;
 using CustomLogger;
