@@ -75,7 +75,7 @@ namespace IAPSystem
 		/// everything through the last underscore. For example, "com.game.pack.coins_100" gives
 		/// "coins_100", then "100".
 		/// </summary>
-		public static string GetTypeForStatistics(string actionName)
+		public static string GetTypeForStatistics(this string actionName)
 		{
 			var pattern = @"(.*\.){3}";
 			var withoutPrefix = Regex.Replace(actionName, pattern, string.Empty);
