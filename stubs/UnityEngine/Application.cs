@@ -18,13 +18,15 @@ namespace UnityEngine
         static string persistentPath;
 
         /// <summary>The folder PlayerPrefs and saved files go to: the setting GAME_PERSISTENT_DATA_PATH,
-        /// else a folder "PersistentData" in the working directory. Tests and the host may set it.</summary>
+        /// else a folder "PersistentData" in the working directory. Tests and the host may set it.
+        /// As on a device, the folder exists once the game asks for it.</summary>
         public static string persistentDataPath
         {
             get
             {
                 if (persistentPath == null)
                     persistentPath = Environment.GetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
+                Directory.CreateDirectory(persistentPath);
                 return persistentPath;
             }
             set { persistentPath = value; }
