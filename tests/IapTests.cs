@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Core.SceneConfigurator;
+using IAP.IAPSystem.IAPBridge.NetworkBridge;
 using IAPSystem;
 using Start;
 using UnityEngine;
@@ -56,6 +58,21 @@ namespace Game.Tests
             Assert.Equal("5_coins", product.ProductId);
             Assert.Equal(4.99, product.PriceDoubleText);
             Assert.Equal("4.99 USD", product.PriceWithFormat);
+        }
+
+        [Fact]
+        public void UnsentOrderChecksAreKeptOnTheDeviceAcrossAStart()
+        {
+            Load(Scenes.PreGame);
+            new GameObject("StartSceneMonoFile").AddComponent<StartSceneMonoFile>();
+            var saveController = new IapSaveController();
+            Assert.Empty(saveController.GetDataList());
+
+            saveController.AddSaveData(new Dictionary<string, string> { { "ctr", "orders" }, { "act", "checkorder" } });
+            Host.Command("quit");
+
+            var saved = Assert.Single(new IapSaveController().GetDataList());
+            Assert.Equal("checkorder", saved.RequestData["act"]);
         }
     }
 }
