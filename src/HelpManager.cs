@@ -463,7 +463,7 @@ public static class Helper
 		return result;
 	}
 
-	public static string DictionaryToString <T1, T2>(Dictionary<T1, T2> dictionary)
+	public static string DictionaryToString <T1, T2>(this Dictionary<T1, T2> dictionary)
 	{
 		string result = string.Empty;
 		foreach (var pair in dictionary)

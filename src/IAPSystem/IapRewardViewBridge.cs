@@ -83,7 +83,7 @@ namespace IAPSystem
         public static void AfterRewardComplete(Dictionary<int, int> reward)
         {
             PrefsManager.SetObj(PrefsTypes.Vip, 1);
-            Debug.Log("AfterRewardComplete " + HelpManager.DictionaryToString(reward));
+            Debug.Log("AfterRewardComplete " + reward.DictionaryToString());
             Vector3 bankPosition = Camera.main.gameObject.transform.position + new Vector3(0, 2, 0);
             bankPosition.z = 0f;
 
