@@ -122,29 +122,19 @@ public class iTween : MonoBehaviour
     }
 
     // A punch shakes the value away from where it is and lets it settle back; the ease type is not used.
-    public static void PunchPosition(GameObject target, Hashtable args)
-    {
-        args = Clean(args);
-        iTween tw = Launch(target, args, "punch", "position");
-        tw.prepare = () =>
-        {
-            Transform tr = target.transform;
-            Vector3 amount = Amount(args);
-            Space space = args["space"] is Space s ? s : Space.Self;
-            return p => { Vector3 now = amount * Punch(p); tr.Translate(now - tw.lastVec, space); tw.lastVec = now; };
-        };
-    }
+    public static void PunchPosition(GameObject target, Hashtable args) { PunchBy(target, args, "position", (tr, d, space) => tr.Translate(d, space)); }
+    public static void PunchRotation(GameObject target, Hashtable args) { PunchBy(target, args, "rotation", (tr, d, space) => tr.Rotate(d, space)); }
 
-    public static void PunchRotation(GameObject target, Hashtable args)
+    static void PunchBy(GameObject target, Hashtable args, string property, Action<Transform, Vector3, Space> move)
     {
         args = Clean(args);
-        iTween tw = Launch(target, args, "punch", "rotation");
+        iTween tw = Launch(target, args, "punch", property);
         tw.prepare = () =>
         {
             Transform tr = target.transform;
             Vector3 amount = Amount(args);
             Space space = args["space"] is Space s ? s : Space.Self;
-            return p => { Vector3 now = amount * Punch(p); tr.Rotate(now - tw.lastVec, space); tw.lastVec = now; };
+            return p => { Vector3 now = amount * Punch(p); move(tr, now - tw.lastVec, space); tw.lastVec = now; };
         };
     }
 
