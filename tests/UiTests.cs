@@ -100,5 +100,31 @@ namespace Game.Tests
 
             Assert.Null(canvas.GetComponentInChildren<TipWindowUI>());
         }
+
+        [Fact]
+        public void AQuestListShowsArrowsOnlyTowardItsHiddenItems()
+        {
+            Load(Start.Scenes.PreGame);
+            var list = UiObject("QuestList");
+            list.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+            var scroll = list.AddComponent<ScrollRect>();
+            scroll.content = UiObject("Content", list.transform).GetComponent<RectTransform>();
+            scroll.content.sizeDelta = new Vector2(100, 300);
+            var up = new GameObject("Up");
+            var down = new GameObject("Down");
+            var indicator = list.AddComponent<ScrollArrowIndicator>();
+            foreach (var field in new[] { ("scrollRect", (object)scroll), ("arrowUp", up), ("arrowDown", down) })
+                typeof(ScrollArrowIndicator).GetField(field.Item1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(indicator, field.Item2);
+
+            scroll.verticalNormalizedPosition = 1f;
+            indicator.ArrowUpdate();
+            Assert.False(up.activeSelf);
+            Assert.True(down.activeSelf);
+
+            scroll.verticalNormalizedPosition = 0f;
+            indicator.ArrowUpdate();
+            Assert.True(up.activeSelf);
+            Assert.False(down.activeSelf);
+        }
     }
 }
