@@ -487,7 +487,7 @@ public class MegaField : Unit,IProduct
             var sprites = gamObject.GetComponentsInChildren<SpriteRenderer>();
             foreach (var r in sprites)
             {
-                if (!r.CheckCloud())
+                if (!Cloud.CheckCloud(r))
                 {
                     r.sortingLayerName = GetComponent<SpriteRenderer>().sortingLayerName;
                     // Draws the sample above the field: field order plus the child's own order

@@ -72,7 +72,7 @@ public class QuestsData : ScriptableObject
 
     public enum Questtype
     {
-        Quest, Dialog, Secret, Other
+        Quest, Dialog, Secret, Other, Story
     }
 
     [SerializeField]

@@ -186,7 +186,7 @@ public class StatisticsCollector : MonoBehaviour
 	{
 		// Marks a merge in progress so an upload attempt made meanwhile returns without sending.
 		isBusy = true;
-		CustomLogger.DebugLogger.Log (this, "AddToStat " + type + " / " + value + " / " + path.ListTostring (), LogColor.TooltipCN);
+		CustomLogger.DebugLogger.Log (this, "AddToStat " + type + " / " + value + " / " + SearchUnitFarm.ListTostring(path), LogColor.TooltipCN);
 		string catName = string.Empty;
 		switch (type) {
 		case StatisticType.Total:

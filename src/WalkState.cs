@@ -6,5 +6,6 @@ public enum WalkState
     /// <summary>
     /// NULL is an ordinary value, 3; ISWALK is the default.
     /// </summary>
-    NULL
+    NULL,
+    THRUSTCONTROL
 }

@@ -313,7 +313,7 @@ public class WindowManagerHelper
         data.Add("spriteId", sid);
         WindowManager.instance.AddWindowToQueue<HoldWindow>(WindowPriority.Normal, data);
         HoldWindow hold = WindowManager.instance.GetWindow<HoldWindow>();
-        hold.onClose += del;
+        hold.AddCallback(del);
     }
     /// <summary>
     /// Here the currency is a string, unlike the int stored in OpenPurchaseWindow.

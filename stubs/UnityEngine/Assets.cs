@@ -168,6 +168,7 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; properties[name] = value; }
         public Texture GetTexture(string name) { return name == "_MainTex" ? mainTexture : properties.TryGetValue(name, out object v) ? v as Texture : null; }
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
+        public void SetVector(int nameID, Vector4 value) { properties["#" + nameID] = value; }
         public bool HasProperty(string name) { return properties.ContainsKey(name) || name == "_Color" || name == "_MainTex"; }
     }
 }
