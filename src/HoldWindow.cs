@@ -41,6 +41,10 @@ public class HoldWindow : Window
     {
         holdDel += m;
     }
+    /// <summary>
+    /// The callbacks of AddCallback as an event: += adds, -= removes.
+    /// </summary>
+    public event closeDelegate onClose { add { AddCallback(value); } remove { RemoveCallback(value); } }
     public void RemoveCallback(closeDelegate m)
     {
         // Only removes a callback whose target and method are already in the invocation list.
