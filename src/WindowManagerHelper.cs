@@ -312,7 +312,7 @@ public class WindowManagerHelper
         data.Add("spriteId", sid);
         WindowManager.instance.AddWindowToQueue<HoldWindow>(WindowPriority.Normal, data);
         HoldWindow hold = WindowManager.instance.GetWindow<HoldWindow>();
-        hold.AddCallback(del);
+        hold.onClose += del;
     }
     /// <summary>
     /// Here the currency is a string, unlike the int stored in OpenPurchaseWindow.
