@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Gameplay.Logic.AdvertisingEvent;
 using LitJson;
 using Observable;
 using PushNotifications;

@@ -143,7 +143,7 @@ public class TutorialButton : MonoBehaviour
     /// Picks the arrow prefab for the button's UI system: UIArrow for NGUI, UIArrowNew for Unity
     /// UI.
     /// </summary>
-    public void AddArrow(bool needglow, bool _arrowOnTop = false)
+    public void AddArrow(bool needglow = false, bool _arrowOnTop = false)
     {
         if (GetComponent<RectTransform>() == null)
         {

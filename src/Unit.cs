@@ -406,6 +406,15 @@ public class Unit : MonoBehaviour, IEventDrivenUnit
 			iTween.PunchScale(notification, iTween.Hash("y", 0.2f, "time", 1f));
 	}
 
+	/// <summary>
+	/// On a friend's island a working producer offers the guest its bonus: the notice of its type
+	/// pops over it.
+	/// </summary>
+	protected void CreateFriendBonus()
+	{
+		CreateNotification(type, string.Empty, true);
+	}
+
 	public void HideNotification()
 	{
 		if (notification != null)
