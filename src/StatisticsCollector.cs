@@ -7,10 +7,8 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using CustomLogger;
-using SocialData;
 using MiniJSON;
 using SaveManagerNamespace;
-using QuestSystem.Factories;
 using Unity.IO.Compression;
 
 /// <summary>

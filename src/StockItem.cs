@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using UI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
