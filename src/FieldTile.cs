@@ -431,7 +431,8 @@ public class FieldTile : Unit, IHandCaller, IDuplicated, EventDrivenCore.IProduc
 			// In the tutorial the copy goes to the tutorial's target cell instead.
 			if (UserController.instance.isTutorial && TutorialController.instance.NextReplaceTarget != null)
 			{
-				newpos = new Vector2Int(TutorialController.instance.NextReplaceTarget.GetComponent<Replace>().positionInGrid);
+				Vector2 target = TutorialController.instance.NextReplaceTarget.GetComponent<Replace>().positionInGrid;
+				newpos = new Vector2Int((int)target.x, (int)target.y);
 			}
 
             GameObject unit = DuplicateController.instance.DuplicateUnit(newpos, true, sid, 2, replace.priceCount, rotation);

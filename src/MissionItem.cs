@@ -19,6 +19,7 @@ public interface IMissionItem
     int GetHave();
     int GetFind();
     DaylicsData.missiondata GetJsonData();
+    void CloseSimpleWindow(Window wnd, bool CascadeClose);
 }
 
 public class MissionItem : MonoBehaviour, IMissionItem

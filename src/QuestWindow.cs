@@ -358,7 +358,7 @@ public class QuestWindow : Window, IButtonTip
     private void OpenChildQuestWindow(int questId)
     {
         QuestsData.quest_data locParentData = _questsData.GetQuest(questId);
-        int[] child = locParentData.childs;
+        int[] child = locParentData.childs.ToArray();
 
         foreach (var item in child)
         {

@@ -21,7 +21,7 @@ public static class Search
 				break;
 
 			case SearhType.Stock:
-				_searhList = Stock.instance.helper.FilterStock(isNotEmty: true,justGet: false,justOpen: true).Keys.ToList();
+				_searhList = Stock.instance.helper.FilterStock().Keys.ToList();
 				break;
 
 			case SearhType.Shop:

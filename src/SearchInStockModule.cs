@@ -40,7 +40,7 @@ public class SearchInStockModule : MonoBehaviour
 
     public void GetStock()
     {
-        itemsInStock = Stock.instance.helper.FilterStock(isNotEmty: true, justGet: false, justOpen: false);
+        itemsInStock = Stock.instance.helper.FilterStock();
     }
 
     public void Search()
