@@ -31,6 +31,13 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
             SceneManager.Pump();
+            // As the player does when the application starts: the first scene's scripts hear that
+            // it has focus and is not paused, before their Start.
+            if (Time.frameCount == 1)
+            {
+                BroadcastAll("OnApplicationFocus", true);
+                BroadcastAll("OnApplicationPause", false);
+            }
             behaviours.RemoveAll(b => b.destroyed);
             MonoBehaviour[] live = behaviours.ToArray();
             foreach (MonoBehaviour mb in live)
@@ -42,6 +49,7 @@ namespace UnityEngine
             Call(live, "LateUpdate");
             RunCoroutines(true);
             RunDestroyQueue();
+            NetworkActivity.WaitIdle(1000);
             Input.EndFrame();
         }
 

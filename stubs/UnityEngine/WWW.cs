@@ -117,6 +117,7 @@ namespace UnityEngine
 
         void Start(Func<HttpRequestMessage> make)
         {
+            NetworkActivity.Begin();
             Task.Run(async () =>
             {
                 try
@@ -137,7 +138,7 @@ namespace UnityEngine
                 {
                     errorText = e.InnerException?.Message ?? e.Message;
                 }
-                finally { done = true; }
+                finally { done = true; NetworkActivity.End(); }
             });
         }
 
