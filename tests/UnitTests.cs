@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class UnitTests : Player
+    {
+        static Unit MakeUnit(UnitData data)
+        {
+            var go = new GameObject("unit");
+            go.AddComponent<Replace>();
+            go.AddComponent<BoxCollider>();
+            var unit = go.AddComponent<Unit>();
+            unit.sid = data.sid;
+            unit.type = "building";
+            unit.unitData = data;
+            return unit;
+        }
+
+        [Fact]
+        public void StartRestoresTheSavedUnit()
+        {
+            Load(Start.Scenes.PreGame);
+            var unit = MakeUnit(new UnitData { id = 5, sid = "12", level = 3, capacity = 7, crafted = 1000, upgrade = 900, formulaId = new List<string>() });
+            PlayerLoop.RunFrame();
+            Assert.Equal(3, unit.unitLevel);
+            Assert.Equal(7, unit.capacity);
+            Assert.Equal(1000, unit.crafted);
+            Assert.Equal(900, unit.upgrade);
+            Assert.Equal(new[] { "0" }, unit.formulaId); // an empty saved list still gives subclasses formulaId[0]
+        }
+
+        [Fact]
+        public void TapOnAUnitClicksItUnlessClicksAreBlocked()
+        {
+            Load(Start.Scenes.PreGame);
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>().orthographic = true;
+            camera.transform.position = new Vector3(0, 0, -10);
+            new GameObject("RaycastThrow").AddComponent<RaycastThrow>();
+            var unit = MakeUnit(new UnitData { id = 1, sid = "12" });
+            int clicks = 0;
+            unit.ClickEvent += (o, e) => clicks++;
+            PlayerLoop.RunFrame();
+
+            ClickBlock.Blocked(true);
+            Start.Host.Tap(unit.gameObject);
+            Assert.Equal(0, clicks);
+            ClickBlock.Blocked(false);
+            Start.Host.Tap(unit.gameObject);
+            Assert.Equal(1, clicks);
+            Assert.Same(unit.gameObject, RaycastThrow.Instance.pickedUnit);
+        }
+    }
+}
