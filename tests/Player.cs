@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using SaveManagerNamespace;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -24,6 +25,24 @@ namespace Game.Tests
         {
             SceneManager.LoadScene(scene);
             PlayerLoop.RunFrame();
+        }
+
+        /// <summary>The new player's save in scene "4", with the game scene's data holders a test builds.</summary>
+        protected static void LoadNewPlayersWorld()
+        {
+            PlayerLoop.RegisterScene("4", scene =>
+            {
+                new GameObject("App").AddComponent<App>();
+                new GameObject("SceneGameData").AddComponent<SceneGameData>();
+                new GameObject("UserController").AddComponent<UserController>();
+                new GameObject("WorldManager").AddComponent<WorldManager>();
+                new GameObject("QuestManager").AddComponent<QuestManager>();
+                new GameObject("User").AddComponent<User>();
+            });
+            Load("4");
+            var save = (TextAsset)Resources.Load("DefaultSaveData/Save", typeof(TextAsset));
+            PrefsManager.SetObj(PrefsTypes.User, save.text);
+            SceneGameData.instance.ParseSceneData();
         }
 
         public void Dispose()

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using SaveManagerNamespace;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>A new player's world opens in scene "4" as a test builds it.</summary>
+    public class WorldTests : Player
+    {
+        [Fact]
+        public void TheNewPlayersWorldLoadsItsUnitsByIsland()
+        {
+            LoadNewPlayersWorld();
+            WorldManager.instance.LoadWorld();
+
+            Assert.Equal("4", WorldManager.instance.currentWorldName);
+            Assert.True(WorldManager.instance.IsMainWorld);
+            Assert.Equal("3", WorldManager.instance.unitData["4_1"]["1"].sid);
+        }
+
+        [Fact]
+        public void ChangesSavedBeforeQuitAreMergedOnTheNextLoad()
+        {
+            // A change with id 0 removes the unit; a zone change opens zone 7 on its island.
+            var changes = new Dictionary<string, Dictionary<string, UnitData>>
+            {
+                { "4_1", new Dictionary<string, UnitData> { { "1", new UnitData() }, { "zone7", new UnitData { id = 7 } } } }
+            };
+            PrefsManager.SetObj(PrefsTypes.CurrentSceneChanges, JsonConvert.SerializeObject(changes));
+            LoadNewPlayersWorld();
+            WorldManager.instance.LoadWorld();
+            WorldManager.instance.MergeUnitData();
+
+            Assert.False(WorldManager.instance.unitData["4_1"].ContainsKey("1"));
+            Assert.Equal("4_1", WorldManager.instance.zonesData["7"]);
+        }
+    }
+}
