@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using SaveManagerNamespace;
 using UnityEngine.SceneManagement;
@@ -43,6 +45,36 @@ namespace Game.Tests
             var save = (TextAsset)Resources.Load("DefaultSaveData/Save", typeof(TextAsset));
             PrefsManager.SetObj(PrefsTypes.User, save.text);
             SceneGameData.instance.ParseSceneData();
+        }
+
+        /// <summary>
+        /// The game scene's window layer as its scene data sets it: a canvas, the interface (no
+        /// groups) and a WindowManager holding a prefab of each window type given.
+        /// </summary>
+        protected static void LoadWindows(params Type[] windowTypes)
+        {
+            const BindingFlags Field = BindingFlags.NonPublic | BindingFlags.Instance;
+            if (WorldManager.instance == null) new GameObject("WorldManager").AddComponent<WorldManager>();
+            if (UserController.instance == null) new GameObject("UserController").AddComponent<UserController>();
+            if (App.instance == null) new GameObject("App").AddComponent<App>();
+            var canvas = new GameObject("canvas", typeof(RectTransform));
+            var ui = new GameObject("InterfaceManager").AddComponent<InterfaceManager>();
+            typeof(InterfaceManager).GetField("InterfaceGroup", Field).SetValue(ui, new InterFaceGroup[0]);
+            var states = new InterFaceState[Enum.GetValues(typeof(InterfaceState)).Length];
+            for (int i = 0; i < states.Length; i++) states[i] = new InterFaceState { ShowGroup = new bool[0] };
+            typeof(InterfaceManager).GetField("Interfacestates", Field).SetValue(ui, states);
+            var prefabs = new List<GameObject>();
+            foreach (Type type in windowTypes)
+            {
+                var prefab = new GameObject(type.Name, typeof(RectTransform));
+                prefab.SetActive(false);
+                prefab.AddComponent(type);
+                prefabs.Add(prefab);
+            }
+            var manager = new GameObject("WindowManager").AddComponent<WindowManager>();
+            typeof(WindowManager).GetField("windowsPrefabs", Field).SetValue(manager, prefabs);
+            typeof(WindowManager).GetField("UIroot", Field).SetValue(manager, canvas);
+            PlayerLoop.RunFrame();
         }
 
         public void Dispose()
