@@ -74,5 +74,18 @@ namespace Game.Tests
             var saved = Assert.Single(new IapSaveController().GetDataList());
             Assert.Equal("checkorder", saved.RequestData["act"]);
         }
+
+        [Fact]
+        public void AnOffersPricePicksItsActionProductAndAPriceTheStoreDoesNotSellThrows()
+        {
+            Load(Scenes.PreGame);
+            var iap = new PromoWindowIAP();
+            iap.UpdateData("5", "12");
+            Assert.Equal("5_actions", iap.GetIapType().IapName);
+            Assert.Equal("4.99$", iap.GetPriceText());
+
+            iap.UpdateData("7", "12");
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => iap.GetIapType());
+        }
     }
 }
