@@ -36,8 +36,8 @@ namespace Game.Tests
         public void TapOnAUnitClicksItUnlessClicksAreBlocked()
         {
             Load(Start.Scenes.PreGame);
-            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            camera.AddComponent<Camera>().orthographic = true;
+            Camera camera = Camera.main;
+            camera.orthographic = true;
             camera.transform.position = new Vector3(0, 0, -10);
             new GameObject("RaycastThrow").AddComponent<RaycastThrow>();
             var unit = MakeUnit(new UnitData { id = 1, sid = "12" });
