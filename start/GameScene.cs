@@ -1,0 +1,178 @@
+// The game scene "4" (the new player's world), built as its scene file would be: the managers that
+// LoadManager's start sequence and the instance getters look for, the HUD, the camera, the island,
+// the unit prefabs the world's save names, and the WindowManager's window prefabs. Art is blank.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static class GameScene
+    {
+        public static void Build(Scene scene)
+        {
+            Transform canvas = BuildHud();
+
+            // Root order is wake order: LoadManager's Awake, last of the managers, reads what the others
+            // hold; the island comes last, so the managers' Start runs before it places its units.
+            var managers = new GameObject("Managers");
+            Add<PrefabsManager>(managers, "unitPrefabs", new[] { UnitPrefab("3") });
+            Add<UnitsManager>(managers);
+            Add<SceneGameData>(managers);
+            Add<SpriteManager>(managers);
+            Add<User>(managers, "usersNameListing", new[] { "Islander" });
+            Add<UserController>(managers);
+            Add<WorldManager>(managers);
+            Add<QuestManager>(managers);
+            Add<EnergyManager>(managers);
+            Add<GuestBonusManager>(managers);
+            Add<TipsController>(managers);
+            Add<App>(managers);
+            Add<WorkersController>(managers);
+            Add<WorkersManager>(managers);
+            Add<TechnoManager>(managers);
+            Add<SaveManager>(managers);
+            Add<NotificationManager>(managers);
+            // One group, the top panel, shown in the states with a top (the InterfaceState order).
+            Add<InterfaceManager>(managers,
+                "InterfaceGroup", new[] { new InterFaceGroup { Name = "top", Elements = new[] { canvas.Find("TopPanel").gameObject } } },
+                "Interfacestates", new[] { true, true, true, true, false, false, true }.Select(show => new InterFaceState { ShowGroup = new[] { show } }).ToArray());
+            Add<WindowManager>(managers, "UIroot", canvas.gameObject, "windowsPrefabs", WindowPrefabs());
+            Add<LoadManager>(managers);
+
+            var sound = new GameObject("SoundManager");
+            Add<AudioNames>(sound);
+            Add<SoundManager>(sound, "musicSource", Add<AudioSource>(sound), "birdsSource", Add<AudioSource>(sound),
+                "gameSounds", new[] { Add<AudioSource>(sound), Add<AudioSource>(sound) });
+
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            Add<Camera>(camera, "orthographic", true, "orthographicSize", 5f);
+            Add<CameraControl>(camera);
+            Add<CameraScale>(camera);
+            Add<RaycastThrow>(camera);
+
+            // The new player's island: its map is Resources/Islands/4_1; one zone, map id 1.
+            var zones = new IslandZoneManager();
+            Set(zones, "zoneStructure", new[] { new IslandZoneManager.ZoneStructure { zoneSid = "1", mapId = "1" } });
+            Add<Island>(new GameObject("4_1"), "zoneManager", zones);
+        }
+
+        // A unit as its prefab holds it: the unit's script, its place on the grid, a blank sprite.
+        static GameObject UnitPrefab(string sid)
+        {
+            GameObject prefab = PlayerLoop.CreatePrefab(sid);
+            Add<SpriteRenderer>(prefab, "sprite", Sprite.Placeholder(sid));
+            Add<BoxCollider>(prefab);
+            Add<Replace>(prefab);
+            Add<Unit>(prefab, "sid", sid);
+            return prefab;
+        }
+
+        // The HUD: the canvas windows open under, the top panel with the stock's labels, the quest
+        // and sale presenters, and the panel's buttons (ButtonManager's handlers).
+        static Transform BuildHud()
+        {
+            Transform canvas = Ui("canvas", null);
+            Transform top = Ui("TopPanel", canvas);
+            Add<TweenPositionUI>(top.gameObject, "from", Vector2.zero, "to", new Vector2(0f, 200f), "duration", 0.3f);
+            Transform quests = Ui("Quests", top), sales = Ui("Sales", top);
+            Add<TopPanelUI>(top.gameObject,
+                "questPresenter", Add<QuestsPresenter>(quests.gameObject, "_arrowIndicator", Add<ScrollArrowIndicator>(quests.gameObject,
+                    "scrollRect", Add<ScrollRect>(quests.gameObject, "content", Ui("Content", quests)),
+                    "arrowUp", Ui("ArrowUp", quests).gameObject, "arrowDown", Ui("ArrowDown", quests).gameObject),
+                    "StoryScrollItemPrefab", PlayerLoop.CreatePrefab("StoryScrollItem")),
+                "salesPresenter", Add<SalesPresenter>(sales.gameObject, "salesGrid", Ui("Grid", sales).gameObject, "scroll", Add<ScrollRect>(sales.gameObject)),
+                "coinsLabel", Label(top, "Coins"), "gemsLabel", Label(top, "Gems"), "energyLabel", Label(top, "Energy"),
+                "levelLabel", Label(top, "Level"), "expLabel", Label(top, "Exp"), "guestActionsLabel", Label(top, "GuestActions"),
+                "expBar", Add<Image>(Ui("ExpBar", top).gameObject), "homeButtonLight", Ui("HomeLight", top).gameObject,
+                "coinsIcon", Ui("CoinsIcon", top), "gemsIcon", Ui("GemsIcon", top), "energyIcon", Ui("EnergyIcon", top),
+                "expIcon", Ui("ExpIcon", top), "guestActionsIcon", Ui("GuestActionsIcon", top));
+
+            ButtonManager buttons = Add<ButtonManager>(top.gameObject);
+            Add<Button>(Ui("SettingsButton", top).gameObject).onClick.AddListener(buttons.OpenCloseSettingsWindow);
+            return canvas;
+        }
+
+        // ---- the WindowManager's window prefabs: one per Window class, inactive until opened -----
+
+        static List<GameObject> WindowPrefabs()
+        {
+            var prefabs = typeof(Window).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Window)) && !t.IsAbstract && !t.ContainsGenericParameters)
+                .ToDictionary(t => t, t => WindowPrefab(t));
+            // The window the HUD's settings button opens, with its two toggles.
+            Transform settings = prefabs[typeof(SettingsWindowUI)].transform;
+            Set(settings.GetComponent<SettingsWindowUI>(), "musicToggle", Add<Toggle>(Ui("Music", settings).gameObject));
+            Set(settings.GetComponent<SettingsWindowUI>(), "soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
+            return prefabs.Values.ToList();
+        }
+
+        static GameObject WindowPrefab(Type window)
+        {
+            GameObject prefab = PlayerLoop.CreatePrefab(window.Name);
+            prefab.AddComponent<RectTransform>();
+            prefab.SetActive(false);
+            Fill(prefab.AddComponent(window));
+            return prefab;
+        }
+
+        // ---- scene data --------------------------------------------------------------------------
+
+        static Transform Ui(string name, Transform parent)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go.transform;
+        }
+
+        static TextMeshProUGUI Label(Transform parent, string name) { return Add<TextMeshProUGUI>(Ui(name, parent).gameObject); }
+
+        /// <summary>
+        /// A component as the scene file holds it: its serialized fields the scene leaves empty as
+        /// the engine's serializer gives them (empty lists, arrays and strings, new serializable
+        /// classes), then the given fields or properties (public or private) set by name.
+        /// </summary>
+        static T Add<T>(GameObject go, params object[] fields) where T : Component
+        {
+            T c = Fill(go.AddComponent<T>());
+            for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+            return c;
+        }
+
+        static T Fill<T>(T c) where T : Component
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && f.GetValue(c) == null) f.SetValue(c, Empty(f.FieldType));
+            return c;
+        }
+
+        static object Empty(Type type)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray && type.GetArrayRank() == 1) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)
+                || type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(LoadManager).Assembly && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+                return Activator.CreateInstance(type);
+            return null;
+        }
+
+        static void Set(object target, string name, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+                PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (p != null) { p.SetValue(target, value); return; }
+            }
+            throw new ArgumentException(target.GetType().Name + " has no field " + name);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using SaveManagerNamespace;
+using Start;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GameSceneTests : Player
+    {
+        [Fact]
+        public void TheWorldSceneLoadsItsUnitsShowsTheStockAndOpensAWindow()
+        {
+            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
+            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 5, \"2\": 150, \"3\": 7}"));
+            var errors = new List<string>();
+            Application.LogCallback collect = (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += collect;
+            try
+            {
+                Load("4");
+                Host.Command("frames 30");
+
+                Unit unit = Host.Find("4_1").GetComponentInChildren<Unit>();
+                Assert.Equal("3", unit.sid);
+                Assert.Same(unit, UnitPool.Instance.GetUnit(1));
+                Assert.True(Host.Find("canvas/TopPanel").activeInHierarchy);
+                Assert.Equal("150", Host.Find("canvas/TopPanel/Coins").GetComponent<TextMeshProUGUI>().text);
+                Assert.Equal("7", Host.Find("canvas/TopPanel/Gems").GetComponent<TextMeshProUGUI>().text);
+
+                Host.Command("click canvas/TopPanel/SettingsButton");
+                Assert.True(WindowManager.instance.IsWindowOpen<SettingsWindowUI>());
+                Assert.Empty(errors);
+            }
+            finally { Application.logMessageReceived -= collect; }
+        }
+    }
+}
