@@ -33,6 +33,10 @@ namespace Game.Tests
 
                 Host.Command("click canvas/TopPanel/SettingsButton");
                 Assert.True(WindowManager.instance.IsWindowOpen<SettingsWindowUI>());
+
+                // Three minutes on, EnergyManager adds one energy (sid 7), which is not an energy pack.
+                Host.Command("frames 5420");
+                Assert.Equal("1/25", Host.Find("canvas/TopPanel/Energy").GetComponent<TextMeshProUGUI>().text);
                 Assert.Empty(errors);
             }
             finally { Application.logMessageReceived -= collect; }
