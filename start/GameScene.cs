@@ -28,10 +28,10 @@ namespace Start
             Add<SpriteManager>(managers);
             Add<User>(managers, "usersNameListing", new[] { "Islander" });
             Add<UserController>(managers);
+            Add<GuestBonusManager>(managers);   // before WorldManager: its OnDisable reads it
             Add<WorldManager>(managers);
             Add<QuestManager>(managers);
             Add<EnergyManager>(managers);
-            Add<GuestBonusManager>(managers);
             Add<TipsController>(managers);
             Add<App>(managers);
             Add<WorkersController>(managers);
