@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using EventDrivenCore;
 using Observable;
 using UnityEngine;
@@ -128,6 +129,9 @@ public class Unit : MonoBehaviour, IEventDrivenUnit
 			UnitsManager.instance.InvokedOnAllUnitsLoad -= OnAllUnitsLoad;
 		if (replace != null && replace.unitIsland != null)
 			replace.unitIsland.OnZoneOpen -= Unblock;
+		// A unit gone with its scene leaves the pool, so the world loaded next registers its own.
+		foreach (int id in UnitPool.Instance.Units.Where(pair => ReferenceEquals(pair.Value, this)).Select(pair => pair.Key).ToList())
+			UnitPool.Instance.Remove(id);
 	}
 
 	/// <summary>
