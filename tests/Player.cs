@@ -29,22 +29,11 @@ namespace Game.Tests
             PlayerLoop.RunFrame();
         }
 
-        /// <summary>The new player's save in scene "4", with the game scene's data holders a test builds.</summary>
+        /// <summary>The game scene "4" as the host builds it, with the new player's save.</summary>
         protected static void LoadNewPlayersWorld()
         {
-            PlayerLoop.RegisterScene("4", scene =>
-            {
-                new GameObject("App").AddComponent<App>();
-                new GameObject("SceneGameData").AddComponent<SceneGameData>();
-                new GameObject("UserController").AddComponent<UserController>();
-                new GameObject("WorldManager").AddComponent<WorldManager>();
-                new GameObject("QuestManager").AddComponent<QuestManager>();
-                new GameObject("User").AddComponent<User>();
-            });
             Load("4");
-            var save = (TextAsset)Resources.Load("DefaultSaveData/Save", typeof(TextAsset));
-            PrefsManager.SetObj(PrefsTypes.User, save.text);
-            SceneGameData.instance.ParseSceneData();
+            PlayerLoop.RunFrames(5);
         }
 
         /// <summary>

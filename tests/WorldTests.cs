@@ -5,14 +5,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>A new player's world opens in scene "4" as a test builds it.</summary>
+    /// <summary>A new player's world opens in scene "4" as the host builds it.</summary>
     public class WorldTests : Player
     {
         [Fact]
         public void TheNewPlayersWorldLoadsItsUnitsByIsland()
         {
             LoadNewPlayersWorld();
-            WorldManager.instance.LoadWorld();
 
             Assert.Equal("4", WorldManager.instance.currentWorldName);
             Assert.True(WorldManager.instance.IsMainWorld);
