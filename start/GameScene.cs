@@ -60,7 +60,7 @@ namespace Start
 
             // The new player's island: its map is Resources/Islands/4_1; one zone, map id 1.
             var zones = new IslandZoneManager();
-            Set(zones, "zoneStructure", new[] { new IslandZoneManager.ZoneStructure { zoneSid = "1", mapId = "1" } });
+            zones.Set("zoneStructure", new[] { new IslandZoneManager.ZoneStructure { zoneSid = "1", mapId = "1" } });
             Add<Island>(new GameObject("4_1"), "zoneManager", zones);
         }
 
@@ -108,8 +108,8 @@ namespace Start
                 .ToDictionary(t => t, t => WindowPrefab(t));
             // The window the HUD's settings button opens, with its two toggles.
             Transform settings = prefabs[typeof(SettingsWindowUI)].transform;
-            Set(settings.GetComponent<SettingsWindowUI>(), "musicToggle", Add<Toggle>(Ui("Music", settings).gameObject));
-            Set(settings.GetComponent<SettingsWindowUI>(), "soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
+            settings.GetComponent<SettingsWindowUI>().Set("musicToggle", Add<Toggle>(Ui("Music", settings).gameObject));
+            settings.GetComponent<SettingsWindowUI>().Set("soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
             return prefabs.Values.ToList();
         }
 
@@ -141,7 +141,7 @@ namespace Start
         static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             T c = Fill(go.AddComponent<T>());
-            for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+            for (int i = 0; i < fields.Length; i += 2) c.Set((string)fields[i], fields[i + 1]);
             return c;
         }
 
@@ -161,18 +161,6 @@ namespace Start
                 || type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(LoadManager).Assembly && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
                 return Activator.CreateInstance(type);
             return null;
-        }
-
-        static void Set(object target, string name, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-                PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (p != null) { p.SetValue(target, value); return; }
-            }
-            throw new ArgumentException(target.GetType().Name + " has no field " + name);
         }
     }
 }
