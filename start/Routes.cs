@@ -19,10 +19,45 @@ namespace Start
             // ApplicationLoader.CheckAppVersionWebRequestCoroutine reads data.appVersion.
             server.Route("user", "version", (form, s) => "{\"data\":{\"appVersion\":\"" + Application.version + "\"}}");
             // UnixTime.CheckServerTimeWebRequestCoroutine reads data.__time (unix seconds) and data.ban.
-            server.Route("user", "time", (form, s) => "{\"data\":{\"__time\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"ban\":0}}");
+            server.Route("user", "time", (form, s) => "{\"data\":{\"__time\":" + Now() + ",\"ban\":0}}");
             // The asset host: AssetBundleLoader reads Dependencies.json, then each bundle by name.
             server.Serve("/resources/AssetBundles/Android/", name => name == "Dependencies.json" ? Manifest() : Bundle(name));
+            UserRoutes.Register(server);
+            FloorsRoutes.Register(server);
+            GiftRoutes.Register(server);
+            OrderRoutes.Register(server);
         }
+
+        /// <summary>The JSON object kept under this key of the server's store (a new one if none).</summary>
+        internal static JObject Load(GameServer.Server server, string key)
+        {
+            return server.Store.TryGetValue(key, out string text) ? JObject.Parse(text) : new JObject();
+        }
+
+        internal static void Keep(GameServer.Server server, string key, JToken value)
+        {
+            server.Store[key] = value.ToString(Newtonsoft.Json.Formatting.None);
+        }
+
+        /// <summary>Adds an entry to the list kept under this key.</summary>
+        internal static void Append(GameServer.Server server, string key, JToken entry)
+        {
+            JArray list = server.Store.TryGetValue(key, out string text) ? JArray.Parse(text) : new JArray();
+            list.Add(entry);
+            Keep(server, key, list);
+        }
+
+        internal static string Field(Dictionary<string, string> form, string name)
+        {
+            return form.TryGetValue(name, out string value) && value != null ? value : string.Empty;
+        }
+
+        internal static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+
+        // The answers the game's parsers take: "error" 0 is done, another code a refusal they name.
+        internal static string Ok() { return "{\"error\":0}"; }
+        internal static string Ok(JToken data) { return new JObject { ["error"] = 0, ["data"] = data }.ToString(Newtonsoft.Json.Formatting.None); }
+        internal static string Error(int code) { return "{\"error\":" + code + "}"; }
 
         // The bundles the asset host holds: "scriptable" carries the sales data that
         // AssetBundleLoader.ScriptableDownload hands to ScriptableObjectManager.

@@ -20,6 +20,7 @@ namespace GameServer
 
         readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, Handler> routes = new Dictionary<string, Handler>();
+        readonly Dictionary<string, Handler> posts = new Dictionary<string, Handler>();
         readonly Dictionary<string, Func<string, byte[]>> files = new Dictionary<string, Func<string, byte[]>>();
         Thread thread;
 
@@ -29,8 +30,16 @@ namespace GameServer
         public string Authority { get { return "127.0.0.1:" + Port; } }
         public string BaseUrl { get { return "http://" + Authority + "/"; } }
 
-        /// <summary>Answers the form posts whose ctr and act fields are these.</summary>
+        /// <summary>Answers the form posts whose ctr and act fields are these; ctr "*" stands for any
+        /// controller that has no route of its own for this act (the game sends a unit's type as ctr).</summary>
         public void Route(string ctr, string act, Handler handler) { lock (routes) routes[ctr + "/" + act] = handler; }
+
+        /// <summary>Answers the form posts without ctr and act fields sent to this path.</summary>
+        public void RoutePost(string path, Handler handler) { lock (posts) posts[path] = handler; }
+
+        /// <summary>Whether the billing stand-in made this order of this product paid (only a test's own
+        /// GoogleIAB.TestSetNextPurchasePaid call does).</summary>
+        public static bool IsOrderPaid(string orderId, string productId) { return GoogleIAB.IsPaid(orderId, productId); }
 
         /// <summary>Answers GET requests under a path prefix with the bytes the function gives (null: 404).</summary>
         public void Serve(string pathPrefix, Func<string, byte[]> content) { lock (files) files[pathPrefix] = content; }
@@ -71,10 +80,11 @@ namespace GameServer
                 var form = ParseForm(text);
                 form.TryGetValue("ctr", out string ctr);
                 form.TryGetValue("act", out string act);
-                Handler handler;
-                lock (routes) routes.TryGetValue(ctr + "/" + act, out handler);
+                Handler handler = null;
+                if (ctr == null && act == null) lock (posts) posts.TryGetValue(request.Url.AbsolutePath, out handler);
+                else lock (routes) if (!routes.TryGetValue(ctr + "/" + act, out handler)) routes.TryGetValue("*/" + act, out handler);
                 if (handler != null) body = Encoding.UTF8.GetBytes(handler(form, this) ?? "");
-                else Console.Error.WriteLine("GameServer: no route for ctr=" + ctr + " act=" + act);
+                else Console.Error.WriteLine("GameServer: no route for " + request.Url.AbsolutePath + " ctr=" + ctr + " act=" + act);
             }
             else
             {

@@ -1,7 +1,8 @@
 // Stand-in for the Google Play in-app billing plug-in (GoogleIAB, GoogleIABManager): nothing is
 // paid here. init reports billing supported; queryInventory answers the sku details a test set with
 // TestSetPrice (none otherwise) and the purchases not yet consumed; a purchase fails as cancelled
-// by the user, unless a test called TestSetNextPurchasePaid for that sku. The answers come as
+// by the user, unless a test called TestSetNextPurchasePaid for that sku; the server stand-in asks
+// IsPaid whether an order was so paid. The answers come as
 // GoogleIABManager events on a later frame, never inside the call.
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,8 @@ public static class GoogleIAB
     static readonly Dictionary<string, GoogleSkuInfo> prices = new Dictionary<string, GoogleSkuInfo>();
     static readonly HashSet<string> paidNext = new HashSet<string>();
     static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
+    // every purchase that succeeded (a test's TestSetNextPurchasePaid made it so), consumed or not
+    static readonly List<GooglePurchase> paid = new List<GooglePurchase>();
     static bool logging, ready;
     static int orders;
 
@@ -68,6 +71,7 @@ public static class GoogleIAB
         orders++;
         var purchase = new GooglePurchase { productId = sku, orderId = "TEST.ORDER." + orders };
         owned.Add(purchase);
+        lock (paid) paid.Add(purchase);
         GoogleIABManager.Post(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
     }
 
@@ -78,6 +82,12 @@ public static class GoogleIAB
         if (purchase == null) { GoogleIABManager.Post(() => GoogleIABManager.RaiseConsumePurchaseFailed("Item not owned: " + sku + " (" + ItemNotOwned + ")")); return; }
         owned.Remove(purchase);
         GoogleIABManager.Post(() => GoogleIABManager.RaiseConsumePurchaseSucceeded(purchase));
+    }
+
+    /// <summary>For the server stand-in's order check: whether the store made this order of this sku paid.</summary>
+    internal static bool IsPaid(string orderId, string sku)
+    {
+        lock (paid) return !string.IsNullOrEmpty(orderId) && paid.Any(p => p.orderId == orderId && p.productId == sku);
     }
 
     static void Log(string message) { if (logging) Debug.Log("GoogleIAB: " + message); }

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using IAP.IAPSystem.IAPBridge;
+using IAP.IAPSystem.IAPBridge.NetworkBridge;
+using IAP.IAPSystem.IAPManager;
+using IAPSystem;
+using IAPSystem.IapTypes;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The game's requests to the server stand-in, sent by the game's own code.</summary>
+    public class ServerRoutesTests : Player, IDisposable
+    {
+        readonly GameServer.Server server = new GameServer.Server();
+
+        public ServerRoutesTests()
+        {
+            server.Start();
+            Routes.RegisterAll(server);
+            Host.PointSettingsAt(server);
+            Load(Scenes.PreGame);
+        }
+
+        void IDisposable.Dispose()
+        {
+            server.Dispose();
+            Dispose();
+        }
+
+        static void RunFramesUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no answer");
+                PlayerLoop.RunFrame();
+                Thread.Sleep(5);
+            }
+        }
+
+        static User Player(string id)
+        {
+            User user = UnityEngine.Object.FindObjectOfType<User>() ?? new GameObject("User").AddComponent<User>();
+            user.userID = id;
+            return user;
+        }
+
+        // A confirmed order is one the server lists back: the game rewards it and consumes it in the store.
+        [Fact]
+        public void AnOrderCheckConfirmsOnlyAnOrderTheStoreMadePaid()
+        {
+            Player("buyer");
+            new GameObject("IapEventListener").AddComponent<IapEventListener>().Init();
+            GoogleIAB.init("key");
+            var consumed = new List<string>();
+            Action<GooglePurchase> onConsumed = purchase => consumed.Add(purchase.orderId);
+            Action<string> onNotConsumed = consumed.Add;
+            GoogleIABManager.consumePurchaseSucceededEvent += onConsumed;
+            GoogleIABManager.consumePurchaseFailedEvent += onNotConsumed;
+            try
+            {
+                var controller = new IapController();
+                var item = new IapItem { CurType = new IapType("pack_test"), ActionId = "7" };
+                controller.OnBuyComplete(Order("GPA.1234-5678", "pack_test"), item);
+                PlayerLoop.RunFrames(10);
+                Assert.Empty(consumed);
+
+                IapEventListener.PurchaseComplete = order => controller.OnBuyComplete(order, item);
+                GoogleIAB.TestSetNextPurchasePaid("pack_test");
+                GoogleIAB.purchaseProduct("pack_test");
+                RunFramesUntil(() => consumed.Count > 0);
+                Assert.StartsWith("TEST.ORDER.", Assert.Single(consumed));
+            }
+            finally
+            {
+                GoogleIABManager.consumePurchaseSucceededEvent -= onConsumed;
+                GoogleIABManager.consumePurchaseFailedEvent -= onNotConsumed;
+                IapEventListener.PurchaseComplete = null;
+            }
+        }
+
+        [Fact]
+        public void APaidOrderIsListedUntilConsumedAndNotForAnotherProduct()
+        {
+            Player("buyer");
+            GoogleIAB.init("key");
+            var bridge = new NetworkBridge();
+            string listed = null;
+            bridge.GetAllOrdersComplete += answer => listed = answer;
+            var item = new IapItem { CurType = new IapType("pack_listed"), ActionId = "7" };
+            string orderId = null;
+            Action<GooglePurchase> onPaid = purchase => orderId = purchase.orderId;
+            GoogleIABManager.purchaseSucceededEvent += onPaid;
+            try
+            {
+                GoogleIAB.TestSetNextPurchasePaid("pack_listed");
+                GoogleIAB.purchaseProduct("pack_listed");
+                RunFramesUntil(() => orderId != null);
+            }
+            finally { GoogleIABManager.purchaseSucceededEvent -= onPaid; }
+            Func<string, string, string> checkThenList = (order, product) =>
+            {
+                bridge.SendBuyToLocalServer(NetworkBridgeHelper.GetLocalServeyBuyRequestDic(Order(order, product), item));
+                PlayerLoop.RunFrames(2);
+                listed = null;
+                bridge.GetAllOrders(NetworkBridgeHelper.GetAllOrders());
+                RunFramesUntil(() => listed != null);
+                return listed;
+            };
+
+            Assert.DoesNotContain(orderId, checkThenList(orderId, "pack_other"));
+            Assert.Contains(orderId, checkThenList(orderId, "pack_listed"));
+
+            var purchase = new PurchaseData { OrderId = orderId, ProductId = "pack_listed", PurchaseToken = "", DeveloperPayload = "" };
+            bridge.SendConsumeToLocalServer(NetworkBridgeHelper.ConsumeOrders(new[] { new ConsumeData(new OrderData(item), purchase) }));
+            PlayerLoop.RunFrames(2);
+            Assert.DoesNotContain(orderId, checkThenList(orderId, "pack_listed"));
+        }
+
+        static IapOrderItem Order(string orderId, string productId)
+        {
+            return new IapOrderItem(new Dictionary<string, object> { { "orderId", orderId }, { "productId", productId } });
+        }
+
+        [Fact]
+        public void AGiftSentToAFriendIsListedForTheFriendAndTakenOnce()
+        {
+            User user = Player("sender");
+            GiftManager.instance.SendGifts("friend", 28);
+            PlayerLoop.RunFrames(3);
+
+            user.userID = "friend";
+            string listed = null;
+            Action<string> onTake = answer => listed = answer;
+            GiftManager.OnTake += onTake;
+            try
+            {
+                GiftManager.instance.GetGiftsList();
+                RunFramesUntil(() => listed != null);
+                Assert.Equal(new[] { 28 }, GiftManager.instance.LoadGifts().Values);
+
+                GiftManager.instance.GrabGifts();
+                PlayerLoop.RunFrames(3);
+                listed = null;
+                GiftManager.instance.GetGiftsList();
+                RunFramesUntil(() => listed != null);
+                Assert.Empty(GiftManager.instance.LoadGifts());
+            }
+            finally
+            {
+                GiftManager.OnTake -= onTake;
+            }
+        }
+    }
+}
