@@ -43,6 +43,12 @@ namespace Game.Tests
             }
         }
 
+        // Only to wait for a request whose answer the game does not tell anyone.
+        bool Stored(string key)
+        {
+            lock (server.Store) return server.Store.ContainsKey(key);
+        }
+
         static User Player(string id)
         {
             User user = UnityEngine.Object.FindObjectOfType<User>() ?? new GameObject("User").AddComponent<User>();
@@ -67,7 +73,8 @@ namespace Game.Tests
                 var controller = new IapController();
                 var item = new IapItem { CurType = new IapType("pack_test"), ActionId = "7" };
                 controller.OnBuyComplete(Order("GPA.1234-5678", "pack_test"), item);
-                PlayerLoop.RunFrames(10);
+                RunFramesUntil(() => Stored("orders/buyer")); // the controller reported what it consumed
+                PlayerLoop.RunFrames(3); // and heard the answer: it takes the next order
                 Assert.Empty(consumed);
 
                 IapEventListener.PurchaseComplete = order => controller.OnBuyComplete(order, item);
@@ -91,7 +98,10 @@ namespace Game.Tests
             GoogleIAB.init("key");
             var bridge = new NetworkBridge();
             string listed = null;
+            int answers = 0;
             bridge.GetAllOrdersComplete += answer => listed = answer;
+            bridge.BuySendComplete += answer => answers++;
+            bridge.ConsumeFinish += () => answers++;
             var item = new IapItem { CurType = new IapType("pack_listed"), ActionId = "7" };
             string orderId = null;
             Action<GooglePurchase> onPaid = purchase => orderId = purchase.orderId;
@@ -105,8 +115,9 @@ namespace Game.Tests
             finally { GoogleIABManager.purchaseSucceededEvent -= onPaid; }
             Func<string, string, string> checkThenList = (order, product) =>
             {
+                int before = answers;
                 bridge.SendBuyToLocalServer(NetworkBridgeHelper.GetLocalServeyBuyRequestDic(Order(order, product), item));
-                PlayerLoop.RunFrames(2);
+                RunFramesUntil(() => answers > before);
                 listed = null;
                 bridge.GetAllOrders(NetworkBridgeHelper.GetAllOrders());
                 RunFramesUntil(() => listed != null);
@@ -117,8 +128,9 @@ namespace Game.Tests
             Assert.Contains(orderId, checkThenList(orderId, "pack_listed"));
 
             var purchase = new PurchaseData { OrderId = orderId, ProductId = "pack_listed", PurchaseToken = "", DeveloperPayload = "" };
+            int sent = answers;
             bridge.SendConsumeToLocalServer(NetworkBridgeHelper.ConsumeOrders(new[] { new ConsumeData(new OrderData(item), purchase) }));
-            PlayerLoop.RunFrames(2);
+            RunFramesUntil(() => answers > sent);
             Assert.DoesNotContain(orderId, checkThenList(orderId, "pack_listed"));
         }
 
@@ -133,7 +145,7 @@ namespace Game.Tests
             int saved = Stock.instance.GetMaterialCount(3) + 42;
             Stock.instance.Add(3, 42);
             SocialNetworking.instance.StartPushUserDataToServer();
-            PlayerLoop.RunFrames(3);
+            RunFramesUntil(() => Stored("save/saver"));
 
             Stock.instance.Take(3, 42, null);
             SyncManager.instance.LoadAnotherSave("saver");
@@ -151,21 +163,22 @@ namespace Game.Tests
         public void AGiftSentToAFriendIsListedForTheFriendAndTakenOnce()
         {
             User user = Player("sender");
-            GiftManager.instance.SendGifts("friend", 28);
-            PlayerLoop.RunFrames(3);
-
-            user.userID = "friend";
-            string listed = null;
-            Action<string> onTake = answer => listed = answer;
+            string listed = null, sent = null, taken = null;
+            Action<string> onTake = answer => listed = answer, onSend = answer => sent = answer, onGrab = answer => taken = answer;
             GiftManager.OnTake += onTake;
+            GiftManager.OnSend += onSend;
+            GiftManager.OnGrab += onGrab;
             try
             {
+                GiftManager.instance.SendGifts("friend", 28);
+                RunFramesUntil(() => sent != null);
+                user.userID = "friend";
                 GiftManager.instance.GetGiftsList();
                 RunFramesUntil(() => listed != null);
                 Assert.Equal(new[] { 28 }, GiftManager.instance.LoadGifts().Values);
 
                 GiftManager.instance.GrabGifts();
-                PlayerLoop.RunFrames(3);
+                RunFramesUntil(() => taken != null);
                 listed = null;
                 GiftManager.instance.GetGiftsList();
                 RunFramesUntil(() => listed != null);
@@ -174,6 +187,8 @@ namespace Game.Tests
             finally
             {
                 GiftManager.OnTake -= onTake;
+                GiftManager.OnSend -= onSend;
+                GiftManager.OnGrab -= onGrab;
             }
         }
     }

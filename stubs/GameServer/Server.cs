@@ -24,7 +24,7 @@ namespace GameServer
         readonly Dictionary<string, Func<string, byte[]>> files = new Dictionary<string, Func<string, byte[]>>();
         Thread thread;
 
-        /// <summary>What the server keeps between requests (saves, users...), by key.</summary>
+        /// <summary>What the server keeps between requests (saves, users...), by key; locked while a handler runs.</summary>
         public readonly Dictionary<string, string> Store = new Dictionary<string, string>();
         public int Port { get; private set; }
         public string Authority { get { return "127.0.0.1:" + Port; } }
@@ -83,7 +83,7 @@ namespace GameServer
                 Handler handler = null;
                 if (ctr == null && act == null) lock (posts) posts.TryGetValue(request.Url.AbsolutePath, out handler);
                 else lock (routes) if (!routes.TryGetValue(ctr + "/" + act, out handler)) routes.TryGetValue("*/" + act, out handler);
-                if (handler != null) body = Encoding.UTF8.GetBytes(handler(form, this) ?? "");
+                if (handler != null) lock (Store) body = Encoding.UTF8.GetBytes(handler(form, this) ?? "");
                 else Console.Error.WriteLine("GameServer: no route for " + request.Url.AbsolutePath + " ctr=" + ctr + " act=" + act);
             }
             else
