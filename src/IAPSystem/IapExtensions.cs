@@ -79,7 +79,7 @@ namespace IAPSystem
 		{
 			var pattern = @"(.*\.){3}";
 			var withoutPrefix = Regex.Replace(actionName, pattern, string.Empty);
-			var lastPartPattern = @".*\_";
+			var lastPartPattern = @".*_";
 			var withoutCountry = Regex.Replace(withoutPrefix, lastPartPattern, string.Empty);
 
 			return withoutCountry;
