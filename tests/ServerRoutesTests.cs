@@ -68,6 +68,9 @@ namespace Game.Tests
             Action<string> onNotConsumed = consumed.Add;
             GoogleIABManager.consumePurchaseSucceededEvent += onConsumed;
             GoogleIABManager.consumePurchaseFailedEvent += onNotConsumed;
+            var completed = new List<OrderData>();
+            Action<OrderData> onCompleted = completed.Add;
+            SalesManagerBridge.OnIapBuyComplete += onCompleted;
             try
             {
                 var controller = new IapController();
@@ -76,15 +79,18 @@ namespace Game.Tests
                 RunFramesUntil(() => Stored("orders/buyer")); // the controller reported what it consumed
                 PlayerLoop.RunFrames(3); // and heard the answer: it takes the next order
                 Assert.Empty(consumed);
+                Assert.Empty(completed);
 
                 IapEventListener.PurchaseComplete = order => controller.OnBuyComplete(order, item);
                 GoogleIAB.TestSetNextPurchasePaid("pack_test");
                 GoogleIAB.purchaseProduct("pack_test");
                 RunFramesUntil(() => consumed.Count > 0);
                 Assert.StartsWith("TEST.ORDER.", Assert.Single(consumed));
+                RunFramesUntil(() => completed.Count > 0); // the game completes the bought pack
             }
             finally
             {
+                SalesManagerBridge.OnIapBuyComplete -= onCompleted;
                 GoogleIABManager.consumePurchaseSucceededEvent -= onConsumed;
                 GoogleIABManager.consumePurchaseFailedEvent -= onNotConsumed;
                 IapEventListener.PurchaseComplete = null;
