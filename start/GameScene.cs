@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 namespace Start
 {
-    public static class GameScene
+    public static partial class GameScene
     {
         public static void Build(Scene scene)
         {
