@@ -37,6 +37,7 @@ namespace Start
             Add<WorkersController>(managers);
             Add<WorkersManager>(managers);
             Add<TechnoManager>(managers);
+            Add<DuplicateController>(managers);
             Add<SaveManager>(managers);
             Add<NotificationManager>(managers);
             // One group, the top panel, shown in the states with a top (the InterfaceState order).
