@@ -110,6 +110,7 @@ namespace Start
             Transform settings = prefabs[typeof(SettingsWindowUI)].transform;
             settings.GetComponent<SettingsWindowUI>().Set("musicToggle", Add<Toggle>(Ui("Music", settings).gameObject));
             settings.GetComponent<SettingsWindowUI>().Set("soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
+            BankQuestsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
