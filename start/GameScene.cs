@@ -112,6 +112,7 @@ namespace Start
             settings.GetComponent<SettingsWindowUI>().Set("musicToggle", Add<Toggle>(Ui("Music", settings).gameObject));
             settings.GetComponent<SettingsWindowUI>().Set("soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
             StockShopWindows(prefabs);
+            BankQuestsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
