@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
 using LitJson;
 using Start;
 using UnityEngine;
@@ -28,17 +26,6 @@ namespace Game.Tests
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             server.Dispose();
             Dispose();
-        }
-
-        static void RunFramesUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no answer");
-                PlayerLoop.RunFrame();
-                Thread.Sleep(5);
-            }
         }
 
         static Dictionary<string, string> Form(string ctr, string act)

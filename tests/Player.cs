@@ -23,6 +23,18 @@ namespace Game.Tests
             Start.Scenes.RegisterAll();
         }
 
+        /// <summary>Runs frames until done, for an answer that comes over the network (at most 10 s).</summary>
+        protected static void RunFramesUntil(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no answer");
+                PlayerLoop.RunFrame();
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
         protected static void Load(string scene)
         {
             SceneManager.LoadScene(scene);

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
 using IAP.IAPSystem.IAPBridge;
 using IAP.IAPSystem.IAPBridge.NetworkBridge;
 using IAP.IAPSystem.IAPManager;
@@ -30,17 +28,6 @@ namespace Game.Tests
         {
             server.Dispose();
             Dispose();
-        }
-
-        static void RunFramesUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no answer");
-                PlayerLoop.RunFrame();
-                Thread.Sleep(5);
-            }
         }
 
         // Only to wait for a request whose answer the game does not tell anyone.
