@@ -62,5 +62,21 @@ namespace Game.Tests
             Assert.Equal("9.99 USD", Host.Find(Pack + "/Price").GetComponent<TextMeshProUGUI>().text);
             Assert.Equal("4.99 USD", Host.Find("canvas/BankWindow(Clone)/Coins/BankItem(Clone)/Price").GetComponent<TextMeshProUGUI>().text);
         }
+
+        [Fact]
+        public void APackIsGivenOnlyWhenTheStoreReportsItPaid()
+        {
+            OpenTheBanksGems();
+            int gems = Stock.instance.GetMaterialCount(3);
+
+            Host.Command("send " + Pack + " BuyIapWithReward");
+            Host.Command("frames 30");
+            Assert.Equal(gems, Stock.instance.GetMaterialCount(3));
+
+            GoogleIAB.TestSetNextPurchasePaid("10_gems");
+            Host.Command("send " + Pack + " BuyIapWithReward");
+            RunFramesUntil(() => Stock.instance.GetMaterialCount(3) > gems);
+            Assert.Equal(gems + 50, Stock.instance.GetMaterialCount(3));
+        }
     }
 }

@@ -21,6 +21,10 @@ namespace Game.Tests
             PlayerLoop.Reset();
             Application.persistentDataPath = DataPath;
             Start.Scenes.RegisterAll();
+            // The game keeps the stock and the unit pool in plain singletons, one per process: a new
+            // start of the player begins without them.
+            typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>Runs frames until done, for an answer that comes over the network (at most 10 s).</summary>
