@@ -167,11 +167,11 @@ public class QuestWindow : Window, IButtonTip
             objectsToClear.Add(locRewardItem);
         }
 
-        // The list is rebuilt on every show, and only Story quests get missions. An empty list at
-        // close raises the none-missions event.
+        // The list is rebuilt on every show, and only Quest-type quests, the ones QuestManager counts
+        // missions for, get missions. An empty list at close raises the none-missions event.
         locMissions = new List<MissionItem>();
         int locMissionsCount = 0;
-		if (_questsData.GetQuest (id).questtype == QuestsData.Questtype.Story) 
+		if (_questsData.GetQuest (id).questtype == QuestsData.Questtype.Quest) 
 		{
             locMissionsCount = _questsData.GetQuest(id).missions.Length;
 			for (int i = 0; i < locMissionsCount; i++) 

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using SaveManagerNamespace;
+using Start;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class QuestTests : Player
+    {
+        const string Icon = "canvas/TopPanel/Quests/StoryScrollItem(Clone)/QuestsScroolview(Clone)/Content/0";
+        const string Mission = "canvas/QuestWindow(Clone)/Main/Missions/MissionItem(Clone)/";
+
+        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
+
+        static void WorldWithSave(string stock, string quests)
+        {
+            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
+            Lang.PickLanguage();
+            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}").Replace("\"quests\": {}", "\"quests\": {" + quests + "}"));
+            Load("4");
+            Host.Command("frames 30");
+        }
+
+        [Fact]
+        public void TheFirstQuestShowsInTheHudOpensWithItsMissionAndPaysWhenTheStockGetsTheWood()
+        {
+            WorldWithSave("\"2\": 10", "");
+
+            // The HUD lists the new player's first quest; a tap on its icon opens the window.
+            Assert.Equal("2", Host.Find(Icon).GetComponent<QuestScrollItem>().questId);
+            Host.Command("send " + Icon + " Click");
+            Assert.True(WindowManager.instance.IsWindowOpen<QuestWindow>());
+            Assert.Equal("Wood for the camp", Text("canvas/QuestWindow(Clone)/Main/Title"));
+            Assert.Equal("Get 5 wood", Text(Mission + "Description"));
+            Assert.Equal("0/5", Text(Mission + "Count"));
+
+            // Five wood into the stock meet the mission: the quest ends, pays 50 coins, shows the
+            // reward window and opens the next quest.
+            Stock.instance.Add(20, 5);
+            Host.Command("frames 30");
+            Assert.Equal("60", Text("canvas/TopPanel/Coins"));
+            Assert.True(QuestManager.instance.IsQuestPassed(2));
+            Assert.True(QuestManager.instance.openQuests.ContainsKey("3"));
+            Assert.True(WindowManager.instance.IsWindowInQueue<QuestRewardWindow>());
+            Host.Command("send canvas/QuestWindow(Clone) CloseWindow");
+            Host.Command("frames 5");
+            Assert.True(WindowManager.instance.IsWindowOpen<QuestRewardWindow>());
+        }
+    }
+}
