@@ -73,6 +73,10 @@ public class TopPanelUI : MonoBehaviour
     void Start()
     {
         Refresh();
+        // The quest list shows the open quests the save holds (QuestManager refreshes it only when
+        // it opens or finishes a quest).
+        if (questPresenter != null)
+            questPresenter.UpdateQuestScroll();
     }
 
     /// <summary>

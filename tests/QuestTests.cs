@@ -49,5 +49,14 @@ namespace Game.Tests
             Host.Command("frames 5");
             Assert.True(WindowManager.instance.IsWindowOpen<QuestRewardWindow>());
         }
+
+        [Fact]
+        public void AQuestTheSaveHoldsOpenIsListedInTheHudAtLoad()
+        {
+            WorldWithSave("\"2\": 10", "\"2\": {\"finish\": 0, \"1\": 2}");
+            Assert.Equal("2", Host.Find(Icon).GetComponent<QuestScrollItem>().questId);
+            Host.Command("send " + Icon + " Click");
+            Assert.Equal("2/5", Text(Mission + "Count"));
+        }
     }
 }
