@@ -201,7 +201,7 @@ public class QuestWindow1 : Window, IButtonTip
 
         var missionsCount = 0;
 
-        if (_questsData.GetQuest(id).questtype == QuestsData.Questtype.Story)
+        if (_questsData.GetQuest(id).questtype == QuestsData.Questtype.Quest)
         {
             missionsCount = _questsData.GetQuest(id).missions.Length;
             for (int i = 0; i < missionsCount; i++)

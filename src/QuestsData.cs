@@ -72,7 +72,7 @@ public class QuestsData : ScriptableObject
 
     public enum Questtype
     {
-        Quest, Dialog, Secret, Other, Story
+        Quest, Dialog, Secret, Other
     }
 
     [SerializeField]
