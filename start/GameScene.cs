@@ -22,7 +22,7 @@ namespace Start
             // Root order is wake order: LoadManager's Awake, last of the managers, reads what the others
             // hold; the island comes last, so the managers' Start runs before it places its units.
             var managers = new GameObject("Managers");
-            Add<PrefabsManager>(managers, "unitPrefabs", new[] { UnitPrefab("3") });
+            Add<PrefabsManager>(managers, "unitPrefabs", UnitPrefabs());
             Add<UnitsManager>(managers);
             Add<SceneGameData>(managers);
             Add<SpriteManager>(managers);
@@ -63,17 +63,6 @@ namespace Start
             var zones = new IslandZoneManager();
             zones.Set("zoneStructure", new[] { new IslandZoneManager.ZoneStructure { zoneSid = "1", mapId = "1" } });
             Add<Island>(new GameObject("4_1"), "zoneManager", zones);
-        }
-
-        // A unit as its prefab holds it: the unit's script, its place on the grid, a blank sprite.
-        static GameObject UnitPrefab(string sid)
-        {
-            GameObject prefab = PlayerLoop.CreatePrefab(sid);
-            Add<SpriteRenderer>(prefab, "sprite", Sprite.Placeholder(sid));
-            Add<BoxCollider>(prefab);
-            Add<Replace>(prefab);
-            Add<Unit>(prefab, "sid", sid);
-            return prefab;
         }
 
         // The HUD: the canvas windows open under, the top panel with the stock's labels, the quest

@@ -60,10 +60,13 @@ namespace Start
         internal static string Error(int code) { return "{\"error\":" + code + "}"; }
 
         // The bundles the asset host holds: "scriptable" carries the sales data that
-        // AssetBundleLoader.ScriptableDownload hands to ScriptableObjectManager.
+        // AssetBundleLoader.ScriptableDownload hands to ScriptableObjectManager; "units" the unit
+        // prefabs that AssetBundleLoader.AddToPrefabsManager loads by sid.
         static readonly Dictionary<string, Dictionary<string, byte[]>> Bundles = new Dictionary<string, Dictionary<string, byte[]>>
         {
             ["scriptable"] = new Dictionary<string, byte[]> { ["SalesData.asset"] = Asset("SalesData", "Data/SalesData.json") },
+            // "units": the unit prefabs the host registers under their sids (GameScene.UnitSids).
+            ["units"] = GameScene.UnitSids().ToDictionary(sid => sid + ".prefab", sid => new byte[0]),
         };
 
         // A ScriptableObject asset: the game's data file with the class it is made of.
