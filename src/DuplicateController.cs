@@ -86,6 +86,7 @@ public class DuplicateController : MonoBehaviour
 		go.transform.localPosition = Island.ConvertToUnityDimention(replace.positionInGrid);
 		replace.fromShop = fromShop;
 		replace.isStart = fromShop;
+		replace.priceSid = priceSid;
 		replace.priceCount = priceCount;
 		return go;
 	}

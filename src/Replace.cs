@@ -23,6 +23,8 @@ public class Replace : MonoBehaviour
 	public bool duplicatedDecor;
 	/// <summary>Walks over the cells: it marks them without making walls.</summary>
 	public bool isWalker;
+	/// <summary>What a unit from the shop costs: priceCount of the material priceSid, taken when it is put down.</summary>
+	public int priceSid;
 	public int priceCount;
 	public string oldSortingLayerName;
 
@@ -166,6 +168,9 @@ public class Replace : MonoBehaviour
 				return;
 			positionInGrid = positionBeforePick;
 		}
+		// A bought unit is paid for as it is put down; without the price it stays up.
+		if (fromShop && priceCount > 0 && !Stock.instance.Take(priceSid, priceCount))
+			return;
 		isUp = false;
 		if (RaycastThrow.Instance.activeUnitForReplace == gameObject)
 			RaycastThrow.Instance.activeUnitForReplace = null;

@@ -80,6 +80,11 @@ public class WorldManager : MonoBehaviour
         if (friendWorld)
             return;
 
+        // New units take the ids after the highest one the world and its saved changes hold.
+        foreach (var island in unitData.Values)
+            foreach (string id in island.Keys)
+                KeepHighestId(user, id);
+
         user.openZones.Clear();
         JsonData zones = SceneGameData.instance.userJsonFile.Keys.Contains("openZones") ? SceneGameData.instance.userJsonFile["openZones"] : null;
         if (zones != null && zones.IsArray)
@@ -100,9 +105,17 @@ public class WorldManager : MonoBehaviour
                 foreach (var unit in island.Value)
                 {
                     helper.AddToCurrentChanges(island.Key, unit.Key, unit.Value);
+                    KeepHighestId(user, unit.Key);
                 }
             }
         }
+    }
+
+    private static void KeepHighestId(UserController user, string id)
+    {
+        long value;
+        if (long.TryParse(id, out value) && value > user.id)
+            user.id = value;
     }
 
     private void ReadWorld(JsonData world)
