@@ -18,12 +18,10 @@ namespace Game.Tests
                 SalesManager.SalesDataReady = false;
 
                 Load(Scenes.PreGame);
-                PlayerLoop.RunFrames(30);
+                RunFramesUntil(() => AssetBundleLoader.instance.IsBundlesLoaded && SalesManager.SalesDataReady);
 
                 Assert.True(UnixTime.instance.IsTimeGet);
-                Assert.True(AssetBundleLoader.instance.IsBundlesLoaded);
                 Assert.True(AssetBundleLoader.instance.ContainsInbundles("80"));   // the shop's chest, in the "units" bundle
-                Assert.True(SalesManager.SalesDataReady);
                 Assert.Equal("4", PrefsManager.GetObj(PrefsTypes.LastSceneName));
                 Assert.False(PlayerPrefs.HasKey("FirstStart"));
 
