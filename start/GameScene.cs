@@ -113,6 +113,7 @@ namespace Start
             settings.GetComponent<SettingsWindowUI>().Set("soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
             StockShopWindows(prefabs);
             BankQuestsPrefabs(prefabs);
+            CommonWindows(prefabs);
             return prefabs.Values.ToList();
         }
 

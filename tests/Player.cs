@@ -20,6 +20,8 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             Application.persistentDataPath = DataPath;
+            // The stock is a plain singleton that lives as long as the process, as a player's run.
+            typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Start.Scenes.RegisterAll();
         }
 
