@@ -1,6 +1,6 @@
 // The common windows' prefabs in the game scene "4", as their prefab assets hold them: the message
 // window, the wait window, the level-up window with its reward rows, the daily bonus window (and the
-// scene's EverydayBonusManager that opens it) and the material tip window.
+// scene's EverydayBonusManager that opens it), the material tip window and ToolTipManager's tooltip.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,6 +50,9 @@ namespace Start
             bonus.GetComponent<EverydayBonusWindow>().Set("bonusWindow", panel.gameObject).Set("dayItems", items)
                 .Set("takenMarks", taken).Set("todayShines", shines).Set("titleLabel", Label(panel, "Title"));
 
+            // The tooltips that reward icons show through ToolTipManager (a scene object).
+            Add<ToolTipManager>(new GameObject("ToolTipManager"), "toolTipPrefab", ToolTipPrefab());
+
             // The material tip window (NGUI widgets).
             Transform tips = prefabs[typeof(TipsWindow)].transform;
             tips.GetComponent<TipsWindow>().Set("sprite", Add<UI2DSprite>(Ui("Icon", tips).gameObject))
@@ -64,6 +67,17 @@ namespace Start
             Add<RewardItem>(item, "Icon", Add<Image>(Ui("Icon", item.transform).gameObject), "Label", Label(item.transform, "Count"));
             Add<TipCollider>(item);
             return item;
+        }
+
+        // A tooltip: its title and text labels, its background, and the fade and growth it ends with.
+        static GameObject ToolTipPrefab()
+        {
+            GameObject tip = PlayerLoop.CreatePrefab("ToolTip");
+            Add<TweenAlpha>(tip);
+            Add<TweenScale>(tip);
+            Add<ToolTipWindow>(tip, "labelText", Add<UILabel>(Ui("Text", tip.transform).gameObject),
+                "titleText", Add<UILabel>(Ui("Title", tip.transform).gameObject), "background", Add<UISprite>(Ui("Background", tip.transform).gameObject));
+            return tip;
         }
 
         // An offer in the HUD's sales list: its button, picture and time left.
