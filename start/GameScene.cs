@@ -103,6 +103,7 @@ namespace Start
             StockShopWindows(prefabs);
             BankQuestsPrefabs(prefabs);
             QuestsPrefabs(prefabs);
+            CommonWindows(prefabs);
             return prefabs.Values.ToList();
         }
 

@@ -25,6 +25,9 @@ namespace Game.Tests
             // start of the player begins without them.
             typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The language the loader picks at its start (the device's), for tests that open the game scene directly.
+            Application.systemLanguage = SystemLanguage.English;
+            Lang.PickLanguage();
         }
 
         /// <summary>Runs frames until done, for an answer that comes over the network (at most 10 s).</summary>
