@@ -12,13 +12,13 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's unit "3" and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the world's units "3" and "60" (a production building) and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3" }.Concat(sold).Distinct().ToArray();
+            return new[] { "3", "60" }.Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()
@@ -38,7 +38,9 @@ namespace Start
             Add<SpriteRenderer>(prefab, "sprite", Sprite.Placeholder(sid));
             Add<BoxCollider>(prefab);
             Add<Replace>(prefab);
-            Add<Unit>(prefab, "sid", sid);
+            // A "building" in the storage list produces from its recipes.
+            if (sid == "60") Add<Building>(prefab, "sid", sid);
+            else Add<Unit>(prefab, "sid", sid);
             return prefab;
         }
     }

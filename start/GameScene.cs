@@ -101,6 +101,7 @@ namespace Start
             settings.GetComponent<SettingsWindowUI>().Set("musicToggle", Add<Toggle>(Ui("Music", settings).gameObject));
             settings.GetComponent<SettingsWindowUI>().Set("soundToggle", Add<Toggle>(Ui("Sound", settings).gameObject));
             StockShopWindows(prefabs);
+            ProductionPrefabs(prefabs);
             BankQuestsPrefabs(prefabs);
             QuestsPrefabs(prefabs);
             CommonWindows(prefabs);
