@@ -105,6 +105,7 @@ namespace Start
             BankQuestsPrefabs(prefabs);
             QuestsPrefabs(prefabs);
             CommonWindows(prefabs);
+            AchievementsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
