@@ -106,6 +106,7 @@ namespace Start
             QuestsPrefabs(prefabs);
             CommonWindows(prefabs);
             StockSellPrefabs(prefabs);
+            AchievementsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
