@@ -123,6 +123,8 @@ public class ProductionWindow : Window, IButtonTip
         unit.unitState = Unit.UnitState.Product;
         if (unit.replace != null && unit.replace.unitIsland != null)
             WorldManager.instance.UpdateUnit(unit.replace.unitIsland.name, unit);
+        // The start is reported like the finish (Building.Update), so the reminder is set.
+        unit.Push(EventDrivenCore.PushTriggers.StartProduct);
     }
 
     public override void CloseWindow(bool CascadeClose = false)

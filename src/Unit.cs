@@ -318,10 +318,11 @@ public class Unit : MonoBehaviour, IEventDrivenUnit
 		return Math.Max(0, unitData.crafted - UnixTime.instance.GetNowTime());
 	}
 
-	/// <summary>Seconds left on the recipe in work; 0 when nothing is crafted.</summary>
+	/// <summary>Seconds left on the recipe in work; 0 when nothing is crafted (crafted 0; a recipe's
+	/// id may be 0).</summary>
 	public int GetLeftTimeForCurrentRecipe()
 	{
-		if (unitData == null || unitData.craftformula == 0)
+		if (unitData == null || unitData.crafted == 0)
 			return 0;
 		return Math.Max(0, unitData.crafted - UnixTime.instance.GetNowTime());
 	}

@@ -61,7 +61,8 @@ namespace PushNotifications
 			if (working.Count > 0)
 			{
 				working.Sort(notType.GetComparer());
-				model.AddBestTime(working[0].crafted);
+				// crafted is on the server's clock; StartPushesData subtracts the device's clock.
+				model.AddBestTime(UnixTime.instance.GetNowTimeLocal() + working[0].crafted - UnixTime.instance.GetNowTime());
 			}
 
 			PrefsManager.SetObj(PrefsTypes.PushData, JsonConvert.SerializeObject(PushesScenesData.GetInstance().AllPushesList));
