@@ -61,7 +61,7 @@ namespace Start
 
             // The new player's island: its map is Resources/Islands/4_1; one zone, map id 1.
             var zones = new IslandZoneManager();
-            zones.Set("zoneStructure", new[] { new IslandZoneManager.ZoneStructure { zoneSid = "1", mapId = "1" } });
+            zones.Set("zoneStructure", IslandZones());
             Add<Island>(new GameObject("4_1"), "zoneManager", zones);
         }
 
@@ -107,6 +107,7 @@ namespace Start
             CommonWindows(prefabs);
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
+            ZonesPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

@@ -75,8 +75,8 @@ namespace Start
 
         /// <summary>
         /// A tap on the object: a UI object gets the event system's press and click (its button's
-        /// handlers run), an NGUI widget gets UICamera's press and click, a world object gets a mouse
-        /// press and release at its screen position, so the game's own input code picks it.
+        /// handlers run), an NGUI widget gets UICamera's press and click, a world object gets a finger
+        /// put down and lifted at its screen position (a touch that also presses and releases the mouse), so the game's own input code picks it.
         /// </summary>
         public static void Tap(GameObject target)
         {
@@ -86,9 +86,10 @@ namespace Start
             {
                 Camera camera = Camera.main;
                 Vector3 point = camera != null ? camera.WorldToScreenPoint(target.transform.position) : target.transform.position;
-                Input.SetMouse(point, true);
+                // A finger on the screen, which also drives mouse button 0.
+                Input.SetTouches(point);
                 PlayerLoop.RunFrame();
-                Input.SetMouse(point, false);
+                Input.SetTouches();
             }
             PlayerLoop.RunFrame();
         }

@@ -25,6 +25,8 @@ namespace Game.Tests
             // start of the player begins without them.
             typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The statistics collector of a scene "4" listens to the tutorial's end on a static event: a new start begins without those listeners.
+            typeof(TutorialController).GetField("TutorialComplete", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();
