@@ -59,7 +59,7 @@ namespace Start
             Add<CameraScale>(camera);
             Add<RaycastThrow>(camera);
 
-            // The new player's island: its map is Resources/Islands/4_1; one zone, map id 1.
+            // The new player's island: its map is Resources/Islands/4_1; its zones are in GameScene.Zones.cs.
             var zones = new IslandZoneManager();
             zones.Set("zoneStructure", IslandZones());
             Add<Island>(new GameObject("4_1"), "zoneManager", zones);
