@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using SaveManagerNamespace;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -18,9 +15,7 @@ namespace Game.Tests
         public void TheHudOpensTheAchievementsAndTheWoodAchievementPaysOnceWhenTheStockCountsTen()
         {
             // A save that holds the wood achievement's progress (stage 0, 4 counted) lists it first.
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            Lang.PickLanguage();
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"achivements\": {}", "\"achivements\": {\"2\": {\"stage\": 0, \"count\": 4}}"));
+            UseSave(NewPlayersSave.Replace("\"achivements\": {}", "\"achivements\": {\"2\": {\"stage\": 0, \"count\": 4}}"));
             Load("4");
             Host.Command("frames 30");
 

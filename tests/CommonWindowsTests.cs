@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using SaveManagerNamespace;
 using Start;
 using TMPro;

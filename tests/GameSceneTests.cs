@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using SaveManagerNamespace;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -14,32 +10,25 @@ namespace Game.Tests
         [Fact]
         public void TheWorldSceneLoadsItsUnitsShowsTheStockAndOpensAWindow()
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 5, \"2\": 150, \"3\": 7}"));
-            var errors = new List<string>();
-            Application.LogCallback collect = (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
-            Application.logMessageReceived += collect;
-            try
-            {
-                Load("4");
-                Host.Command("frames 30");
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 5, \"2\": 150, \"3\": 7}"));
+            var errors = CollectErrors();
+            Load("4");
+            Host.Command("frames 30");
 
-                Unit unit = Host.Find("4_1").GetComponentInChildren<Unit>();
-                Assert.Equal("3", unit.sid);
-                Assert.Same(unit, UnitPool.Instance.GetUnit(1));
-                Assert.True(Host.Find("canvas/TopPanel").activeInHierarchy);
-                Assert.Equal("150", Host.Find("canvas/TopPanel/Coins").GetComponent<TextMeshProUGUI>().text);
-                Assert.Equal("7", Host.Find("canvas/TopPanel/Gems").GetComponent<TextMeshProUGUI>().text);
+            Unit unit = Host.Find("4_1").GetComponentInChildren<Unit>();
+            Assert.Equal("3", unit.sid);
+            Assert.Same(unit, UnitPool.Instance.GetUnit(1));
+            Assert.True(Host.Find("canvas/TopPanel").activeInHierarchy);
+            Assert.Equal("150", Host.Find("canvas/TopPanel/Coins").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("7", Host.Find("canvas/TopPanel/Gems").GetComponent<TextMeshProUGUI>().text);
 
-                Host.Command("click canvas/TopPanel/SettingsButton");
-                Assert.True(WindowManager.instance.IsWindowOpen<SettingsWindowUI>());
+            Host.Command("click canvas/TopPanel/SettingsButton");
+            Assert.True(WindowManager.instance.IsWindowOpen<SettingsWindowUI>());
 
-                // Three minutes on, EnergyManager adds one energy (sid 7), which is not an energy pack.
-                Host.Command("frames 5420");
-                Assert.Equal("1/25", Host.Find("canvas/TopPanel/Energy").GetComponent<TextMeshProUGUI>().text);
-                Assert.Empty(errors);
-            }
-            finally { Application.logMessageReceived -= collect; }
+            // Three minutes on, EnergyManager adds one energy (sid 7), which is not an energy pack.
+            Host.Command("frames 5420");
+            Assert.Equal("1/25", Host.Find("canvas/TopPanel/Energy").GetComponent<TextMeshProUGUI>().text);
+            Assert.Empty(errors);
         }
     }
 }

@@ -87,8 +87,29 @@ namespace Game.Tests
             PlayerLoop.RunFrame();
         }
 
+        /// <summary>The new player's save as the game ships it (src/Resources/DefaultSaveData/Save.json).</summary>
+        protected static string NewPlayersSave
+        {
+            get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json")); }
+        }
+
+        /// <summary>The save the game loads at its next scene load.</summary>
+        protected static void UseSave(string save) { PrefsManager.SetObj(PrefsTypes.User, save); }
+
+        /// <summary>The errors and exceptions the game logs from now until the test ends.</summary>
+        protected List<string> CollectErrors()
+        {
+            var errors = new List<string>();
+            collect = (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += collect;
+            return errors;
+        }
+
+        Application.LogCallback collect;
+
         public void Dispose()
         {
+            if (collect != null) Application.logMessageReceived -= collect;
             PlayerLoop.Reset();
             if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
         }

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using SaveManagerNamespace;
 using Start;
 using Xunit;
 
@@ -11,8 +8,7 @@ namespace Game.Tests
         [Fact]
         public void TheBuildingProducesItsRecipeAndATapCollectsIt()
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
             Load("4");
             Host.Command("frames 30");
 

@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
 using Area730.Notifications;
-using SaveManagerNamespace;
 using Start;
 using Xunit;
 
@@ -13,8 +10,7 @@ namespace Game.Tests
         [Fact]
         public void LeavingWhileTheSawmillWorksLeavesAReminderForWhenItsProductIsReady()
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
             // Crafts shorter than 30 minutes get no reminder: the sawmill's recipe takes an hour here.
             CraftingData.CraftData craft = DataUtility.craftingdata.GetCrafting(0);
             int time = craft.time;

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using SaveManagerNamespace;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -17,9 +14,7 @@ namespace Game.Tests
 
         static void WorldWithSave(string stock, string quests)
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            Lang.PickLanguage();
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}").Replace("\"quests\": {}", "\"quests\": {" + quests + "}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}").Replace("\"quests\": {}", "\"quests\": {" + quests + "}"));
             Load("4");
             Host.Command("frames 30");
         }

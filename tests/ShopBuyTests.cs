@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using SaveManagerNamespace;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -18,8 +15,7 @@ namespace Game.Tests
         [Fact]
         public void ABoughtChestIsPaidWhenPutDownAndStaysAfterASaveAndAStart()
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"2\": 150}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"2\": 150}"));
             Load("4");
             Host.Command("frames 30");
 

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using SaveManagerNamespace;
 using Start;
 using TMPro;
 using Xunit;
@@ -11,8 +8,7 @@ namespace Game.Tests
     {
         static void WorldWithStock(string stock)
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
             Load("4");
             Host.Command("frames 30");
         }

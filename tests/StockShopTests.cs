@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using SaveManagerNamespace;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -14,9 +11,7 @@ namespace Game.Tests
     {
         static void WorldWithStock(string stock)
         {
-            string save = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json"));
-            Lang.PickLanguage();
-            PrefsManager.SetObj(PrefsTypes.User, save.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
             Load("4");
             Host.Command("frames 30");
         }
