@@ -33,8 +33,7 @@ namespace Start
 
         static GameObject BankItemPrefab()
         {
-            GameObject item = PlayerLoop.CreatePrefab("BankItem");
-            item.AddComponent<RectTransform>();
+            GameObject item = UiPrefab("BankItem");
             Transform t = item.transform, old = Ui("OldCurrency", t), bestDeal = Ui("BestDeal", t);
             BankItem row = Add<BankItem>(item, "titleLabel", Label(t, "Title"), "priceLabel", Label(t, "Price"), "countLabel", Label(t, "Count"),
                 "sprite", Add<Image>(Ui("Preview", t).gameObject), "currencySprite", Add<Image>(Ui("Currency", t).gameObject),

@@ -62,8 +62,7 @@ namespace Start
         // A reward row: its icon and count, and the tip its tap shows.
         static GameObject LevelUpItemPrefab()
         {
-            GameObject item = PlayerLoop.CreatePrefab("LevelUpItem");
-            item.AddComponent<RectTransform>();
+            GameObject item = UiPrefab("LevelUpItem");
             Add<RewardItem>(item, "Icon", Add<Image>(Ui("Icon", item.transform).gameObject), "Label", Label(item.transform, "Count"));
             Add<TipCollider>(item);
             return item;
@@ -83,8 +82,7 @@ namespace Start
         // An offer in the HUD's sales list: its button, picture and time left.
         static GameObject SaleScrollItemPrefab()
         {
-            GameObject item = PlayerLoop.CreatePrefab("SaleScrollItem");
-            item.AddComponent<RectTransform>();
+            GameObject item = UiPrefab("SaleScrollItem");
             Add<Button>(item);
             Add<SaleScrollItem>(item, "icon", Add<Image>(Ui("Icon", item.transform).gameObject), "timerLabel", Label(item.transform, "Timer"));
             return item;

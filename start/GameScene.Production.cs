@@ -15,8 +15,7 @@ namespace Start
         {
             Transform window = prefabs[typeof(ProductionWindow)].transform;
 
-            GameObject tile = PlayerLoop.CreatePrefab("ProductItem");
-            tile.AddComponent<RectTransform>();
+            GameObject tile = UiPrefab("ProductItem");
             Add<Image>(tile);
             Add<ProductItemUI>(tile, "button", Add<Button>(tile), "_tween", Add<TweenScale>(tile),
                 "image", Add<Image>(Ui("Icon", tile.transform).gameObject), "Arrow", Ui("Arrow", tile.transform).gameObject,

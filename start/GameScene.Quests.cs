@@ -61,13 +61,6 @@ namespace Start
                 .Set("titleLabel", Label(box, "Title")).Set("questNameLabel", Label(box, "QuestName")).Set("goodLabel", Label(box, "Good"));
         }
 
-        static GameObject UiPrefab(string name)
-        {
-            GameObject prefab = PlayerLoop.CreatePrefab(name);
-            prefab.AddComponent<RectTransform>();
-            return prefab;
-        }
-
         static GameObject RewardItemPrefab()
         {
             GameObject item = UiPrefab("RewardItem");

@@ -29,11 +29,9 @@ namespace Start
             // The shop: the section tabs' toggle group and grid, a tab prefab and an item prefab (a
             // button with its icon and price).
             Transform shop = prefabs[typeof(UIShopWindow)].transform;
-            GameObject tab = PlayerLoop.CreatePrefab("ShopSection");
-            tab.AddComponent<RectTransform>();
+            GameObject tab = UiPrefab("ShopSection");
             Add<UIShopTypeButton>(tab, "toggle", Add<Toggle>(tab), "typeimage", Add<Image>(Ui("Icon", tab.transform).gameObject));
-            GameObject item = PlayerLoop.CreatePrefab("ShopItem");
-            item.AddComponent<RectTransform>();
+            GameObject item = UiPrefab("ShopItem");
             Add<Image>(item);
             Add<Button>(item);
             Label(item.transform, "Price");

@@ -41,8 +41,7 @@ namespace Start
 
         static void ZonesPrefabs(Dictionary<Type, GameObject> prefabs)
         {
-            GameObject row = PlayerLoop.CreatePrefab("ZoneItem");
-            row.AddComponent<RectTransform>();
+            GameObject row = UiPrefab("ZoneItem");
             Add<ConstructionItem>(row, "icon", Add<Image>(Ui("Icon", row.transform).gameObject), "countLabel", Label(row.transform, "Count"),
                 "findButton", Ui("Find", row.transform).gameObject);
 

@@ -111,10 +111,17 @@ namespace Start
             return prefabs.Values.ToList();
         }
 
+        /// <summary>A UI prefab: a RectTransform, in no scene.</summary>
+        static GameObject UiPrefab(string name)
+        {
+            GameObject prefab = PlayerLoop.CreatePrefab(name);
+            prefab.AddComponent<RectTransform>();
+            return prefab;
+        }
+
         static GameObject WindowPrefab(Type window)
         {
-            GameObject prefab = PlayerLoop.CreatePrefab(window.Name);
-            prefab.AddComponent<RectTransform>();
+            GameObject prefab = UiPrefab(window.Name);
             prefab.SetActive(false);
             Fill(prefab.AddComponent(window));
             return prefab;
