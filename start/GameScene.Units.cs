@@ -1,6 +1,7 @@
 // The unit prefabs of scene "4": the unit the new player's world holds and one for each item the
 // shop sells. The scene's PrefabsManager holds them, and they are registered under their sids, the
-// names the asset host's "units" bundle lists them by (AssetBundleLoader loads a sid's bundle).
+// names the asset host's "units" bundle lists them by (AssetBundleLoader loads a sid's bundle). Each
+// prefab carries the game's class for its kind, which the storage list's type names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,10 +39,33 @@ namespace Start
             Add<SpriteRenderer>(prefab, "sprite", Sprite.Placeholder(sid));
             Add<BoxCollider>(prefab);
             Add<Replace>(prefab);
-            // A "building" in the storage list produces from its recipes.
-            if (sid == "60") Add<Building>(prefab, "sid", sid);
-            else Add<Unit>(prefab, "sid", sid);
+            Type kind;
+            if (!UnitKinds.TryGetValue(StorageType(sid), out kind)) kind = typeof(Unit);
+            Fill((Unit)prefab.AddComponent(kind)).sid = sid;
             return prefab;
+        }
+
+        /// <summary>The game's unit class for each storage type, under the names the code gives the kinds.</summary>
+        static readonly Dictionary<string, Type> UnitKinds = new Dictionary<string, Type>
+        {
+            { "field", typeof(FieldTile) }, { "animal", typeof(Animal) }, { "feeder", typeof(Feeder) },
+            { "megafield", typeof(MegaField) }, { "golden", typeof(Golden) }, { "walkgolden", typeof(WalkenGolden) },
+            { "Resource", typeof(Resource) }, { "Mining", typeof(Mining) }, { "fish", typeof(Fish) },
+            { "foodplant", typeof(FoodPlant) }, { "decor", typeof(TileDecor) }, { "building", typeof(Building) },
+            { "Lantern", typeof(Lantern) }, { "instance", typeof(Instance) }, { "oracle", typeof(Oracle) },
+            { "pharmacy", typeof(Pharmacy) }, { "hero", typeof(Hero) }, { "wigwam", typeof(Wigwam) },
+            { "twigwam", typeof(WigwamTraveler) }, { "Castle", typeof(Castle) }, { "floors", typeof(Floors) },
+            { "mfloors", typeof(MFloors) }, { "techno", typeof(Assets.scripts.City.Techno) }, { "slave", typeof(Slave) },
+        };
+
+        static JObject storage;
+
+        /// <summary>A sid's type in the storage list (src/Resources/Data/StorageList.json).</summary>
+        static string StorageType(string sid)
+        {
+            storage = storage ?? JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "StorageList.json")));
+            JToken row = storage["sidsdobj"].FirstOrDefault(r => (string)r["sid"] == sid);
+            return row == null ? "" : (string)row["type"];
         }
     }
 }

@@ -128,6 +128,11 @@ namespace Start
             var components = go.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name);
             sb.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? "" : " (inactive)");
             if (components.Any()) sb.Append(" [").Append(string.Join(", ", components)).Append(']');
+            // What the screen shows: the object's text (TextMesh Pro or an NGUI label; uGUI's Text keeps none).
+            TMPro.TMP_Text tmp = go.GetComponent<TMPro.TMP_Text>();
+            UILabel label = go.GetComponent<UILabel>();
+            string text = tmp != null ? tmp.text : label != null ? label.text : null;
+            if (!string.IsNullOrEmpty(text)) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
             sb.AppendLine();
             foreach (Transform child in t) Write(sb, child, depth + 1);
         }
