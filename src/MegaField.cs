@@ -131,7 +131,7 @@ public class MegaField : Unit,IProduct
             GuestClicked();
             return;
         }
-        if (unitState == Unit.UnitState.NeedCollect)
+        if (needCollect)
         {
             Collect(false);
         }
@@ -226,7 +226,7 @@ public class MegaField : Unit,IProduct
         crafted = nowTime + int.Parse(GameData.instance.jsonData["storage"][paramsString]["duration"].ToString());
         ParticleManager.instance.GenerateParticle(ParticleType.LightAir, this.transform);
         QuestManager.instance.CheckAction(type, "crafting", paramsString, 0.5f, 1);
-        StartWork(0, crafted, paramsString);
+        StartWork(capacity, crafted, paramsString);
     }
 
 
@@ -322,7 +322,7 @@ public class MegaField : Unit,IProduct
             }
             productTime--;
         }
-        Product(0, 0);
+        else EndCycle();
     }
 
 
@@ -368,6 +368,7 @@ public class MegaField : Unit,IProduct
     /// </summary>
     public override void Collect(bool isConstruct)
     {
+        needCollect = false;
         if (!isConstruct)
         {
             foreach (KeyValuePair<int, int> keyValuePair in outSidAndCount)
@@ -398,7 +399,6 @@ public class MegaField : Unit,IProduct
         animator.SetTrigger("Collect");
         // This is the field's own sid, not the output id from the loop above.
         QuestManager.instance.CheckAction(type, "storage", sid, 0.5f, 1);
-        needCollect = false;
         // Formula "0" and crafted 0 make a later StartWork return early, so a collected field
         // never restarts on reload.
         formulaId[0] = "0";

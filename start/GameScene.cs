@@ -46,6 +46,7 @@ namespace Start
                 "Interfacestates", new[] { true, true, true, true, false, false, true }.Select(show => new InterFaceState { ShowGroup = new[] { show } }).ToArray());
             Add<WindowManager>(managers, "UIroot", canvas.gameObject, "windowsPrefabs", WindowPrefabs());
             Add<LoadManager>(managers);
+            FarmScene(managers);
 
             var sound = new GameObject("SoundManager");
             Add<AudioNames>(sound);
@@ -108,6 +109,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            AnimalsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

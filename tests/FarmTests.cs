@@ -1,0 +1,101 @@
+using Start;
+using TMPro;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FarmTests : Player
+    {
+        static void WorldWithStock(string stock)
+        {
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, " + stock + "}"));
+            // The clock with its Timer, which the loader scene leaves to the game scene.
+            Assert.NotNull(UnixTime.instance);
+            Load("4");
+            Host.Command("frames 30");
+        }
+
+        [Fact]
+        public void TheAnimalIsFedWaitsAndIsGathered()
+        {
+            WorldWithStock("\"251\": 2");
+            var errors = CollectErrors();
+            var cow = Host.Find("4_1/250(Clone)").GetComponent<Animal>();
+            // A double tap feeds: one grass for two milk in 60 s.
+            Host.Command("click 4_1/250(Clone)");
+            Host.Command("click 4_1/250(Clone)");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(251));
+            Assert.Equal(Unit.UnitState.Product, cow.unitState);
+            Host.Command("frames 1750");
+            Assert.Equal(Unit.UnitState.Product, cow.unitState);
+            Host.Command("frames 100");
+            Assert.Equal(Unit.UnitState.NeedCollect, cow.unitState);
+            Host.Command("click 4_1/250(Clone)");
+            Host.Command("click 4_1/250(Clone)");
+            Assert.Equal(2, Stock.instance.GetMaterialCount(252));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(251));
+            Assert.Equal(2, cow.capacity);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void TheFeederTakesItsBaitAndTheFishBringsTheCatch()
+        {
+            WorldWithStock("\"20\": 1");
+            var errors = CollectErrors();
+            var feeder = Host.Find("4_1/253(Clone)").GetComponent<Feeder>();
+            Host.Command("click 4_1/253(Clone)");
+            Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
+            Assert.Equal("Stone", Host.Find("canvas/FeederWindow(Clone)/Recipe/Title").GetComponent<TextMeshProUGUI>().text);
+            Host.Command("send canvas/FeederWindow(Clone) Click");
+            Assert.False(WindowManager.instance.IsWindowOpen<FeederWindow>());
+            Assert.Equal(0, Stock.instance.GetMaterialCount(20));
+            Assert.Equal(Unit.UnitState.Product, feeder.unitState);
+            // After 60 s the fish swims in with the catch.
+            Host.Command("frames 1850");
+            Assert.Equal(Unit.UnitState.WaitToCollect, feeder.unitState);
+            Host.Command("frames 300");
+            Assert.Equal(Unit.UnitState.NeedCollect, feeder.unitState);
+            Host.Command("click 4_1/253(Clone)");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(21));
+            Assert.Equal(2, feeder.capacity);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void FeedingTheFeederWithoutItsBaitShowsTheMissingMaterialMessage()
+        {
+            WorldWithStock("\"2\": 5");
+            Host.Command("click 4_1/253(Clone)");
+            Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
+            Host.Command("send canvas/FeederWindow(Clone) Click");
+            // The message waits behind the feeder's window, which stays open.
+            Assert.True(WindowManager.instance.IsWindowInQueue<NeedResWindow>());
+            Host.Command("send canvas/FeederWindow(Clone) CloseWithSound");
+            Host.Command("frames 5");
+            Assert.Equal("Not enough Wood.", Host.Find("canvas/NeedResWindow(Clone)/Message").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Unit.UnitState.Empty, Host.Find("4_1/253(Clone)").GetComponent<Feeder>().unitState);
+        }
+
+        [Fact]
+        public void TheMegaFieldIsPlantedGrowsAndIsHarvested()
+        {
+            WorldWithStock("\"2\": 15");
+            var errors = CollectErrors();
+            var field = Host.Find("4_1/254(Clone)").GetComponent<MegaField>();
+            Host.Command("click 4_1/254(Clone)");
+            // Its one recipe: wheat for 10 coins in 60 s; the field of 4 cells gives 4.
+            Host.Command("click canvas/MegaFieldWindow(Clone)/Grid/MegaFieldItem(Clone)");
+            Assert.Equal(5, Stock.instance.GetMaterialCount(2));
+            Assert.True(field.cantClick);
+            Host.Command("frames 1700");
+            Assert.False(field.needCollect);
+            Host.Command("frames 150");
+            Assert.True(field.needCollect);
+            Host.Command("click 4_1/254(Clone)");
+            Assert.Equal(4, Stock.instance.GetMaterialCount(40));
+            Assert.False(field.needCollect);
+            Assert.Empty(errors);
+        }
+    }
+}
