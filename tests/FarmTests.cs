@@ -18,13 +18,13 @@ namespace Game.Tests
         [Fact]
         public void TheAnimalIsFedWaitsAndIsGathered()
         {
-            WorldWithStock("\"251\": 2");
+            WorldWithStock("\"40\": 2");
             var errors = CollectErrors();
             var cow = Host.Find("4_1/250(Clone)").GetComponent<Animal>();
-            // A double tap feeds: one grass for two milk in 60 s.
+            // A double tap feeds: one wheat for two milk in 60 s.
             Host.Command("click 4_1/250(Clone)");
             Host.Command("click 4_1/250(Clone)");
-            Assert.Equal(1, Stock.instance.GetMaterialCount(251));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(40));
             Assert.Equal(Unit.UnitState.Product, cow.unitState);
             Host.Command("frames 1750");
             Assert.Equal(Unit.UnitState.Product, cow.unitState);
@@ -33,7 +33,7 @@ namespace Game.Tests
             Host.Command("click 4_1/250(Clone)");
             Host.Command("click 4_1/250(Clone)");
             Assert.Equal(2, Stock.instance.GetMaterialCount(252));
-            Assert.Equal(1, Stock.instance.GetMaterialCount(251));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(40));
             Assert.Equal(2, cow.capacity);
             Assert.Empty(errors);
         }
@@ -44,6 +44,10 @@ namespace Game.Tests
             WorldWithStock("\"20\": 1");
             var errors = CollectErrors();
             var feeder = Host.Find("4_1/253(Clone)").GetComponent<Feeder>();
+            // The new player's feeder has a catch on its way: the fish brings it, a tap takes it.
+            Host.Command("frames 300");
+            Host.Command("click 4_1/253(Clone)");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(21));
             Host.Command("click 4_1/253(Clone)");
             Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
             Assert.Equal("Stone", Host.Find("canvas/FeederWindow(Clone)/Recipe/Title").GetComponent<TextMeshProUGUI>().text);
@@ -51,13 +55,13 @@ namespace Game.Tests
             Assert.False(WindowManager.instance.IsWindowOpen<FeederWindow>());
             Assert.Equal(0, Stock.instance.GetMaterialCount(20));
             Assert.Equal(Unit.UnitState.Product, feeder.unitState);
-            // After 60 s the fish swims in with the catch.
-            Host.Command("frames 1850");
+            Host.Command("frames 1750");
+            Assert.Equal(Unit.UnitState.Product, feeder.unitState);
+            Host.Command("frames 100");
             Assert.Equal(Unit.UnitState.WaitToCollect, feeder.unitState);
             Host.Command("frames 300");
-            Assert.Equal(Unit.UnitState.NeedCollect, feeder.unitState);
             Host.Command("click 4_1/253(Clone)");
-            Assert.Equal(1, Stock.instance.GetMaterialCount(21));
+            Assert.Equal(2, Stock.instance.GetMaterialCount(21));
             Assert.Equal(2, feeder.capacity);
             Assert.Empty(errors);
         }
@@ -66,6 +70,8 @@ namespace Game.Tests
         public void FeedingTheFeederWithoutItsBaitShowsTheMissingMaterialMessage()
         {
             WorldWithStock("\"2\": 5");
+            Host.Command("frames 300");
+            Host.Command("click 4_1/253(Clone)");
             Host.Command("click 4_1/253(Clone)");
             Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
             Host.Command("send canvas/FeederWindow(Clone) Click");
@@ -74,17 +80,21 @@ namespace Game.Tests
             Host.Command("send canvas/FeederWindow(Clone) CloseWithSound");
             Host.Command("frames 5");
             Assert.Equal("Not enough Wood.", Host.Find("canvas/NeedResWindow(Clone)/Message").GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal(Unit.UnitState.Empty, Host.Find("4_1/253(Clone)").GetComponent<Feeder>().unitState);
+            Assert.Equal(Unit.UnitState.None, Host.Find("4_1/253(Clone)").GetComponent<Feeder>().unitState);
         }
 
         [Fact]
-        public void TheMegaFieldIsPlantedGrowsAndIsHarvested()
+        public void TheMegaFieldIsHarvestedPlantedAndGrowsAgain()
         {
             WorldWithStock("\"2\": 15");
             var errors = CollectErrors();
             var field = Host.Find("4_1/254(Clone)").GetComponent<MegaField>();
+            // The new player's field is grown: a tap harvests its 4 cells of wheat and offers its recipes.
+            Host.Command("frames 60");
             Host.Command("click 4_1/254(Clone)");
-            // Its one recipe: wheat for 10 coins in 60 s; the field of 4 cells gives 4.
+            Assert.Equal(4, Stock.instance.GetMaterialCount(40));
+            Assert.True(WindowManager.instance.IsWindowOpen<MegaFieldWindow>());
+            // Its one recipe: wheat for 10 coins in 60 s.
             Host.Command("click canvas/MegaFieldWindow(Clone)/Grid/MegaFieldItem(Clone)");
             Assert.Equal(5, Stock.instance.GetMaterialCount(2));
             Assert.True(field.cantClick);
@@ -93,7 +103,7 @@ namespace Game.Tests
             Host.Command("frames 150");
             Assert.True(field.needCollect);
             Host.Command("click 4_1/254(Clone)");
-            Assert.Equal(4, Stock.instance.GetMaterialCount(40));
+            Assert.Equal(8, Stock.instance.GetMaterialCount(40));
             Assert.False(field.needCollect);
             Assert.Empty(errors);
         }
