@@ -108,6 +108,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
