@@ -110,6 +110,7 @@ namespace Start
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
             AnimalsPrefabs(prefabs);
+            SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
