@@ -25,11 +25,11 @@ public class Walk : MonoBehaviour {
       return isWalked;
     }
     // Every assignment raises WalkedChangeState, even when the value is unchanged: THRUSTCONTROL
-    // when true, NULL when false.
+    // when true, NOTWALK (the walk is over, what CharWorking waits for) when false.
     set {
       isWalked = value;
       WalkState _curWalkState = WalkState.NULL;
-      _curWalkState = value ? WalkState.THRUSTCONTROL : WalkState.NULL;
+      _curWalkState = value ? WalkState.THRUSTCONTROL : WalkState.NOTWALK;
       handlerChangeState(_curWalkState);
     }
   }

@@ -58,6 +58,7 @@ namespace Start
             Add<CameraControl>(camera);
             Add<CameraScale>(camera);
             Add<RaycastThrow>(camera);
+            ResourcesAndWorkers(managers.GetComponent<PrefabsManager>());
 
             // The new player's island: its map is Resources/Islands/4_1; its zones are in GameScene.Zones.cs.
             var zones = new IslandZoneManager();
