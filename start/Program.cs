@@ -1,12 +1,14 @@
 // The host: starts the server stand-in and points the game's hosts at it, loads the first scene, runs
 // frames and reads the user's input from standard input, one command a line:
-//   frames N | click PATH | send PATH METHOD [ARG] | tree | quit
+//   frames N | click PATH | send PATH METHOD [ARG] | type PATH TEXT | mouse X Y BUTTON | tree | quit
+// An argument names the scene to start on instead of the loader (e.g. MapEditorV2).
 using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -20,7 +22,7 @@ namespace Start
                 Routes.RegisterAll(server);
                 Host.PointSettingsAt(server);
                 Scenes.RegisterAll();
-                SceneManager.LoadScene(Scenes.PreGame);
+                SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.PreGame);
                 PlayerLoop.RunFrame();
 
                 string line;
@@ -59,6 +61,18 @@ namespace Start
                     break;
                 case "send":
                     Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "type":
+                    InputField field = Find(words[1]).GetComponent<InputField>();
+                    field.text = string.Join(" ", words.Skip(2));
+                    field.onEndEdit.Invoke(field.text);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "mouse":
+                    Input.SetMouse(new Vector3(float.Parse(words[1]), float.Parse(words[2])), true, int.Parse(words[3]));
+                    PlayerLoop.RunFrame();
+                    Input.SetMouse(Input.mousePosition, false, int.Parse(words[3]));
                     PlayerLoop.RunFrame();
                     break;
                 case "tree":

@@ -31,8 +31,14 @@ namespace UnityEngine
             }
             set { persistentPath = value; }
         }
-        /// <summary>The folder holding the game's Resources folder (the program's own folder).</summary>
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        /// <summary>The project's data folder (the editor's Assets folder), where tools write files: the
+        /// setting GAME_DATA_PATH, else a folder "GameData" in the working directory. Tests may set it.</summary>
+        public static string dataPath
+        {
+            get { return dataFolder ?? (dataFolder = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "GameData")); }
+            set { dataFolder = value; }
+        }
+        static string dataFolder;
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "Cache"); } }
         public static string version { get; set; } = "1.0";

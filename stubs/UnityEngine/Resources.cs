@@ -18,7 +18,7 @@ namespace UnityEngine
 
         /// <summary>The Resources folder: beside the program unless the host points elsewhere.</summary>
         public static string Root { get; set; }
-        static string RootPath { get { return Root ?? Path.Combine(Application.dataPath, "Resources"); } }
+        static string RootPath { get { return Root ?? Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         /// <summary>The host registers what a project's Resources folder holds as assets (prefabs).</summary>
         public static void Register(string path, Object asset) { registered[path] = asset; }

@@ -1,5 +1,5 @@
 // Stand-in for Unity UI's controls (the com.unity.ugui package): Selectable, Button, Toggle,
-// ToggleGroup and InputField. A Button calls its onClick listeners when clicked while interactable;
+// ToggleGroup and InputField (its text, and onEndEdit when the user ends an edit). A Button calls its onClick listeners when clicked while interactable;
 // a Toggle flips on a click and tells its listeners; a ToggleGroup keeps exactly one of its toggles
 // on, the last one turned on. Pressed and highlighted looks are not drawn.
 using System;
@@ -96,6 +96,11 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [SerializeField] string m_Text = "";
+        [NonSerialized] readonly SubmitEvent m_OnEndEdit = new SubmitEvent();
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        /// <summary>Called with the text when the user ends an edit (the host's `type`).</summary>
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
+
+        public class SubmitEvent : UnityEvent<string> { }
     }
 }
