@@ -27,6 +27,9 @@ namespace Game.Tests
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The statistics collector of a scene "4" listens to the tutorial's end on a static event: a new start begins without those listeners.
             typeof(TutorialController).GetField("TutorialComplete", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // Units that count down (a mega field) listen to the clock's static ticks and syncs: a new start begins without them.
+            typeof(Timer).GetField("OnTick", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(UnixTime).GetField("OnServerTimeSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (Action)delegate { });
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();
