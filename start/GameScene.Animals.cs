@@ -73,7 +73,18 @@ namespace Start
             background.transform.SetParent(feed.transform, false);
             feed.GetComponent<FeedSample>().Set("background", background).Set("stage", Enumerable.Range(0, 4).Select(i => Sprite.Placeholder("stage" + i)).ToArray());
             Add<SpriteRenderer>(background);
-            managers.GetComponent<PrefabsManager>().Set("feedSample", feed).Set("materialSample", Sample<MaterialSample>("MaterialSample"));
+            // The walkers, the cow and the fish, stand under a holder, which their Walk moves and the animal's end takes away.
+            PrefabsManager manager = managers.GetComponent<PrefabsManager>().Set("feedSample", feed).Set("materialSample", Sample<MaterialSample>("MaterialSample"));
+            manager.unitPrefabs = manager.unitPrefabs.Concat(new[] { Walker("250", "Cow"), Walker("255", "Fish") }).ToArray();
+        }
+
+        static GameObject Walker(string sid, string name)
+        {
+            GameObject holder = PlayerLoop.CreatePrefab(sid), unit = UnitPrefab(sid);
+            unit.name = name;
+            unit.transform.SetParent(holder.transform, false);
+            unit.GetComponent<Replace>().isWalker = true;
+            return holder;
         }
 
         static void AnimalsPrefabs(Dictionary<Type, GameObject> prefabs)

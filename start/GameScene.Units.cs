@@ -13,13 +13,13 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's units "3", "60" (a production building), the farm's (250-256) and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the world's units "3", "60" (a production building), the farm's (253, 254, 256; its walkers in GameScene.Animals.cs) and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60", "250", "253", "254", "255", "256" }.Concat(sold).Distinct().ToArray();
+            return new[] { "3", "60", "253", "254", "256" }.Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()

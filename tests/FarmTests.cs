@@ -20,18 +20,18 @@ namespace Game.Tests
         {
             WorldWithStock("\"40\": 2");
             var errors = CollectErrors();
-            var cow = Host.Find("4_1/250(Clone)").GetComponent<Animal>();
+            var cow = Host.Find("4_1/250(Clone)/Cow").GetComponent<Animal>();
             // A double tap feeds: one wheat for two milk in 60 s.
-            Host.Command("click 4_1/250(Clone)");
-            Host.Command("click 4_1/250(Clone)");
+            Host.Command("click 4_1/250(Clone)/Cow");
+            Host.Command("click 4_1/250(Clone)/Cow");
             Assert.Equal(1, Stock.instance.GetMaterialCount(40));
             Assert.Equal(Unit.UnitState.Product, cow.unitState);
             Host.Command("frames 1750");
             Assert.Equal(Unit.UnitState.Product, cow.unitState);
             Host.Command("frames 100");
             Assert.Equal(Unit.UnitState.NeedCollect, cow.unitState);
-            Host.Command("click 4_1/250(Clone)");
-            Host.Command("click 4_1/250(Clone)");
+            Host.Command("click 4_1/250(Clone)/Cow");
+            Host.Command("click 4_1/250(Clone)/Cow");
             Assert.Equal(2, Stock.instance.GetMaterialCount(252));
             Assert.Equal(1, Stock.instance.GetMaterialCount(40));
             Assert.Equal(2, cow.capacity);
