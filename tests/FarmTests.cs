@@ -9,8 +9,6 @@ namespace Game.Tests
         static void WorldWithStock(string stock)
         {
             UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, " + stock + "}"));
-            // The clock with its Timer, which the loader scene leaves to the game scene.
-            Assert.NotNull(UnixTime.instance);
             Load("4");
             Host.Command("frames 30");
         }

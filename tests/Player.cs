@@ -49,6 +49,8 @@ namespace Game.Tests
 
         protected static void Load(string scene)
         {
+            // A game scene opened directly gets the clock (with its Timer) the loader scene leaves to it.
+            if (scene != Start.Scenes.PreGame) Assert.NotNull(UnixTime.instance);
             SceneManager.LoadScene(scene);
             PlayerLoop.RunFrame();
         }
