@@ -36,7 +36,7 @@ public class FriendsPresenter : Window
         {
             Hashtable content = new Hashtable();
             content.Add("needCheckBox", false);
-            WindowManager.instance.AddWindowToQueue<LoginNoticeWindow>(WindowPriority.Low, content);
+            WindowManager.instance.AddWindowToQueue<LoginNoticeWindow>(WindowPriority.OverOtherWindows, content);
         }
     }
 }

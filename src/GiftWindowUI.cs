@@ -216,7 +216,8 @@ public class GiftWindowUI : Window
         TopPanelUI.instance.Refresh();
         Debug.Log("collect gifts");
 
-		noGiftsLabel.gameObject.SetActive(true);
+		// The taken gifts are gone: the window shows its no-gifts state.
+		InitTakedGifts(Gifts = null);
 		CloseWindow(false);
 	}
 

@@ -59,8 +59,8 @@ public class TradeItem : MonoBehaviour
         TradeItemData next = TradeManager.instance.CompleteOrder(tradeItemData.id, NEXT_ORDER_DELAY);
         if (next == null)
         {
-            // Not enough of the material: the window that says so.
-            WindowManager.instance.helper.OpenSimpleWindow(tradeItemData.needSid);
+            // Not enough of the material: the window that says so, over the board.
+            WindowManager.instance.helper.OpenSimpleWindow(tradeItemData.needSid, WindowPriority.OverOtherWindows);
             return;
         }
         tradeItemData = next;

@@ -26,6 +26,7 @@ namespace Start
             FloorsRoutes.Register(server);
             GiftRoutes.Register(server);
             OrderRoutes.Register(server);
+            SocialRoutes.Register(server);
         }
 
         /// <summary>The JSON object kept under this key of the server's store (a new one if none).</summary>

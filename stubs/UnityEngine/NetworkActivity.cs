@@ -23,12 +23,12 @@ namespace UnityEngine
         internal static void Begin() { Interlocked.Increment(ref inFlight); }
         internal static void End() { Interlocked.Decrement(ref inFlight); Volatile.Write(ref lastEndTicks, Stopwatch.GetTimestamp()); }
 
-        /// <summary>Waits while requests are in flight, and a moment after the last one ended.</summary>
+        /// <summary>Waits while requests are in flight or pool work (a request's next step) is queued, and a moment after the last one ended.</summary>
         internal static void WaitIdle(int maxMilliseconds)
         {
             var clock = Stopwatch.StartNew();
             while (clock.ElapsedMilliseconds < maxMilliseconds &&
-                   (Volatile.Read(ref inFlight) > 0 || Stopwatch.GetTimestamp() - Volatile.Read(ref lastEndTicks) < Stopwatch.Frequency / 200))
+                   (Volatile.Read(ref inFlight) > 0 || ThreadPool.PendingWorkItemCount > 0 || Stopwatch.GetTimestamp() - Volatile.Read(ref lastEndTicks) < Stopwatch.Frequency / 200))
                 Thread.Sleep(1);
         }
 
