@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SocialWindowsTests : Player, IDisposable
+    {
+        readonly GameServer.Server server = new GameServer.Server();
+
+        public SocialWindowsTests()
+        {
+            server.Start();
+            Routes.RegisterAll(server);
+            Host.PointSettingsAt(server);
+        }
+
+        void IDisposable.Dispose()
+        {
+            server.Dispose();
+            Dispose();
+        }
+
+        [Fact]
+        public void WithNoFriendsThePanelOffersTheSignInWhichAnswersFalse()
+        {
+            LoadNewPlayersWorld();
+            var errors = CollectErrors();
+            Host.Tap(Host.Find("canvas/TopPanel/FriendsButton"));
+            Assert.True(Host.Find("canvas/FriendsPresenter(Clone)/NoFriends").activeInHierarchy);
+            Assert.True(WindowManager.instance.IsWindowOpen<LoginNoticeWindow>());
+
+            Host.Command("send canvas/LoginNoticeWindow(Clone) Login");
+            Assert.False(SocialNetworking.instance.IsLoggedToFB());
+            Assert.False(WindowManager.instance.IsWindowOpen<LoginNoticeWindow>());
+            Assert.True(Host.Find("canvas/FriendsPresenter(Clone)/NoFriends").activeInHierarchy);
+            Assert.Equal(0, Host.Find("canvas/FriendsPresenter(Clone)/Grid").transform.childCount);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void AMaterialFriendsGiveIsAskedOfThemOnTheFriendsPanel()
+        {
+            LoadNewPlayersWorld();
+            WindowManager.instance.helper.OpenSimpleWindow(21);
+            Host.Command("frames 1");
+            Host.Command("send canvas/NeedResWindow(Clone) Click");
+            Assert.Equal("Stone", Host.Find("canvas/FriendsPresenter(Clone)/Title").GetComponent<UILabel>().text);
+            Assert.True(Host.Find("canvas/FriendsPresenter(Clone)/NoFriends").activeInHierarchy);
+            Assert.True(WindowManager.instance.IsWindowOpen<LoginNoticeWindow>());
+        }
+
+        [Fact]
+        public void TheServersGiftsAreListedAndTakenOnceIntoTheStock()
+        {
+            LoadNewPlayersWorld();
+            Host.Tap(Host.Find("canvas/TopPanel/GiftsButton"));
+            Transform grid = Host.Find("canvas/GiftWindowUI(Clone)/Window/Take/Grid").transform;
+            RunFramesUntil(() => grid.childCount == 1);
+            Assert.Equal("Wood", grid.Find("GiftTakeItem(Clone)/Title").GetComponent<TMPro.TMP_Text>().text);
+
+            Host.Command("send canvas/GiftWindowUI(Clone) CollectGifts");
+            Assert.Equal(3, Stock.instance.GetMaterialCount(20));
+            RunFramesUntil(() => { lock (server.Store) return !server.Store.ContainsKey("gifts/" + User.StaticUserID); });
+            Host.Command("frames 60");
+            Host.Tap(Host.Find("canvas/TopPanel/GiftsButton"));
+            Assert.True(WindowManager.instance.IsWindowOpen<GiftWindowUI>());
+            Assert.False(Host.Find("canvas/GiftWindowUI(Clone)/Window/Confirm").activeSelf);
+            Assert.Equal(0, grid.childCount);
+        }
+
+        [Fact]
+        public void TheTradeBoardSellsAMaterialForCoinsAndTellsAMissingOne()
+        {
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 9, \"21\": 9, \"91\": 9}"));
+            LoadNewPlayersWorld();
+            Host.Command("click 4_1/450(Clone)");
+            Assert.Equal(9, Host.Find("canvas/TradeWindow(Clone)/Grid").transform.childCount);
+            TradeItemData order = Host.Find("canvas/TradeWindow(Clone)/Grid/TradeItem(Clone)").GetComponent<TradeItem>().tradeItemData;
+
+            Host.Command("send canvas/TradeWindow(Clone)/Grid/TradeItem(Clone) Trade");
+            Assert.Equal(9 - order.needCount, Stock.instance.GetMaterialCount(order.needSid));
+            Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
+
+            // The order's place waits for the next one; the others want what the stock no longer has.
+            foreach (int sid in new[] { 20, 21, 91 }) Stock.instance.Take(sid, Stock.instance.GetMaterialCount(sid));
+            Host.Find("canvas/TradeWindow(Clone)/Grid").transform.GetChild(1).gameObject.SendMessage("Trade");
+            Assert.True(WindowManager.instance.IsWindowOpen<NeedResWindow>());
+            Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
+        }
+    }
+}
