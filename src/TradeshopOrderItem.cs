@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -238,11 +239,27 @@ public class TradeshopOrderItem : MonoBehaviour
 		SoundManager.Instance.PlaySingle("Click");
 		// Button names are 1-based slot numbers, so "1" maps to slot 0.
 		int number = int.Parse(go.name) - 1;
+		// The server sells this player's slot; its answer (data.slot) is what Sold takes.
+		WebRequestResult result = WebRequestPost.StartSocketWebRequest(new Dictionary<string, string> { { "ctr", "tradeshop" }, { "act", "sell" }, { "uID", User.StaticUserID }, { "fID", this.userId }, { "slot", number.ToString() } });
+		base.StartCoroutine(this.WaitSold(result, number));
+	}
+
+	private IEnumerator WaitSold(WebRequestResult result, int number)
+	{
+		while (!result.finish)
+			yield return new WaitForSeconds(WebRequestPost.WAIT);
+		if (result.resultString != "ERROR" && LitJson.JsonMapper.ToObject(result.resultString)["error"].ToString() == "0")
+		{
+			this.Sold(result.resultString, number);
+			yield break;
+		}
+		WaitToLoadWindow.instance.CloseWindow(false);
+		this.CreateErrorWindow();
 	}
 
 	/// <summary>
 	/// Takes the slot's count of that sid from stock, logged as a sell action for the picked unit's
-	/// type. Then it marks the slot bought and closes the wait window opened by SellItem.
+	/// type, and pays the slot's cost in coins. Then it marks the slot bought and closes the wait window opened by SellItem.
 	/// </summary>
 	private void Sold(string answerString, int number)
 	{
@@ -250,7 +267,7 @@ public class TradeshopOrderItem : MonoBehaviour
 		jsonData = jsonData["data"]["slot"];
 		int num = int.Parse(jsonData["sid"].ToString());
 		int count = int.Parse(jsonData["count"].ToString());
-		int num2 = int.Parse(jsonData["sid"].ToString());
+		int num2 = int.Parse(jsonData["cost"].ToString());
 		StatData data = new StatData
 		{
 			StatType = StatisticType.Action,

@@ -1,7 +1,8 @@
 // The social windows' prefabs in the game scene "4", as their prefab assets hold them: the friends
 // panel (FriendsPresenter: title, grid, the no-friends label and the friend row CallFriendItem), the
 // call-friends window, the sign-in offer (LoginNoticeWindow), the gifts window with its row
-// (GiftTakeItem), and the trade board (TradeWindow with its order row TradeItem). The HUD gets the
+// (GiftTakeItem), the trade board (TradeWindow with its order row TradeItem) and the trade shop
+// (TradeshopWindow with a player's order, TradeshopOrderItem). The HUD gets the
 // friends and gifts buttons ButtonManager serves. The assets wire the sign-in button to Login, the
 // gifts' confirm button to CollectGifts and an order's button to TradeItem.Trade: the host's `send`
 // calls them. Art is blank.
@@ -56,6 +57,42 @@ namespace Start
             trade.GetComponent<TradeWindow>().Set("title", bar.gameObject).Set("titleBar", bar.gameObject).Set("titleLabel", NguiLabel(bar, "Title"))
                 .Set("description", NguiLabel(trade, "Description")).Set("tradeItem", order).Set("grid", NguiGrid(trade))
                 .Set("rightPosition", Ui("Right", trade).gameObject).Set("closeCollider", Add<BoxCollider>(Ui("Close", trade).gameObject));
+            TradeshopPrefabs(prefabs);
+        }
+
+        // The trade shop's window and its row: a player's order with three slots, each with its sell
+        // button ("1".."3", NGUI's: the prefab hands the button to SellItem), item, count, cost, bought
+        // and empty labels.
+        static void TradeshopPrefabs(Dictionary<Type, GameObject> prefabs)
+        {
+            GameObject row = UiPrefab("TradeshopOrderItem");
+            TradeshopOrderItem order = Add<TradeshopOrderItem>(row, "photo", Add<UITexture>(Ui("Photo", row.transform).gameObject), "levelLabel", NguiLabel(row.transform, "Level"));
+            Add<ClickTipOnCollider>(order.photo.gameObject);
+            var buttons = new GameObject[3];
+            var items = new GameObject[3];
+            var sprites = new UI2DSprite[3];
+            UILabel[] counts = new UILabel[3], costs = new UILabel[3], bought = new UILabel[3], empty = new UILabel[3];
+            for (int i = 0; i < 3; i++)
+            {
+                Transform slot = Ui("Slot" + (i + 1), row.transform);
+                buttons[i] = new GameObject((i + 1).ToString());
+                buttons[i].transform.SetParent(slot, false);
+                Add<UISprite>(buttons[i]);
+                Add<BoxCollider>(buttons[i]);
+                NguiLabel(buttons[i].transform, "Label");
+                Add<UIButton>(buttons[i]).onClick.Add(new EventDelegate(order, "SellItem", buttons[i]));
+                items[i] = Ui("Item", slot).gameObject;
+                sprites[i] = Add<UI2DSprite>(Ui("Icon", items[i].transform).gameObject);
+                Add<ClickTipOnCollider>(sprites[i].gameObject);
+                counts[i] = NguiLabel(items[i].transform, "Count");
+                costs[i] = NguiLabel(items[i].transform, "Cost");
+                bought[i] = NguiLabel(slot, "Bought");
+                empty[i] = NguiLabel(slot, "Empty");
+            }
+            order.Set("sellButton", buttons).Set("itemObject", items).Set("itemsSprite", sprites).Set("countLabel", counts)
+                .Set("costLabel", costs).Set("buyedLabel", bought).Set("emptyLabel", empty);
+            Transform shop = prefabs[typeof(TradeshopWindow)].transform;
+            shop.GetComponent<TradeshopWindow>().Set("orderItemPrefab", row).Set("titleLabel", NguiLabel(shop, "Title")).Set("grid", NguiGrid(shop));
         }
 
         static UILabel NguiLabel(Transform parent, string name) { return Add<UILabel>(Ui(name, parent).gameObject); }

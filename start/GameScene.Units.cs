@@ -13,13 +13,13 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's units "3", "60" (a production building), "450" (the trade board) and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the world's units "3", "60" (a production building), "450" (the trade board), "451" (the trade shop) and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60", "450" }.Concat(sold).Distinct().ToArray();
+            return new[] { "3", "60", "450", "451" }.Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()
@@ -55,7 +55,7 @@ namespace Start
             { "Lantern", typeof(Lantern) }, { "instance", typeof(Instance) }, { "oracle", typeof(Oracle) },
             { "pharmacy", typeof(Pharmacy) }, { "hero", typeof(Hero) }, { "wigwam", typeof(Wigwam) },
             { "twigwam", typeof(WigwamTraveler) }, { "Castle", typeof(Castle) }, { "floors", typeof(Floors) },
-            { "mfloors", typeof(MFloors) }, { "techno", typeof(Assets.scripts.City.Techno) }, { "slave", typeof(Slave) }, { "trade", typeof(Trade) },
+            { "mfloors", typeof(MFloors) }, { "techno", typeof(Assets.scripts.City.Techno) }, { "slave", typeof(Slave) }, { "trade", typeof(Trade) }, { "tradeshop", typeof(Tradeshop) },
         };
 
         static JObject storage;

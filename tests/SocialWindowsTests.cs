@@ -90,5 +90,22 @@ namespace Game.Tests
             Assert.True(WindowManager.instance.IsWindowOpen<NeedResWindow>());
             Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
         }
+
+        [Fact]
+        public void TheTradeShopSellsToTheServersOrderWhatTheStockHolds()
+        {
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 2}"));
+            LoadNewPlayersWorld();
+            Host.Command("click 4_1/451(Clone)");
+            RunFramesUntil(() => WindowManager.instance.IsWindowOpen<TradeshopWindow>());
+            const string order = "canvas/TradeshopWindow(Clone)/Grid/TradeshopOrderItem(Clone)/";
+            Assert.False(Host.Find(order + "Slot2/2").GetComponent<Collider>().enabled);   // no stone
+
+            Host.Command("click " + order + "Slot1/1");
+            RunFramesUntil(() => Stock.instance.GetMaterialCount(2) == 25);
+            Assert.Equal(0, Stock.instance.GetMaterialCount(20));
+            Assert.True(Host.Find(order + "Slot1/Bought").activeSelf);
+            Assert.False(Host.Find(order + "Slot1/1").activeSelf);
+        }
     }
 }

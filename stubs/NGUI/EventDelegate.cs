@@ -1,6 +1,6 @@
 // Stand-in for NGUI's EventDelegate: one callback in a list such as a button's onClick or a tween's
 // onFinished, run by Execute. It is made from a delegate, or from a target script and a method name
-// that is looked up by reflection when it runs. Instantiate deep-copies it ([Serializable]), so a copied
+// that is looked up by reflection when it runs (with the object the prefab hands it as its parameter). Instantiate deep-copies it ([Serializable]), so a copied
 // button calls the copied script: a delegate on a script method is kept as target and name for that.
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,7 @@ public class EventDelegate
 {
     MonoBehaviour mTarget;
     string mMethodName;
+    UnityEngine.Object mParameter; // the object the prefab hands the method (its first parameter), if any
     [NonSerialized] Action mCallback;
 
     EventDelegate() { }
@@ -21,7 +22,7 @@ public class EventDelegate
         mCallback = call;
         if (call != null && call.Target is MonoBehaviour mb) { mTarget = mb; mMethodName = call.Method.Name; }
     }
-    public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+    public EventDelegate(MonoBehaviour target, string methodName, UnityEngine.Object parameter = null) { mTarget = target; mMethodName = methodName; mParameter = parameter; }
 
     bool Execute()
     {
@@ -38,6 +39,7 @@ public class EventDelegate
         ParameterInfo[] ps = method.GetParameters();
         var args = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++) args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
+        if (ps.Length > 0 && mParameter != null) args[0] = mParameter;
         try { method.Invoke(mTarget, args); }
         catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
         return true;
