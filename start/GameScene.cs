@@ -109,6 +109,7 @@ namespace Start
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
             SocialPrefabs(prefabs);
+            SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
