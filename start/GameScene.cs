@@ -109,6 +109,8 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SocialPrefabs(prefabs);
+            SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
