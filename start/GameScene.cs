@@ -111,6 +111,7 @@ namespace Start
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
             AnimalsPrefabs(prefabs);
+            SocialPrefabs(prefabs);
             SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
