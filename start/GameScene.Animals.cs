@@ -20,7 +20,8 @@ namespace Start
         static void WalkParts(GameObject prefab, Type kind)
         {
             if (kind == typeof(Animal) || kind == typeof(Fish) || kind == typeof(MegaField)) Add<Animator>(prefab);
-            if (kind == typeof(Animal) || kind == typeof(Fish)) Add<Walk>(prefab);
+            // The walkers keep to the cells next to theirs: the farm's row.
+            if (kind == typeof(Animal) || kind == typeof(Fish)) Add<Walk>(prefab, "radius", 1);
         }
 
         static void AnimalParts(GameObject prefab)

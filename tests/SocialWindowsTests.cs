@@ -74,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void TheTradeBoardSellsAMaterialForCoinsAndTellsAMissingOne()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 9, \"21\": 9, \"91\": 9}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 9, \"21\": 9, \"91\": 9, \"252\": 9}"));
             LoadNewPlayersWorld();
             Host.Command("click 4_1/450(Clone)");
             Assert.Equal(9, Host.Find("canvas/TradeWindow(Clone)/Grid").transform.childCount);
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
 
             // The order's place waits for the next one; the others want what the stock no longer has.
-            foreach (int sid in new[] { 20, 21, 91 }) Stock.instance.Take(sid, Stock.instance.GetMaterialCount(sid));
+            foreach (int sid in new[] { 20, 21, 91, 252 }) Stock.instance.Take(sid, Stock.instance.GetMaterialCount(sid));
             Host.Find("canvas/TradeWindow(Clone)/Grid").transform.GetChild(1).gameObject.SendMessage("Trade");
             Assert.True(WindowManager.instance.IsWindowOpen<NeedResWindow>());
             Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
