@@ -30,6 +30,8 @@ namespace Game.Tests
             // Units that count down (a mega field) listen to the clock's static ticks and syncs: a new start begins without them.
             typeof(Timer).GetField("OnTick", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UnixTime).GetField("OnServerTimeSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (Action)delegate { });
+            // Each WindowManager listens to windows closing on a static event: a new start begins without the last start's managers.
+            foreach (string e in new[] { "OnOpenWindow", "OnCloseWindow", "windowLoadFully" }) typeof(Window).GetField(e, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();
