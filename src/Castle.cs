@@ -171,7 +171,7 @@ public class Castle : Unit
 		
 		if (needCollect)
 		{
-			GetComponentInChildren<Cloud>().MouseUp();
+			Collect(false);
 			return;
 		}
 		base.Clicked();
@@ -181,6 +181,12 @@ public class Castle : Unit
 	{
 		if (WindowManager.instance.WindowsQueue.Count > 0)
 			return;
+		if (unitLevel < openProductLevel)
+			createNotReadyWindow();
+		else if (capacity >= int.Parse(data[sid]["form"]["req"][unitLevel - openProductLevel]["l"].ToString()))
+			createFilledWindow();
+		else
+			WindowManager.instance.AddWindowToQueue<CastleWindow>(WindowPriority.Normal, new Hashtable { { "unitSid", sid } });
 	}
 	
 	public override void AfterPurchase()
@@ -473,6 +479,9 @@ public class Castle : Unit
 		if (unitLevel >= openProductLevel)
 		{
 			formulaId[0] = formulaId[0].Remove(0, 1).Insert(0, "1");
+			Dictionary<int, int> items = new Dictionary<int, int>(Treasures.instance.Generate(treasure, false, Treasures.TreasureType.SIMPLE));
+			Stock.instance.AddAll(items);
+			GetComponentInChildren<MaterialSample>().Take(items);
 			
 			// With productBonus, production restarts at once. Otherwise the castle returns to idle
 			// with mode "0".

@@ -240,10 +240,10 @@ public class Floors : Unit
 					sprite.sortingOrder = GetComponent<SpriteRenderer> ().sortingOrder + sprite.sortingOrder + 2;
 				}	
 			}
-		}
-		// Both handlers are removed in Upgrade. Each StartWork call adds them again.
+		// Both handlers are removed in Upgrade. Each StartWork call with a stage in work adds them again.
 		UnixTime.OnServerTimeSync += RefreshTime;
 		Timer.OnTick += Tick;
+		}
 	}
 
 	private void Tick ()
@@ -332,6 +332,7 @@ public class Floors : Unit
 		} else {
 			tempMaterialSample.GetComponent<SpriteRenderer> ().sprite = SpriteManager.instance.GetSprite (id.ToString ());
 		}
+		tempMaterialSample.GetComponent<BonusItem> ().Create (this, id);
 		tempMaterialSample.GetComponent<BonusItem> ().MouseUp ();
 	}
 	

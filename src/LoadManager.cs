@@ -24,6 +24,9 @@ public class LoadManager : MonoBehaviour {
 		isFirstStart = CheckDefaultSave();
 		SpriteManager.instance.InitializeSpriteManager();
 		SceneGameData.instance.ParseSceneData();
+		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
+		UserController.instance.serverUserJsonFile = new JsonData();
+		UserController.instance.serverUserJsonFile["worlds"] = SceneGameData.instance.userCurrentWorldFile;
 		SceneGameData.instance.LoadShop();
 		SceneGameData.instance.LoadShip();
 

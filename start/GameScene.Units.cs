@@ -19,7 +19,7 @@ namespace Start
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60" }.Concat(sold).Distinct().ToArray();
+            return new[] { "3", "60" }.Concat(sold).Concat(HutSids).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()
@@ -41,7 +41,9 @@ namespace Start
             Add<Replace>(prefab);
             Type kind;
             if (!UnitKinds.TryGetValue(StorageType(sid), out kind)) kind = typeof(Unit);
-            Fill((Unit)prefab.AddComponent(kind)).sid = sid;
+            Unit unit = Fill((Unit)prefab.AddComponent(kind));
+            unit.sid = sid;
+            CastleUnitParts(prefab, unit);
             return prefab;
         }
 
