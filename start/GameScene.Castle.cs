@@ -15,7 +15,7 @@ namespace Start
     public static partial class GameScene
     {
         /// <summary>The workers' sids (the hut's free and trained worker, the traveller) and the floors the stock may hold.</summary>
-        static readonly string[] HutSids = { "400", "401", "402", "403", "404", "405", "8", "584" };
+        static readonly string[] HutSids = { "400", "401", "402", "403", "404", "405", "406", "8", "584" };
 
         static void CastleUnitParts(GameObject prefab, Unit unit)
         {

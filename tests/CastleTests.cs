@@ -1,11 +1,28 @@
+using System;
 using Assets.scripts.City;
 using Start;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class CastleTests : Player
+    public class CastleTests : Player, IDisposable
     {
+        // The server stand-in, for the tower's connection check and its boost and grow requests.
+        readonly GameServer.Server server = new GameServer.Server();
+
+        public CastleTests()
+        {
+            server.Start();
+            Routes.RegisterAll(server);
+            Host.PointSettingsAt(server);
+        }
+
+        void IDisposable.Dispose()
+        {
+            server.Dispose();
+            Dispose();
+        }
+
         static void WorldWithStock(string stock)
         {
             UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
@@ -49,6 +66,100 @@ namespace Game.Tests
             Assert.True(Host.Find("4_1/402(Clone)").activeSelf);
             Assert.Equal(2, Stock.instance.GetMaterialCount(21));
             Assert.Equal(1, Stock.instance.GetMaterialCount(91));
+            Assert.Empty(errors);
+        }
+    
+        static string NText(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
+
+        [Fact]
+        public void TheTowerBuysItsMissingKicksForGemsAndBuildsTheNextFloor()
+        {
+            WorldWithStock("\"3\": 6");
+            var errors = CollectErrors();
+            var tower = Host.Find("4_1/404(Clone)").GetComponent<Floors>();
+
+            // The first floor needs five kicks; the new player has none: five gems buy them.
+            Host.Command("click 4_1/404(Clone)");
+            RunFramesUntil(() => WindowManager.instance.IsWindowOpen<FloorsWindow>());
+            Assert.Equal("1/3", NText("canvas/FloorsWindow(Clone)/Floor"));
+            Assert.Equal("0/5", NText("canvas/FloorsWindow(Clone)/Kicks"));
+            Assert.Equal("5", NText("canvas/FloorsWindow(Clone)/Price"));
+            Assert.False(Host.Find("canvas/FloorsWindow(Clone)/BuildButton").activeSelf);
+            Host.Command("send canvas/FloorsWindow(Clone) BuyKicks");
+            RunFramesUntil(() => Stock.instance.GetMaterialCount(3) == 1);
+            Host.Command("frames 2");
+            Assert.Equal("5/5", NText("canvas/FloorsWindow(Clone)/Kicks"));
+            Assert.True(Host.Find("canvas/FloorsWindow(Clone)/BuildButton").activeSelf);
+
+            // With its kicks the floor is built: the tower is a floor higher.
+            Host.Command("send canvas/FloorsWindow(Clone) Build");
+            RunFramesUntil(() => tower.unitLevel == 2);
+            Host.Command("frames 30");
+            Assert.Empty(errors);
+        }
+    
+        [Fact]
+        public void TooFewGemsForTheMissingKicksShowTheRefusal()
+        {
+            WorldWithStock("\"3\": 4");
+            Host.Command("click 4_1/404(Clone)");
+            RunFramesUntil(() => WindowManager.instance.IsWindowOpen<FloorsWindow>());
+            Host.Command("send canvas/FloorsWindow(Clone) BuyKicks");
+            Host.Command("frames 5");
+            Assert.True(WindowManager.instance.IsWindowOpen<SimpleWindow>());
+            Assert.Equal("Not enough gems", Host.Find("canvas/SimpleWindow(Clone)/Message").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal(4, Stock.instance.GetMaterialCount(3));
+            Assert.Equal(0, Host.Find("4_1/404(Clone)").GetComponent<Floors>().capacity);
+        }
+
+        [Fact]
+        public void AWatchtowerFromTheStockIsPutDownAndLeavesTheStock()
+        {
+            WorldWithStock("\"406\": 1");
+            var errors = CollectErrors();
+            Host.Command("send canvas/TopPanel OpenStock");
+            Host.Command("send canvas/StockWindow(Clone)/Scroll/Content/Row0/Item0 Click");
+            Assert.Equal("Watchtower", Host.Find("canvas/StockBuildWindow(Clone)/Window/Name").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Host.Command("send canvas/StockBuildWindow(Clone) Confirm");
+            Host.Command("frames 5");
+            Replace tower = Host.Find("4_1/406(Clone)").GetComponent<Replace>();
+            Assert.True(tower.GetIsUp());
+            Assert.Equal(1, Stock.instance.GetMaterialCount(406));
+
+            Host.Command("click 4_1/406(Clone)");
+            Assert.False(tower.GetIsUp());
+            Assert.Equal(0, Stock.instance.GetMaterialCount(406));
+
+            // Not built yet, a tap on it shows its first stage's materials.
+            Host.Command("frames 5");
+            Host.Command("click 4_1/406(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<ConstructWindow>());
+            Assert.Equal("0/2", Host.Find("canvas/ConstructWindow(Clone)/Grid/Material(Clone)/Count").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Empty(errors);
+        }
+    
+        [Fact]
+        public void TheCastlesReadyTributeIsCollectedAndATapThenShowsItsKicks()
+        {
+            WorldWithStock("\"1\": 0");
+            var errors = CollectErrors();
+            var castle = Host.Find("4_1/403(Clone)").GetComponent<Castle>();
+            RunFramesUntil(() => castle.needCollect);
+
+            // Its tribute (the view's treasure): thirty coins and a watchtower; the next is due in 120 s.
+            Host.Command("click 4_1/403(Clone)");
+            Assert.False(castle.needCollect);
+            Assert.Equal(30, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(406));
+
+            Host.Command("frames 5");
+            Host.Command("click 4_1/403(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<CastleWindow>());
+            Assert.Equal("0/3", NText("canvas/CastleWindow(Clone)/Kicks"));
+            Assert.Equal("Keep", NText("canvas/CastleWindow(Clone)/Grid/View(Clone)/Title"));
+            Assert.False(Host.Find("canvas/CastleWindow(Clone)/CollectButton").GetComponent<UnityEngine.Collider>().enabled);
+            Host.Command("frames 3800");
+            Assert.True(castle.needCollect);
             Assert.Empty(errors);
         }
     }
