@@ -109,6 +109,7 @@ namespace Start
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
             CastlePrefabs(prefabs);
+            SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
