@@ -35,7 +35,6 @@ namespace Game.Tests
         {
             WorldWithStock("\"2\": 30");
             var errors = CollectErrors();
-            UnityEngine.Application.logMessageReceived += (m, st, t) => { if (t == UnityEngine.LogType.Exception) System.Console.WriteLine("STACK " + m + "\n" + st); };
 
             // The hut's free octopus (sid 8) is trained as a cook for itself and ten coins.
             Host.Command("click 4_1/400(Clone)");
@@ -113,9 +112,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWatchtowerFromTheStockIsPutDownAndLeavesTheStock()
+        public void AWatchtowerFromTheStockIsPutDownLeavesTheStockAndIsBuilt()
         {
-            WorldWithStock("\"406\": 1");
+            WorldWithStock("\"406\": 1, \"20\": 2");
             var errors = CollectErrors();
             Host.Command("send canvas/TopPanel OpenStock");
             Host.Command("send canvas/StockWindow(Clone)/Scroll/Content/Row0/Item0 Click");
@@ -130,11 +129,16 @@ namespace Game.Tests
             Assert.False(tower.GetIsUp());
             Assert.Equal(0, Stock.instance.GetMaterialCount(406));
 
-            // Not built yet, a tap on it shows its first stage's materials.
+            // Not built yet, a tap on it shows its first stage's materials; building it takes them, and
+            // while it builds a tap shows the time left.
             Host.Command("frames 5");
             Host.Command("click 4_1/406(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<ConstructWindow>());
-            Assert.Equal("0/2", Host.Find("canvas/ConstructWindow(Clone)/Grid/Material(Clone)/Count").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("2/2", Host.Find("canvas/ConstructWindow(Clone)/Grid/Material(Clone)/Count").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Host.Command("send canvas/ConstructWindow(Clone) Click");
+            Assert.Equal(0, Stock.instance.GetMaterialCount(20));
+            Host.Command("click 4_1/406(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<SpeedWindow>());
             Assert.Empty(errors);
         }
     
@@ -161,6 +165,34 @@ namespace Game.Tests
             Host.Command("frames 3800");
             Assert.True(castle.needCollect);
             Assert.Empty(errors);
+        }
+    
+        /// <summary>The new player's world with the castle's line changed.</summary>
+        static void WorldWithCastle(string from, string to)
+        {
+            string world = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "4.json"));
+            SaveManagerNamespace.PrefsManager.SetObjLoadFromSave(SaveManagerNamespace.PrefsTypes.SceneName, "4", world.Replace("\"sid\": \"403\", \"x\": 4, \"z\": 9, " + from, "\"sid\": \"403\", \"x\": 4, \"z\": 9, " + to));
+            WorldWithStock("\"1\": 0");
+        }
+
+        [Fact]
+        public void ACastleStillBuildingOrFullAnswersWithItsHoldWindow()
+        {
+            WorldWithCastle("\"level\": 1, \"capacity\": 0", "\"level\": 0, \"capacity\": 0");
+            Host.Command("click 4_1/403(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<HoldWindow>());
+            Assert.Equal("It is still being built.", NText("canvas/HoldWindow(Clone)/Message"));
+
+            // Three kicks fill the first view: after its tribute, a tap says it is full.
+            WorldWithCastle("\"level\": 1, \"capacity\": 0", "\"level\": 1, \"capacity\": 3");
+            var castle = Host.Find("4_1/403(Clone)").GetComponent<Castle>();
+            RunFramesUntil(() => castle.needCollect);
+            WindowManager.instance.GetWindow<EverydayBonusWindow>().CloseWindow(); // the day's bonus, on this second start
+            Host.Command("click 4_1/403(Clone)");
+            Host.Command("frames 5");
+            Host.Command("click 4_1/403(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<HoldWindow>());
+            Assert.Equal("The castle is full.", NText("canvas/HoldWindow(Clone)/Message"));
         }
     }
 }
