@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Assets.scripts.City;
 using Start;
 using Xunit;
@@ -21,6 +22,9 @@ namespace Game.Tests
         {
             server.Dispose();
             Dispose();
+            // A tower left building keeps its handlers on the clock's static events: a new start of the player begins without them.
+            typeof(Timer).GetField("OnTick", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(UnixTime).GetField("OnServerTimeSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (Action)delegate { });
         }
 
         static void WorldWithStock(string stock)
@@ -150,10 +154,11 @@ namespace Game.Tests
             var castle = Host.Find("4_1/403(Clone)").GetComponent<Castle>();
             RunFramesUntil(() => castle.needCollect);
 
-            // Its tribute (the view's treasure): thirty coins and a watchtower; the next is due in 120 s.
+            // Its tribute (the view's treasure): thirty coins, five gems and a watchtower; the next is due in 120 s.
             Host.Command("click 4_1/403(Clone)");
             Assert.False(castle.needCollect);
             Assert.Equal(30, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(5, Stock.instance.GetMaterialCount(3));
             Assert.Equal(1, Stock.instance.GetMaterialCount(406));
 
             Host.Command("frames 5");
