@@ -2,8 +2,9 @@
 // them: the castle's stage sprites, the floors' animator, the reward sample and the construction sign
 // the PrefabsManager hands them; the hut's hire window (profession tabs, recipe grid, hire button),
 // the traveller's window (price rows, send button), its reward list, the castle's and the floors'
-// windows (NGUI), the stock's placing window and the storehouse window. Buttons are wired in the
-// prefabs to ProductPress, Product, RewardsListOpen, Build, BuyKicks, Confirm: the host's `send`.
+// windows (NGUI), the construction window, the stock's placing window and the storehouse window.
+// Buttons are wired in the prefabs to ProductPress, Product, RewardsListOpen, Build, BuyKicks,
+// Confirm, Click: the host's `send`.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +15,7 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The workers' sids (the hut's free and trained worker, the traveller) and the floors the stock may hold.</summary>
+        /// <summary>This area's units: the huts, the castle, the towers, the stock's watchtower, and the huts' workers (free, trained, traveller).</summary>
         static readonly string[] HutSids = { "400", "401", "402", "403", "404", "405", "406", "8", "584" };
 
         static void CastleUnitParts(GameObject prefab, Unit unit)
