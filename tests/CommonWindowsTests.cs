@@ -84,7 +84,8 @@ namespace Game.Tests
             Assert.Equal(coins + 100, Stock.instance.GetMaterialCount(2)); // day 1: 100 coins
             Assert.Equal(2, (int)PrefsManager.GetObj(PrefsTypes.DayNumber));
 
-            // Another start the same day: no bonus.
+            // Another start the same day (the game saved as the player left): no bonus.
+            SaveManager.instance.SaveUserData();
             StartTheGame();
             Assert.Equal(coins + 100, Stock.instance.GetMaterialCount(2));
             Assert.False(WindowManager.instance.IsWindowOpen<EverydayBonusWindow>());

@@ -10,12 +10,12 @@ namespace Game.Tests
         [Fact]
         public void TheWorldSceneLoadsItsUnitsShowsTheStockAndOpensAWindow()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 5, \"2\": 150, \"3\": 7}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {\"1\": 5, \"2\": 150, \"3\": 7}"));
             var errors = CollectErrors();
             Load("4");
             Host.Command("frames 30");
 
-            Unit unit = Host.Find("4_1").GetComponentInChildren<Unit>();
+            Unit unit = Host.Find("4_1/3(Clone)").GetComponent<Unit>();
             Assert.Equal("3", unit.sid);
             Assert.Same(unit, UnitPool.Instance.GetUnit(1));
             Assert.True(Host.Find("canvas/TopPanel").activeInHierarchy);

@@ -10,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void TappingTheClosedZoneShowsItsPriceAndPayingOpensIt()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"2\": 150}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {\"1\": 0, \"2\": 150}"));
             var errors = CollectErrors();
             Load("4");
             Host.Command("frames 30");

@@ -8,7 +8,7 @@ namespace Game.Tests
         [Fact]
         public void TheBuildingProducesItsRecipeAndATapCollectsIt()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {\"1\": 0, \"20\": 3}"));
             Load("4");
             Host.Command("frames 30");
 

@@ -10,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void LeavingWhileTheSawmillWorksLeavesAReminderForWhenItsProductIsReady()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {\"1\": 0, \"20\": 3}"));
             // Crafts shorter than 30 minutes get no reminder: the sawmill's recipe takes an hour here.
             CraftingData.CraftData craft = DataUtility.craftingdata.GetCrafting(0);
             int time = craft.time;

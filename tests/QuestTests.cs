@@ -14,7 +14,7 @@ namespace Game.Tests
 
         static void WorldWithSave(string stock, string quests)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}").Replace("\"quests\": {}", "\"quests\": {" + quests + "}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {" + stock + "}").Replace("\"quests\": {}", "\"quests\": {" + quests + "}"));
             Load("4");
             Host.Command("frames 30");
         }

@@ -8,7 +8,7 @@ namespace Game.Tests
     {
         static void WorldWithStock(string stock)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {" + stock + "}"));
             Load("4");
             Host.Command("frames 30");
         }
