@@ -15,13 +15,13 @@ namespace Game.Tests
         [Fact]
         public void ABoughtChestIsPaidWhenPutDownAndStaysAfterASaveAndAStart()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"2\": 150}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {\"2\": 150}"));
             Load("4");
             Host.Command("frames 30");
 
-            // The chest (sid 80, 100 coins) in the shop's third section: the shop closes and the chest comes up to be placed.
+            // The chest (sid 80, 100 coins) in the shop's second section: the shop closes and the chest comes up to be placed.
             Host.Command("send canvas/TopPanel OpenShop");
-            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(2).gameObject);
+            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(1).gameObject);
             Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)");
             Replace chest = Assert.Single(Units("80")).replace;
             Assert.True(chest.GetIsUp());

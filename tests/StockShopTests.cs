@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         static void WorldWithStock(string stock)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0, \"2\": 300, \"3\": 10, \"7\": 10}", "\"stock\": {" + stock + "}"));
             Load("4");
             Host.Command("frames 30");
         }
@@ -37,7 +37,7 @@ namespace Game.Tests
             Host.Command("send canvas/TopPanel OpenShop");
             Assert.True(WindowManager.instance.IsWindowOpen<UIShopWindow>());
             Transform shop = Host.Find("canvas/UIShopWindow(Clone)").transform;
-            Host.Tap(shop.Find("Sections").GetChild(2).gameObject);
+            Host.Tap(shop.Find("Sections").GetChild(1).gameObject);
             Assert.Equal((ShopItemType)3, shop.GetComponent<UIShopWindow>().CurrentSection);
             Assert.Equal("100", Text("canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)/Price"));
         }
@@ -47,7 +47,7 @@ namespace Game.Tests
         {
             WorldWithStock("\"2\": 50");
             Host.Command("send canvas/TopPanel OpenShop");
-            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(2).gameObject);
+            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(1).gameObject);
             var opened = new List<Window>();
             Window.openWindowEvent record = opened.Add;
             Window.OnOpenWindow += record;
