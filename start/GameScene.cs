@@ -109,6 +109,7 @@ namespace Start
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
             SpeedPrefabs(prefabs);
+            FieldsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
