@@ -111,6 +111,7 @@ namespace Start
             ZonesPrefabs(prefabs);
             SocialPrefabs(prefabs);
             SpeedPrefabs(prefabs);
+            FieldsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

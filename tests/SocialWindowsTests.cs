@@ -74,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void TheTradeBoardSellsAMaterialForCoinsAndTellsAMissingOne()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 9, \"21\": 9, \"91\": 9}"));
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0, \"20\": 9, \"21\": 9, \"91\": 9}"));
             LoadNewPlayersWorld();
             Host.Command("click 4_1/450(Clone)");
             Assert.Equal(9, Host.Find("canvas/TradeWindow(Clone)/Grid").transform.childCount);
@@ -94,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void TheTradeShopSellsToTheServersOrderWhatTheStockHolds()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 2}"));
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0, \"20\": 2}"));
             LoadNewPlayersWorld();
             Host.Command("click 4_1/451(Clone)");
             RunFramesUntil(() => WindowManager.instance.IsWindowOpen<TradeshopWindow>());

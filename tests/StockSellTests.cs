@@ -8,7 +8,7 @@ namespace Game.Tests
     {
         static void WorldWithStock(string stock)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
+            UseSave(NewPlayersSaveWithStock("{" + stock + "}"));
             Load("4");
             Host.Command("frames 30");
         }
