@@ -35,15 +35,6 @@ namespace Start
             GameObject sign = PlayerLoop.CreatePrefab("ConstructConfirm");
             Add<ConstructConfirm>(sign, "inWork", Scenes.Child(sign, "InWork"), "complete", Scenes.Child(sign, "Complete"));
             UnityEngine.Object.FindObjectOfType<PrefabsManager>().Set("materialSample", sample).Set("constructConfirm", sign);
-            // The puffs of flying rewards and of a finished construction: one particle prefab a ParticleType.
-            if (UnityEngine.Object.FindObjectOfType<ParticleManager>() == null)
-                Add<ParticleManager>(new GameObject("ParticleManager"), "particlesPrefabs", Enum.GetNames(typeof(ParticleType)).Select(name =>
-                {
-                    GameObject puff = PlayerLoop.CreatePrefab(name);
-                    Add<ParticleSystem>(puff);
-                    Add<ParticleSystemRenderer>(puff);
-                    return puff;
-                }).ToList());
 
             GameObject row = UiPrefab("Material");
             Add<ConstructionItem>(row, "icon", Add<Image>(Ui("Icon", row.transform).gameObject), "countLabel", Label(row.transform, "Count"),

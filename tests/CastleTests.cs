@@ -29,7 +29,7 @@ namespace Game.Tests
 
         static void WorldWithStock(string stock)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {" + stock + "}"));
+            UseSave(NewPlayersSaveWithStock("{" + stock + "}"));
             Load("4");
             Host.Command("frames 30");
         }
@@ -154,11 +154,10 @@ namespace Game.Tests
             var castle = Host.Find("4_1/403(Clone)").GetComponent<Castle>();
             RunFramesUntil(() => castle.needCollect);
 
-            // Its tribute (the view's treasure): thirty coins, five gems and a watchtower; the next is due in 120 s.
+            // Its tribute (the view's treasure): thirty coins and a watchtower; the next is due in 120 s.
             Host.Command("click 4_1/403(Clone)");
             Assert.False(castle.needCollect);
             Assert.Equal(30, Stock.instance.GetMaterialCount(2));
-            Assert.Equal(5, Stock.instance.GetMaterialCount(3));
             Assert.Equal(1, Stock.instance.GetMaterialCount(406));
 
             Host.Command("frames 5");

@@ -93,6 +93,12 @@ namespace Game.Tests
             get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json")); }
         }
 
+        /// <summary>The new player's save with the stock given (a JSON object of sid: count) in place of its own.</summary>
+        protected static string NewPlayersSaveWithStock(string stock)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(NewPlayersSave, "\"stock\": \\{[^}]*\\}", "\"stock\": " + stock);
+        }
+
         /// <summary>The save the game loads at its next scene load.</summary>
         protected static void UseSave(string save) { PrefsManager.SetObj(PrefsTypes.User, save); }
 
