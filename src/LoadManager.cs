@@ -36,6 +36,7 @@ public class LoadManager : MonoBehaviour {
 
 		QuestManager.instance.LoadQuests();
 		AchivementManager.instance.LoadAchivements();
+		DailyQuestManager.instance.LoadQuests();
 
 		FriendsManager.instance.ReadFriendData();
 		EnergyManager.instance.LoadEnergy();

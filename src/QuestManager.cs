@@ -280,6 +280,7 @@ public class QuestManager : MonoBehaviour
         {
             UnitActionEvent(controller, _event, fId);
         }
+        DailyQuestManager.instance.CheckAction(controller, _event, fId, count);
 
         List<int> appropriate = GetAppropriateQuests(controller, _event, fId);
         DebugLogger.Log(this, "GetAppropriateQuests " + appropriate.Count.ToString(), LogColor.green, LogPriority.Low);

@@ -39,9 +39,11 @@ public class QuestRewardWindow : Window
         titleLabel.text = Lang.localeDictionary["flash:1447939811359"];
         goodLabel.text = Lang.localeDictionary["flash:1382952380298"];
 
-        QuestsData.quest_data quest = ScriptableObjectManager.Instance.GetData<QuestsData>().GetQuest(int.Parse(qId));
+        // The daily quests' stage reward comes with the id "dailyQuest", which names no quest.
+        int questId;
+        QuestsData.quest_data quest = int.TryParse(qId, out questId) ? ScriptableObjectManager.Instance.GetData<QuestsData>().GetQuest(questId) : new QuestsData.quest_data();
             character = quest.character;
-            questNameLabel.text = Locale.__e("quests:" + (int.Parse(qId)) + ":title");
+            questNameLabel.text = Locale.__e("quests:" + qId + ":title");
 
         // Установка начала пути к спрайту в ресурсах
         if (character == 1)

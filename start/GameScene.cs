@@ -18,6 +18,7 @@ namespace Start
         public static void Build(Scene scene)
         {
             Transform canvas = BuildHud();
+            ProgressHud(canvas);
 
             // Root order is wake order: LoadManager's Awake, last of the managers, reads what the others
             // hold; the island comes last, so the managers' Start runs before it places its units.
@@ -108,6 +109,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            ProgressPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

@@ -33,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void DataWithNoAssetReadsAsNull()
         {
-            Assert.Null(ScriptableObjectManager.Instance.GetData<CalendarData>());
+            Assert.Null(ScriptableObjectManager.Instance.GetData<ReferenceData>());
         }
 
         [Fact]

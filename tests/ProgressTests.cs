@@ -1,0 +1,103 @@
+using System.Linq;
+using Start;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ProgressTests : Player
+    {
+        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
+
+        static void World()
+        {
+            LoadNewPlayersWorld();
+            Host.Command("frames 30");
+        }
+
+        [Fact]
+        public void TheDialogQuestShowsTheHerosLinesAndReadingThemGivesTheQuestAfterIt()
+        {
+            World();
+            const string Icons = "canvas/TopPanel/Quests/StoryScrollItem(Clone)/QuestsScroolview(Clone)/Content/";
+            Assert.Equal("500", Host.Find(Icons + "1").GetComponent<QuestScrollItem>().questId);
+            Host.Command("send " + Icons + "1 Click");
+            Host.Command("frames 100");
+            Assert.True(WindowManager.instance.IsWindowOpen<QuestDialogWindow>());
+            Assert.Equal("Welcome to the island!", Text("canvas/QuestDialogWindow(Clone)/Case0/Text"));
+            Assert.Equal("Build the camp with me: we need stone first.", Text("canvas/QuestDialogWindow(Clone)/Case1/Text"));
+            Assert.True(Host.Find("canvas/QuestDialogWindow(Clone)/OkButton").activeSelf);
+
+            Host.Command("send canvas/QuestDialogWindow(Clone) NextButton");
+            Host.Command("frames 30");
+            Assert.False(WindowManager.instance.IsWindowOpen<QuestDialogWindow>());
+            Assert.True(QuestManager.instance.IsQuestPassed(500));
+            Assert.Equal("501", Host.Find(Icons + "1").GetComponent<QuestScrollItem>().questId);
+        }
+
+        [Fact]
+        public void TheDaysQuestsAreCountedAsThePlayerActsAndPayOnce()
+        {
+            World();
+            Host.Command("click canvas/TopPanel/DailyQuestsButton");
+            Assert.Equal("1/3", Text("canvas/DailyQuestWindow(Clone)/Window/Stage"));
+            Assert.Equal(3, Host.Find("canvas/DailyQuestWindow(Clone)/Window/Grid").transform.childCount);
+            Host.Command("send canvas/DailyQuestWindow(Clone) CloseWithSound");
+
+            // Three wood meet the first quest (5 experience); more wood pays no more.
+            int exp = Stock.instance.GetMaterialCount(1);
+            Stock.instance.Add(20, 3);
+            Assert.Equal(exp + 5, Stock.instance.GetMaterialCount(1));
+            Stock.instance.Add(20, 3);
+            Assert.Equal(exp + 5, Stock.instance.GetMaterialCount(1));
+            Assert.Equal(3, DailyQuestManager.instance.GetQuestProgress(1));
+
+            // A stone and a sold wood finish the stage: its 20 coins, and the second stage's quests.
+            int coins = Stock.instance.GetMaterialCount(2);
+            Stock.instance.Add(21, 1);
+            QuestManager.instance.CheckAction("stock", "sell", "20", 0, 1);
+            Assert.Equal(2, DailyQuestManager.instance.Stage);
+            Assert.Equal(coins + 20, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(0, DailyQuestManager.instance.GetQuestProgress(1));
+        }
+
+        [Fact]
+        public void TheCollectionShowsItsItemsWithTheirCountsAndItsButtonExchangesThem()
+        {
+            World();
+            Stock.instance.Add(502, 1);
+            Stock.instance.Add(503, 2);
+            Host.Command("click canvas/TopPanel/CollectionButton");
+            Host.Command("send canvas/CollectionWindow(Clone) Next");
+            Assert.Equal("Reef", Text("canvas/CollectionWindow(Clone)/Title"));
+            var counts = Host.Find("canvas/CollectionWindow(Clone)/Grid").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text);
+            Assert.Equal(new[] { "1", "2" }, counts);
+            Assert.True(Host.Find("canvas/CollectionWindow(Clone)/Exchange").activeSelf);
+
+            int coins = Stock.instance.GetMaterialCount(2);
+            Host.Command("send canvas/CollectionWindow(Clone) Click");
+            Assert.Equal(coins + 40, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(503));
+            Assert.False(Host.Find("canvas/CollectionWindow(Clone)/Exchange").activeSelf);
+        }
+
+        [Fact]
+        public void TheCalendarShowsTheMonthsDaysWithTodayMarkedAndTodaysGiftIsTakenOnce()
+        {
+            World();
+            Host.Command("click canvas/TopPanel/CalendarButton");
+            var now = UnixTime.instance.DateTimeFromUnixTime();
+            string days = "canvas/CalendarWindowView(Clone)/Days/";
+            Assert.Equal("0/" + System.DateTime.DaysInMonth(now.Year, now.Month), Text("canvas/CalendarWindowView(Clone)/DaysCount"));
+            Assert.Equal(new Vector3(1.2f, 1.2f, 1f), Host.Find(days + now.Day).transform.localScale);
+
+            int coins = Stock.instance.GetMaterialCount(2);
+            Host.Command("click " + days + now.Day);
+            Host.Command("click " + days + now.Day);
+            Assert.Equal(coins + 10, Stock.instance.GetMaterialCount(2));
+            Assert.False(Host.Find(days + now.Day).GetComponent<UnityEngine.UI.Image>().enabled);
+            Assert.StartsWith("1/", Text("canvas/CalendarWindowView(Clone)/DaysCount"));
+        }
+    }
+}
