@@ -58,6 +58,13 @@ namespace Start
             calendar.GetComponent<CalendarWindowView>().Set("itemTransform", cells).Set("rewardTransform", reward).Set("monthLabel", Label(calendar, "Month"))
                 .Set("daysCountLabel", Label(calendar, "DaysCount")).Set("rewardLabel", Label(reward, "Title")).Set("rewardIcon", Add<Image>(Ui("Icon", reward).gameObject))
                 .Set("rewardButton", Add<Button>(reward.gameObject)).Set("rewardCollectedMark", Ui("Collected", reward).gameObject).Set("puzzleImage", Add<Image>(Ui("Picture", calendar).gameObject));
+
+            // The amulet (the achievements' totem button): twelve pieces, each a locked placeholder over its part, the count and the information panel.
+            Transform totem = prefabs[typeof(TotemWindow)].transform, info = Ui("Information", totem);
+            Func<string, UI2DSprite[]> pieces = name => Enumerable.Range(1, 12).Select(i => Add<UI2DSprite>(Ui(name + i, totem).gameObject)).ToArray();
+            totem.GetComponent<TotemWindow>().Set("totemParts", pieces("Part")).Set("totemLockedParts", pieces("Locked")).Set("InformationWindow", info.gameObject)
+                .Set("titleLabel", Add<UILabel>(Ui("Title", totem).gameObject)).Set("countLabel", Add<UILabel>(Ui("Count", totem).gameObject))
+                .Set("informationLabel", Add<UILabel>(Ui("Text", info).gameObject)).Set("acceptanceButtonLabel", Add<UILabel>(Ui("OkLabel", info).gameObject));
         }
     }
 }

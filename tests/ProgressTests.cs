@@ -99,5 +99,31 @@ namespace Game.Tests
             Assert.False(Host.Find(days + now.Day).GetComponent<UnityEngine.UI.Image>().enabled);
             Assert.StartsWith("1/", Text("canvas/CalendarWindowView(Clone)/DaysCount"));
         }
+
+        [Fact]
+        public void TheAchievementsTotemButtonShowsTheAmuletPiecesOwned()
+        {
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"821\": 1}"));
+            World();
+            Host.Command("send canvas/TopPanel OpenAchivementWindow");
+            Host.Command("send canvas/AchivementWindow(Clone) OpenTotemWindow");
+            Host.Command("send canvas/AchivementWindow(Clone) CloseWithSound");
+            Assert.True(WindowManager.instance.IsWindowOpen<TotemWindow>());
+            Assert.Equal("1/12", Host.Find("canvas/TotemWindow(Clone)/Count").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void AMissionsHelpTakesTheCameraToTheUnitThatMakesItsItem()
+        {
+            UseSave(NewPlayersSave.Replace("\"quests\": {}", "\"quests\": {\"501\": {\"finish\": 0, \"1\": 0}}"));
+            World();
+            Host.Command("send canvas/TopPanel/Quests/StoryScrollItem(Clone)/QuestsScroolview(Clone)/Content/0 Click");
+            Host.Command("send canvas/QuestWindow(Clone)/Main/Missions/MissionItem(Clone) Help");
+            Host.Command("frames 60");
+            GameObject sawmill = Host.Find("4_1/60(Clone)");
+            Assert.False(WindowManager.instance.IsWindowOpen<QuestWindow>());
+            Assert.Same(sawmill, RaycastThrow.Instance.pickedUnit);
+            Assert.Equal(sawmill.transform.position.x, Camera.main.transform.position.x, 3);
+        }
     }
 }
