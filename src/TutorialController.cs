@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -9,7 +10,8 @@ using UnityEngine.UI;
 /// the tutorial. The steps are read from Data/TutorialSteps: each is finished either by the OK of a
 /// dialog ("bonus": true) or by a click on the button the tutorial points at ("bonus": false); a
 /// report of the other kind does not move it on. A step may name the unit (its replace id,
-/// "target") whose cell the next placed copy goes to. After the last step the player leaves the
+/// "target") whose cell the next placed copy goes to, and the quest ("quest") whose window it opens once
+/// the quest is open: the window points at its button itself (a dialog's OK is pointed at here). After the last step the player leaves the
 /// tutorial: the save is written and TutorialComplete is raised.
 /// </summary>
 public class TutorialController : MonoBehaviour
@@ -25,6 +27,7 @@ public class TutorialController : MonoBehaviour
     {
         public bool bonus;
         public int target = -1;
+        public string quest;
     }
 
     private readonly List<Step> steps = new List<Step>();
@@ -63,6 +66,8 @@ public class TutorialController : MonoBehaviour
             Step step = new Step { bonus = (bool)data[i]["bonus"] };
             if (data[i].Keys.Contains("target"))
                 step.target = (int)data[i]["target"];
+            if (data[i].Keys.Contains("quest"))
+                step.quest = data[i]["quest"].ToString();
             steps.Add(step);
         }
     }
@@ -71,12 +76,36 @@ public class TutorialController : MonoBehaviour
     {
         if (TutorialCameraMask.Instance != null)
             TutorialCameraMask.Instance.StartFadeOut();
+        Window.OnOpenWindow += PointAtDialog;
+        OpenStepQuest();
     }
 
     private void OnDestroy()
     {
         if (instance == this)
             instance = null;
+        Window.OnOpenWindow -= PointAtDialog;
+    }
+
+    private void OpenStepQuest()
+    {
+        Step step = CurrentStep;
+        if (step != null && step.quest != null)
+            StartCoroutine(OpenQuestWindow(step.quest));
+    }
+
+    private IEnumerator OpenQuestWindow(string quest)
+    {
+        while (!QuestManager.instance.openQuests.ContainsKey(quest))
+            yield return null;
+        WindowManager.instance.AddWindowToQueue<QuestWindow>(WindowPriority.Normal, new Hashtable { { "questId", quest } });
+    }
+
+    private void PointAtDialog(Window window)
+    {
+        QuestDialogWindow dialog = window as QuestDialogWindow;
+        if (dialog != null)
+            dialog.Help();
     }
 
     /// <summary>
@@ -90,6 +119,8 @@ public class TutorialController : MonoBehaviour
         tutoPhase++;
         if (tutoPhase > steps.Count)
             Complete();
+        else
+            OpenStepQuest();
     }
 
     /// <summary>

@@ -25,6 +25,12 @@ namespace Start
 
         static void ProgressPrefabs(Dictionary<Type, GameObject> prefabs)
         {
+            // The tutorial's arrow (TutorialButton) and the produce button it points at in the recipe panel.
+            GameObject arrow = UiPrefab("UIArrowNew");
+            Add<UITip>(arrow, "arrow", Ui("Arrow", arrow.transform), "label", Label(arrow.transform, "Text"));
+            UnityEngine.Object.FindObjectOfType<PrefabsManager>().UIArrowNew = arrow;
+            Add<Button>(prefabs[typeof(ProductionWindow)].transform.Find("Recipe/Produce").gameObject);
+
             Transform dialog = prefabs[typeof(QuestDialogWindow)].transform, ok = Ui("OkButton", dialog);
             Add<TweenPositionUI>(ok.gameObject);
             var cases = Enumerable.Range(0, 3).Select(i => Ui("Case" + i, dialog)).ToArray();

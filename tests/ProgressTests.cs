@@ -125,5 +125,36 @@ namespace Game.Tests
             Assert.Same(sawmill, RaycastThrow.Instance.pickedUnit);
             Assert.Equal(sawmill.transform.position.x, Camera.main.transform.position.x, 3);
         }
+
+        [Fact]
+        public void ANewPlayersTutorialPointsAtEachStepsButtonAndEndsAfterTheLastTap()
+        {
+            UseSave(NewPlayersSave.Replace("\"isTutorial\": false", "\"isTutorial\": true").Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"2\": 150}"));
+            World();
+            bool ended = false;
+            TutorialController.TutorialComplete += () => ended = true;
+
+            // The hero's dialog opens by itself; its OK is pointed at.
+            Host.Command("frames 100");
+            Host.Find("canvas/QuestDialogWindow(Clone)/OkButton/UIArrowNew(Clone)");
+            Host.Command("send canvas/QuestDialogWindow(Clone) NextButton");
+            Host.Command("frames 30");
+            Assert.Equal(2, TutorialController.instance.tutoPhase);
+
+            // The next quest's window points at its mission's help; the tap moves on, the help takes the camera to the sawmill.
+            const string Help = "canvas/QuestWindow(Clone)/Main/Missions/MissionItem(Clone)/Help";
+            Host.Find(Help + "/UIArrowNew(Clone)");
+            Host.Command("click " + Help);
+            Host.Command("send canvas/QuestWindow(Clone)/Main/Missions/MissionItem(Clone) Help");
+            Assert.Equal(3, TutorialController.instance.tutoPhase);
+
+            // The zone window points at its open button: the last tap ends the tutorial.
+            Host.Command("click Zone111");
+            Host.Find("canvas/OpenZoneWindow(Clone)/Window/OpenButton/UIArrowNew(Clone)");
+            Host.Command("click canvas/OpenZoneWindow(Clone)/Window/OpenButton");
+            Assert.True(ended);
+            Assert.False(UserController.instance.isTutorial);
+            Assert.Null(TutorialController.instance);
+        }
     }
 }

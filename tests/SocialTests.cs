@@ -70,9 +70,9 @@ namespace Game.Tests
                 Assert.Equal(1, tutorial.tutoPhase);
                 tutorial.TutorialUnitClick(true);
                 tutorial.TutorialUnitClick(false);
-                tutorial.TutorialUnitClick(false);
+                tutorial.TutorialUnitClick(true); // the second step waits for a pointed button
                 Assert.Equal(0, ended);
-                tutorial.TutorialUnitClick(true);
+                tutorial.TutorialUnitClick(false);
 
                 Assert.Equal(1, ended);
                 Assert.False(user.isTutorial);
