@@ -1,5 +1,8 @@
 // The progress windows of scene "4" as their prefabs hold them: a dialog quest's lines (three phrase
-// cases, each with its character, text and tweens, the OK button that calls NextButton), ...
+// cases, each with its character, text and tweens, the OK button that calls NextButton), the daily
+// quests, a collection, the calendar and the totem; the HUD's buttons for them, the daily quest
+// manager and the calendar's controller; the tutorial's arrow. Art is blank. Buttons a prefab wires to
+// its window (Click, Next, NextButton, CloseWithSound) are the host's `send`.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +28,8 @@ namespace Start
 
         static void ProgressPrefabs(Dictionary<Type, GameObject> prefabs)
         {
-            // The tutorial's arrow (TutorialButton) and the produce button it points at in the recipe panel.
+            // The tutorial's arrow (TutorialButton's UIArrowNew); the recipe panel's produce button is a Button,
+            // which the panel's tutorial help reports a tap of.
             GameObject arrow = UiPrefab("UIArrowNew");
             Add<UITip>(arrow, "arrow", Ui("Arrow", arrow.transform), "label", Label(arrow.transform, "Text"));
             UnityEngine.Object.FindObjectOfType<PrefabsManager>().UIArrowNew = arrow;
