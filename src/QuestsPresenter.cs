@@ -91,6 +91,8 @@ public class QuestsPresenter : MonoBehaviour
                         // quest.
                         AddStoryByQid(item);
                         GetStoryByQId(item).AddQuest(item);                        
+                        if (QuestItemAddEvent != null)
+                            QuestItemAddEvent(this, new QuestEventArgs { QuestID = item, Item = GetStoryByQId(item).gameObject });
                     }
 
                 }

@@ -14,8 +14,8 @@ namespace Start
 {
     public static partial class GameScene
     {
-        // The HUD's collection, calendar and daily quest buttons, the daily quest manager and the
-        // calendar's controller.
+        // The HUD's collection, calendar and daily quest buttons, the daily quest manager, the
+        // calendar's controller and the particle manager.
         static void ProgressHud(Transform canvas)
         {
             Transform top = canvas.Find("TopPanel");
@@ -24,6 +24,7 @@ namespace Start
             Add<Button>(Ui("CalendarButton", top).gameObject).onClick.AddListener(buttons.OpenCalendar);
             Add<Button>(Ui("DailyQuestsButton", top).gameObject).onClick.AddListener(Add<DailyQuestManager>(new GameObject("DailyQuestManager")).OpenDailyWindow);
             Add<CalendarWindowController>(new GameObject("CalendarWindowController"));
+            Add<ParticleManager>(new GameObject("ParticleManager"));   // the quest reward window stops its effects on close
         }
 
         static void ProgressPrefabs(Dictionary<Type, GameObject> prefabs)
@@ -34,6 +35,13 @@ namespace Start
             Add<UITip>(arrow, "arrow", Ui("Arrow", arrow.transform), "label", Label(arrow.transform, "Text"));
             UnityEngine.Object.FindObjectOfType<PrefabsManager>().UIArrowNew = arrow;
             Add<Button>(prefabs[typeof(ProductionWindow)].transform.Find("Recipe/Produce").gameObject);
+            // The quest tips' arrow (ArrowUITip with its picture and text) at a new quest's story icon, an NGUI widget too.
+            GameObject questArrow = PlayerLoop.CreatePrefab("ArrowQuest");
+            Add<UISprite>(questArrow);
+            Add<ArrowUITip>(questArrow, "arrow", Scenes.Child(questArrow, "Arrow").transform, "label", Add<UILabel>(Scenes.Child(questArrow, "Text")));
+            UnityEngine.Object.FindObjectOfType<TipsController>().ArrowQuestPrefab = questArrow;
+            Add<UIWidget>((GameObject)typeof(QuestsPresenter).GetField("StoryScrollItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(UnityEngine.Object.FindObjectOfType<QuestsPresenter>()));
 
             Transform dialog = prefabs[typeof(QuestDialogWindow)].transform, ok = Ui("OkButton", dialog);
             Add<TweenPositionUI>(ok.gameObject);

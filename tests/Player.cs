@@ -27,6 +27,9 @@ namespace Game.Tests
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The statistics collector of a scene "4" listens to the tutorial's end on a static event: a new start begins without those listeners.
             typeof(TutorialController).GetField("TutorialComplete", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // So do the quest tips and the tutorial on the windows' and the unit pool's static events.
+            foreach (var e in new[] { (typeof(WindowManager), "OnCloseLastWindow"), (typeof(Window), "OnOpenWindow"), (typeof(Window), "OnCloseWindow"), (typeof(UnitPool), "OnAllUnitsLoad") })
+                e.Item1.GetField(e.Item2, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();

@@ -156,5 +156,21 @@ namespace Game.Tests
             Assert.False(UserController.instance.isTutorial);
             Assert.Null(TutorialController.instance);
         }
+
+        [Fact]
+        public void ANewQuestsArrowPointsAtItsStoryIconOnceTheWindowsCloseAndGoesAfterAWhile()
+        {
+            World();
+            const string Story = "canvas/TopPanel/Quests/StoryScrollItem(Clone)";
+            Stock.instance.Add(20, 5);
+            Host.Command("frames 30");
+            Assert.Null(Host.Find(Story).GetComponentInChildren<QuestArrowController>());
+            Host.Command("send canvas/QuestRewardWindow(Clone) CloseWithSound");
+            Host.Command("frames 40");
+            var arrow = Host.Find(Story).GetComponentInChildren<QuestArrowController>();
+            Assert.Equal("New quests!", arrow.GetComponentInChildren<UILabel>(true).text);
+            Host.Command("frames 200");
+            Assert.Null(Host.Find(Story).GetComponentInChildren<QuestArrowController>());
+        }
     }
 }
