@@ -10,9 +10,10 @@ using UnityEngine.UI;
 /// the tutorial. The steps are read from Data/TutorialSteps: each is finished either by the OK of a
 /// dialog ("bonus": true) or by a click on the button the tutorial points at ("bonus": false); a
 /// report of the other kind does not move it on. A step may name the unit (its replace id,
-/// "target") whose cell the next placed copy goes to, and the quest ("quest") whose window it opens once
-/// the quest is open: the window points at its button itself (a dialog's OK is pointed at here). After the last step the player leaves the
-/// tutorial: the save is written and TutorialComplete is raised.
+/// "target") whose cell the next placed copy goes to, and the quest ("quest") whose window it opens
+/// once the quest is open: the window points at its button itself (a dialog's OK is pointed at
+/// here). After the last step the player leaves the tutorial: the save is written and
+/// TutorialComplete is raised.
 /// </summary>
 public class TutorialController : MonoBehaviour
 {
