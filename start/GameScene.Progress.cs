@@ -24,7 +24,13 @@ namespace Start
             Add<Button>(Ui("CalendarButton", top).gameObject).onClick.AddListener(buttons.OpenCalendar);
             Add<Button>(Ui("DailyQuestsButton", top).gameObject).onClick.AddListener(Add<DailyQuestManager>(new GameObject("DailyQuestManager")).OpenDailyWindow);
             Add<CalendarWindowController>(new GameObject("CalendarWindowController"));
-            Add<ParticleManager>(new GameObject("ParticleManager"));   // the quest reward window stops its effects on close
+            // The quest reward window stops the particle manager's effects on close; a blank effect per ParticleType.
+            Add<ParticleManager>(new GameObject("ParticleManager"), "particlesPrefabs", Enum.GetNames(typeof(ParticleType)).Select(name =>
+            {
+                GameObject effect = PlayerLoop.CreatePrefab(name);
+                effect.AddComponent<ParticleSystem>();
+                return effect;
+            }).ToList());
         }
 
         static void ProgressPrefabs(Dictionary<Type, GameObject> prefabs)
