@@ -22,6 +22,7 @@ public class LoadManager : MonoBehaviour {
 		QuasatoLogger.AddLog("Awake LoadManager");
 		OnSceneLoad();
 		isFirstStart = CheckDefaultSave();
+		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SpriteManager.instance.InitializeSpriteManager();
 		SceneGameData.instance.ParseSceneData();
 		SceneGameData.instance.LoadShop();

@@ -91,12 +91,18 @@ public class SalesManager
             if (!IsOpen(act))
                 continue;
 
-            string key = Key(sid, ACTIONS);
+            // A big sale is kept in its own archive and opens its own window; the game data's
+            // type "mira" marks the action Mira sells.
+            string type = (ActionType)act.type == ActionType.Bigsale ? BIGSALE : ACTIONS;
+            Dictionary<string, SalesItem> archive = type == BIGSALE ? _bigsaleArchive : _actionsArchive;
+            if (type == ACTIONS && GameData.instance.jsonData[ACTIONS][sid]["type"].ToString() == "mira")
+                miraAction = sid;
+            string key = Key(sid, type);
             SalesItem item;
-            if (!_actionsArchive.TryGetValue(key, out item))
+            if (!archive.TryGetValue(key, out item))
             {
-                item = new SalesItem { sid = sid, type = ACTIONS, startTime = now };
-                _actionsArchive.Add(key, item);
+                item = new SalesItem { sid = sid, type = type, startTime = now };
+                archive.Add(key, item);
             }
             if (item.buyed && !act.more)
                 continue;

@@ -77,6 +77,9 @@ public class TopPanelUI : MonoBehaviour
         // it opens or finishes a quest).
         if (questPresenter != null)
             questPresenter.UpdateQuestScroll();
+        // So does the sales list with the offers on now (SalesManager works them out again on a
+        // level-up or a finished quest).
+        SalesManager.Instance.UpdateOffers();
     }
 
     /// <summary>

@@ -108,6 +108,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SalesPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

@@ -101,7 +101,14 @@ namespace Start
             foreach (GameObject root in OpenScenes().SelectMany(s => s.GetRootGameObjects()))
             {
                 if (root.name != parts[0]) continue;
-                Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+                Transform t = root.transform;
+                // A part "Name[N]" is the child N (from 0) of those of that name, e.g. one of a row's clones.
+                foreach (string part in parts.Length > 1 ? parts[1].Split('/') : new string[0])
+                {
+                    int at = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                    t = at < 0 ? t.Find(part) : t.Cast<Transform>().Where(c => c != null && c.name == part.Substring(0, at)).ElementAtOrDefault(int.Parse(part.Substring(at + 1, part.Length - at - 2)));
+                    if (t == null) break;
+                }
                 if (t != null) return t.gameObject;
             }
             throw new ArgumentException("No object at " + path);

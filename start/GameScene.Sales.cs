@@ -1,0 +1,86 @@
+// Sales and offers in the game scene "4", as their prefabs hold them: the HUD's sale row's bank
+// bonus item; the offer windows (PromoWindow and its building and premium variants, MiraWindow,
+// BigsaleWindow: NGUI labels, the item grid and item prefab; the prefab wires the buy button to
+// BuyAction: the host's `send`); the changeable unit's views (ChangeableWindow, its ChangeableItem
+// rows) and the price of a view (ActionUniversalWindow, its Confirm button); and the scene's
+// ParticleManager with a blank particle for each ParticleType.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    public static partial class GameScene
+    {
+        static void SalesPrefabs(Dictionary<Type, GameObject> prefabs)
+        {
+            GameObject bank = UiPrefab("SaleBankItem");
+            Add<SaleBankItem>(bank, "timerLabel", Label(bank.transform, "Timer"));
+            UnityEngine.Object.FindObjectOfType<SalesPresenter>().Set("bankItemPrefab", bank);
+            if (UnityEngine.Object.FindObjectOfType<ParticleManager>() == null)
+                Add<ParticleManager>(new GameObject("ParticleManager"), "particlesPrefabs", Enum.GetNames(typeof(ParticleType)).Select(n =>
+                {
+                    GameObject p = PlayerLoop.CreatePrefab(n);
+                    Add<ParticleSystem>(p);
+                    return p;
+                }).ToList());
+
+            // An offer's item: its picture, count and the tip of its description.
+            GameObject item = UiPrefab("SaleItem");
+            Add<UI2DSprite>(Ui("Icon", item.transform).gameObject);
+            NLabel(item.transform, "Count");
+            Add<TipCollider>(item);
+
+            foreach (Type type in new[] { typeof(PromoWindow), typeof(BuildingSaleWindow), typeof(PremiumSaleWindow) })
+            {
+                Transform window = prefabs[type].transform, body = Ui("Window", window);
+                window.GetComponent<PromoWindow>().Set("windowBody", body.gameObject).Set("saleItemPrefab", item).Set("grid", NGrid(body, "Grid"))
+                    .Set("titleLabel", NLabel(body, "Title")).Set("descriptionLabel", NLabel(body, "Description"))
+                    .Set("priceLabel", NLabel(body, "Price")).Set("timerLabel", NLabel(body, "Timer"));
+                string main = type == typeof(BuildingSaleWindow) ? "building" : "main";
+                if (type != typeof(PromoWindow))
+                    window.GetComponent<PromoWindow>().Set(main + "Sprite", Add<UI2DSprite>(Ui("Main", body).gameObject))
+                        .Set(main + "Title", NLabel(body, "MainTitle")).Set(type == typeof(BuildingSaleWindow) ? "buildingDescription" : "mainCount", NLabel(body, "MainText"));
+            }
+
+            Transform mira = prefabs[typeof(MiraWindow)].transform;
+            GameObject fly = UiPrefab("CollectedItem");
+            Add<CollectedItem>(fly);
+            mira.GetComponent<MiraWindow>().Set("buyedItem", fly).Set("ribbonDescription", NLabel(mira, "Ribbon")).Set("priceLabel", NLabel(mira, "Price"))
+                .Set("titleLabel", NLabel(mira, "Title")).Set("descriptions", new List<UILabel> { NLabel(mira, "Text1"), NLabel(mira, "Text2") })
+                .Set("miraSprite", Add<UI2DSprite>(Ui("Mira", mira).gameObject));
+
+            // The big sale: the items' grid, the extra items' grid after the plus sign, the timer.
+            GameObject row = UiPrefab("BigsaleItem");
+            Transform r = row.transform, picture = Ui("Icon", r);
+            Add<TipCollider>(picture.gameObject);
+            Add<BigsaleItem>(row, "buyPriceLabel", NLabel(r, "Price"), "oldPriceLabel", NLabel(r, "OldPrice"), "countLabel", Label(r, "Count"),
+                "bestDeal", Ui("BestDeal", r).gameObject, "back", Add<Image>(row), "itemSprite", Add<Image>(picture.gameObject), "itemTitle", Label(r, "Title"));
+            Transform big = prefabs[typeof(BigsaleWindow)].transform, panel = Ui("Window", big), timer = Ui("TimeTable", panel);
+            big.GetComponent<BigsaleWindow>().Set("bigSaleWindow", panel.gameObject).Set("grid", NGrid(panel, "Grid")).Set("mainGrid", NGrid(panel, "Extra"))
+                .Set("bigsalePrefab", row).Set("plusSign", Ui("Plus", panel).gameObject).Set("TimeTable", timer.gameObject)
+                .Set("titleLabel", Label(panel, "Title")).Set("timerTitleLabel", Label(timer, "Title")).Set("timerLabel", Label(timer, "Time"))
+                .Set("buyBtnLabel", Label(panel, "Price")).Set("description", Label(panel, "Description"));
+
+            // A changeable unit's views: each row's picture, name and lock; its button calls ChangeSprite.
+            GameObject view = UiPrefab("ChangeableItem");
+            Add<ChangeableItem>(view, "sprite", Add<UI2DSprite>(Ui("Icon", view.transform).gameObject), "titleLabel", NLabel(view.transform, "Title"),
+                "_lock", Ui("Lock", view.transform).gameObject);
+            Transform views = prefabs[typeof(ChangeableWindow)].transform;
+            views.GetComponent<ChangeableWindow>().Set("changeableItem", view).Set("titleLabel", NLabel(views, "Title")).Set("grid", NGrid(views, "Grid"));
+
+            GameObject need = UiPrefab("RequireItem");
+            Add<UI2DSprite>(Ui("Icon", need.transform).gameObject);
+            NLabel(need.transform, "Count");
+            Transform price = prefabs[typeof(ActionUniversalWindow)].transform;
+            price.GetComponent<ActionUniversalWindow>().Set("requireItemPrefab", need).Set("descriptionLabel", NLabel(price, "Description")).Set("grid", NGrid(price, "Grid"));
+        }
+
+        static UILabel NLabel(Transform parent, string name) { return Add<UILabel>(Ui(name, parent).gameObject); }
+
+        static GameObject NGrid(Transform parent, string name) { return Add<UIGrid>(Ui(name, parent).gameObject).gameObject; }
+    }
+}
