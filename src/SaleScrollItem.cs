@@ -25,6 +25,13 @@ public class SaleScrollItem : MonoBehaviour
         GetComponent<Button>().onClick.AddListener(OnClick);
     }
 
+    // The HUD hides and shows again (the interface's start, a window): the count goes on.
+    void OnEnable()
+    {
+        if (endTime > 0)
+            StartCoroutine(CountDown());
+    }
+
     public void Initialize(string saleSid, string type)
     {
         sid = saleSid;

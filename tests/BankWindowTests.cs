@@ -30,7 +30,7 @@ namespace Game.Tests
         // IapManager is made once a process, by its static constructor, as on a start of the player; the
         // tests share the process, so this test makes again what that start makes: the listener object,
         // the billing service's handlers and the store's product list.
-        static void StartIapAsALaunchDoes()
+        internal static void StartIapAsALaunchDoes()
         {
             IapManager manager = IapManager.Instance;
             if (UnityEngine.Object.FindObjectOfType<IapEventListener>() != null) return; // made just now

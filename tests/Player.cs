@@ -21,10 +21,11 @@ namespace Game.Tests
             PlayerLoop.Reset();
             Application.persistentDataPath = DataPath;
             Start.Scenes.RegisterAll();
-            // The game keeps the stock and the unit pool in plain singletons, one per process: a new
+            // The game keeps the stock, the unit pool and the offers in plain singletons, one per process: a new
             // start of the player begins without them.
             typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(SalesManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The statistics collector of a scene "4" listens to the tutorial's end on a static event: a new start begins without those listeners.
             typeof(TutorialController).GetField("TutorialComplete", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.

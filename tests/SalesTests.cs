@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using Start;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SalesTests : Player, IDisposable
+    {
+        readonly GameServer.Server server = new GameServer.Server();
+
+        public SalesTests()
+        {
+            server.Start();
+            Routes.RegisterAll(server);
+            Host.PointSettingsAt(server);
+            // The sales bundle came with the loader (the same data as Resources/Data/SalesData.json).
+            SalesManager.SalesDataReady = true;
+        }
+
+        void IDisposable.Dispose()
+        {
+            SalesManager.SalesDataReady = false;
+            server.Dispose();
+            Dispose();
+        }
+
+        const string Row = "canvas/TopPanel/Sales/Grid";
+
+        static string[] RowSids() { return TopPanelUI.instance.salesPresenter.SaleScrollItems.Select(i => i.sid).ToArray(); }
+
+        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
+
+        // The game scene after the server's time came, as the loader has it before.
+        static void LoadWithTheServersTime()
+        {
+            UnixTime.instance.CheckServerTimeWebRequest();
+            RunFramesUntil(() => UnixTime.instance.IsTimeGet);
+            Load("4");
+        }
+
+        // ... and with the store's product list asked for, as a start of the player makes it.
+        static void LoadWithTheStore()
+        {
+            LoadWithTheServersTime();
+            Host.Command("frames 30");
+            BankWindowTests.StartIapAsALaunchDoes();
+            Host.Command("frames 5");
+        }
+
+        [Fact]
+        public void TheRowShowsTheOffersWithTheirTimeATapOpensOneAndAnOfferPastItsTimeLeaves()
+        {
+            // The one-hour promo was first offered an hour less three seconds before the server's time: it leaves the row after them.
+            long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3597;
+            UseSave(NewPlayersSave.Replace("\"actions\": {}", "\"actions\": {\"500_actions\": {\"sid\": \"500\", \"type\": \"actions\", \"startTime\": " + start + ", \"buyed\": false}}"));
+            LoadWithTheServersTime();
+            Host.Command("frames 5");
+            Assert.Equal(new[] { "500", "501", "502", "503", "504" }, RowSids());
+            Assert.Equal("1 d", Text(Row + "/SaleScrollItem(Clone)[1]/Timer"));
+            Assert.Equal("3 d", Text(Row + "/SaleScrollItem(Clone)[4]/Timer"));
+
+            Host.Command("frames 150");
+            Assert.Equal(new[] { "501", "502", "503", "504" }, RowSids());
+
+            Host.Command("click " + Row + "/SaleScrollItem(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<BuildingSaleWindow>());
+        }
+
+        [Fact]
+        public void AnOffersWindowShowsItsGoodsAndPriceAndOnlyAPaidPurchaseGivesThem()
+        {
+            GoogleIAB.TestSetPrice("1_actions", "$0.99", "USD", 990000);
+            LoadWithTheStore();
+            foreach (var (item, window) in new[] { (2, typeof(PremiumSaleWindow)), (3, typeof(MiraWindow)), (1, typeof(BuildingSaleWindow)) })
+            {
+                Host.Command("click " + Row + "/SaleScrollItem(Clone)[" + item + "]");
+                Window open = (Window)Host.Find("canvas/" + window.Name + "(Clone)").GetComponent(window);
+                Assert.True(open.gameObject.activeSelf);
+                open.CloseWindow();
+                Host.Command("frames 2");
+            }
+
+            Host.Command("click " + Row + "/SaleScrollItem(Clone)");
+            const string Promo = "canvas/PromoWindow(Clone)/Window";
+            Assert.Equal("0.99 USD", Host.Find(Promo + "/Price").GetComponent<UILabel>().text);
+            Assert.Equal("x100", Host.Find(Promo + "/Grid/SaleItem(Clone)/Count").GetComponent<UILabel>().text);
+            Host.Command("send canvas/PromoWindow(Clone) BuyAction");
+            Host.Command("frames 30");
+            Assert.False(WindowManager.instance.IsWindowOpen<PromoWindow>());
+            Assert.Equal(0, Stock.instance.GetMaterialCount(2));
+            Assert.Contains("500", RowSids());
+
+            GoogleIAB.TestSetNextPurchasePaid("1_actions");
+            Host.Command("click " + Row + "/SaleScrollItem(Clone)");
+            Host.Command("send canvas/PromoWindow(Clone) BuyAction");
+            RunFramesUntil(() => Stock.instance.GetMaterialCount(2) > 0);
+            Assert.Equal(100, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(5, Stock.instance.GetMaterialCount(3));
+            Assert.DoesNotContain("500", RowSids());
+        }
+
+        [Fact]
+        public void TheBigSaleShowsItsItemsAndExtrasAndItsPurchaseGoesToBilling()
+        {
+            GoogleIAB.TestSetPrice("15_actions", "$14.99", "USD", 14990000);
+            LoadWithTheStore();
+            Host.Command("click " + Row + "/SaleScrollItem(Clone)[4]");
+            const string Big = "canvas/BigsaleWindow(Clone)/Window";
+            Assert.Equal(2, Host.Find(Big + "/Grid").transform.childCount);
+            Assert.Equal("x50", Text(Big + "/Extra/BigsaleItem(Clone)/Count"));
+            Assert.Equal("14.99 USD", Text(Big + "/Price"));
+
+            Host.Command("send canvas/BigsaleWindow(Clone) BuyAction");
+            Host.Command("frames 30");
+            Assert.False(WindowManager.instance.IsWindowOpen<BigsaleWindow>());
+            Assert.Equal(0, Stock.instance.GetMaterialCount(2));
+        }
+    }
+}
