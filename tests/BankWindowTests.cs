@@ -77,6 +77,7 @@ namespace Game.Tests
             Host.Command("send " + Pack + " BuyIapWithReward");
             RunFramesUntil(() => Stock.instance.GetMaterialCount(3) > gems);
             Assert.Equal(gems + 50, Stock.instance.GetMaterialCount(3));
+            Host.Command("frames 30"); // the consume report, which ends the purchase
         }
     }
 }

@@ -100,6 +100,7 @@ namespace Game.Tests
             Assert.Equal(100, Stock.instance.GetMaterialCount(2));
             Assert.Equal(5, Stock.instance.GetMaterialCount(3));
             Assert.DoesNotContain("500", RowSids());
+            Host.Command("frames 30"); // the consume report, which ends the purchase
         }
 
         [Fact]
