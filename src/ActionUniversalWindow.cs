@@ -53,7 +53,7 @@ public class ActionUniversalWindow : Window
         Unit unit = RaycastThrow.Instance.pickedUnit.GetComponent<Unit>();
         if (Stock.instance.TakeAll(require))
         {
-            unit.Action(paramString);
+            unit.SendMessage("Action", paramString); // the unit's own Action, or its Changeable's
         }
         CloseWindow();
     }

@@ -9,6 +9,25 @@ public class Changeable : MonoBehaviour
 {
 	public Sprite[] stage;
 
+	/// <summary>A tap on the unit shows its views.</summary>
+	void Start()
+	{
+		Unit unit = GetComponent<Unit>();
+		unit.ClickEvent += (sender, e) => WindowManager.instance.AddWindowToQueue<ChangeableWindow>(WindowPriority.Normal, new System.Collections.Hashtable { { "unitSid", unit.sid } });
+	}
+
+	/// <summary>
+	/// Opens view number level once paid (ActionUniversalWindow): its flag in formulaId[0] turns
+	/// '1', and the unit shows it.
+	/// </summary>
+	public void Action(string paramsString)
+	{
+		Unit unit = GetComponent<Unit>();
+		int level = int.Parse(paramsString);
+		unit.formulaId[0] = unit.formulaId[0].PadRight(level + 1, '0').Remove(level, 1).Insert(level, "1");
+		ChangeView(level);
+	}
+
 	/// <summary>Shows view number level and saves it as the unit's level.</summary>
 	public void ChangeView(int level)
 	{

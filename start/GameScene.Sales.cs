@@ -2,7 +2,7 @@
 // bonus item; the offer windows (PromoWindow and its building and premium variants, MiraWindow,
 // BigsaleWindow: NGUI labels, the item grid and item prefab; the prefab wires the buy button to
 // BuyAction: the host's `send`); the changeable unit's views (ChangeableWindow, its ChangeableItem
-// rows) and the price of a view (ActionUniversalWindow, its Confirm button); and the scene's
+// rows, opened by a tap on a Changeable unit) and the price of a locked view (ActionUniversalWindow, its Confirm button); and the scene's
 // ParticleManager with a blank particle for each ParticleType.
 using System;
 using System.Collections.Generic;
@@ -65,7 +65,10 @@ namespace Start
                 .Set("titleLabel", Label(panel, "Title")).Set("timerTitleLabel", Label(timer, "Title")).Set("timerLabel", Label(timer, "Time"))
                 .Set("buyBtnLabel", Label(panel, "Price")).Set("description", Label(panel, "Description"));
 
-            // A changeable unit's views: each row's picture, name and lock; its button calls ChangeSprite.
+            // The changeable decor (sid 550) with a picture for each of its three views; a tap shows
+            // them. Each row's picture, name and lock; its button calls ChangeSprite.
+            GameObject decor = UnityEngine.Object.FindObjectOfType<PrefabsManager>().unitPrefabs.First(p => p.name == "550");
+            Add<Changeable>(decor, "stage", new[] { 1, 2, 3 }.Select(v => Sprite.Placeholder("statue_" + v)).ToArray());
             GameObject view = UiPrefab("ChangeableItem");
             Add<ChangeableItem>(view, "sprite", Add<UI2DSprite>(Ui("Icon", view.transform).gameObject), "titleLabel", NLabel(view.transform, "Title"),
                 "_lock", Ui("Lock", view.transform).gameObject);

@@ -13,13 +13,13 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's units "3" and "60" (a production building) and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the world's units "3", "60" (a production building) and "550" (a changeable decor) and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60" }.Concat(sold).Distinct().ToArray();
+            return new[] { "3", "60", "550" }.Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()

@@ -119,5 +119,28 @@ namespace Game.Tests
             Assert.False(WindowManager.instance.IsWindowOpen<BigsaleWindow>());
             Assert.Equal(0, Stock.instance.GetMaterialCount(2));
         }
+    
+        [Fact]
+        public void ALockedViewOfTheChangeableDecorIsPaidForAndThenShown()
+        {
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"2\": 50}"));
+            LoadWithTheServersTime();
+            Host.Command("frames 30");
+            Host.Command("click 4_1/550(Clone)");
+            const string Views = "canvas/ChangeableWindow(Clone)/Grid/ChangeableItem(Clone)";
+            Assert.False(Host.Find(Views + "[0]/Lock").activeSelf);
+            Assert.True(Host.Find(Views + "[1]/Lock").activeSelf);
+
+            // The locked view's price shows once the views' window is closed.
+            Host.Command("send " + Views + "[1] ChangeSprite");
+            Host.Command("send canvas/ChangeableWindow(Clone) CloseWithSound");
+            Assert.Equal("50/50", Host.Find("canvas/ActionUniversalWindow(Clone)/Grid/RequireItem(Clone)/Count").GetComponent<UILabel>().text);
+            Host.Command("send canvas/ActionUniversalWindow(Clone) Confirm");
+
+            Unit decor = Host.Find("4_1/550(Clone)").GetComponent<Unit>();
+            Assert.Equal(0, Stock.instance.GetMaterialCount(2));
+            Assert.Equal("110", decor.formulaId[0]);
+            Assert.Equal(1, decor.unitLevel);
+        }
     }
 }
