@@ -1,5 +1,5 @@
-// Sales and offers in the game scene "4", as their prefabs hold them: the HUD's sale row's bank
-// bonus item; the offer windows (PromoWindow and its building and premium variants, MiraWindow,
+// Sales and offers in the game scene "4", as their prefabs hold them: the HUD's energy buttons
+// and hint, the sale row's bank bonus item; the offer windows (PromoWindow and its building and premium variants, MiraWindow,
 // BigsaleWindow: NGUI labels, the item grid and item prefab; the prefab wires the buy button to
 // BuyAction: the host's `send`); the changeable unit's views (ChangeableWindow, its ChangeableItem
 // rows, opened by a tap on a Changeable unit) and the price of a locked view (ActionUniversalWindow, its Confirm button); and the scene's
@@ -17,6 +17,14 @@ namespace Start
     {
         static void SalesPrefabs(Dictionary<Type, GameObject> prefabs)
         {
+            // The HUD's energy: its buy button (the shop on the energy items) and the hint a tap on its icon shows.
+            var buttons = UnityEngine.Object.FindObjectOfType<ButtonManager>();
+            Transform top = buttons.transform, hint = Ui("EnergyHint", top);
+            Add<Button>(Ui("EnergyButton", top).gameObject).onClick.AddListener(buttons.OpenEnergyPurchase);
+            var tip = Add<EnergyHintWindow>(hint.gameObject, "titleLabel", Label(hint, "Title"), "descriptionLabel", Label(hint, "Description"), "timeLabel", Label(hint, "Time"));
+            hint.gameObject.SetActive(false);
+            Add<Button>(top.Find("EnergyIcon").gameObject).onClick.AddListener(() => buttons.OpenEnergyHint(tip));
+
             GameObject bank = UiPrefab("SaleBankItem");
             Add<SaleBankItem>(bank, "timerLabel", Label(bank.transform, "Timer"));
             UnityEngine.Object.FindObjectOfType<SalesPresenter>().Set("bankItemPrefab", bank);

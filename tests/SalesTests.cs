@@ -142,5 +142,26 @@ namespace Game.Tests
             Assert.Equal("110", decor.formulaId[0]);
             Assert.Equal(1, decor.unitLevel);
         }
+    
+        [Fact]
+        public void TheEnergyHintShowsAndTheShopSellsTheEnergyItemsForCoinsOrGems()
+        {
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"2\": 30}"));
+            LoadWithTheServersTime();
+            Host.Command("frames 30");
+            Host.Command("click canvas/TopPanel/EnergyIcon");
+            Assert.Equal("Energy", Text("canvas/TopPanel/EnergyHint/Title"));
+
+            // The energy items are in the shop's second section: 82 for 30 coins, 83 for 3 gems.
+            Host.Command("click canvas/TopPanel/EnergyButton");
+            Host.Command("click canvas/UIShopWindow(Clone)/Sections/ShopSection(Clone)[1]");
+            Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)[2]");
+            Assert.True(WindowManager.instance.IsWindowOpen<SimpleWindow>());
+            Assert.True(WindowManager.instance.IsWindowOpen<UIShopWindow>());
+
+            Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)[1]");
+            Host.Command("click 4_1/82(Clone)");
+            Assert.Equal(0, Stock.instance.GetMaterialCount(2));
+        }
     }
 }
