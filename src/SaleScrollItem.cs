@@ -14,7 +14,7 @@ public class SaleScrollItem : MonoBehaviour
 
     public string sid;
     /// <summary>
-    /// The section the offer comes from: SalesManager.ACTIONS or SalesManager.BIGSALE.
+    /// The section the offer comes from: SalesManager.ACTIONS, BIGSALE, BULKS or SALES.
     /// </summary>
     public string actType;
 
@@ -68,6 +68,10 @@ public class SaleScrollItem : MonoBehaviour
         if (actType == SalesManager.BIGSALE)
         {
             WindowManager.instance.AddWindowToQueue<BigsaleWindow>(WindowPriority.Normal, new Hashtable { { "saleId", sid } });
+        }
+        else if (actType == SalesManager.BULKS || actType == SalesManager.SALES)
+        {
+            WindowManager.instance.AddWindowToQueue<SalesSetsWindow>(WindowPriority.Normal, new Hashtable { { "saleId", sid }, { "setType", actType } });
         }
         else
         {

@@ -6,7 +6,7 @@ using UserSaveExtensions;
 
 /// <summary>
 /// The offers (SalesData): which actions are on now, when each ends, what was bought, and the
-/// money bonus on coin and gem packs. Each archive maps sid + "_" + section to the offer and is
+/// money bonus on coin and gem packs. Each archive maps sid + "_" + section (a set: its sid) to the offer and is
 /// read from the user's save on first use. Offers are worked out only once the sales data is
 /// ready (SalesDataReady, set when the sales bundle arrives).
 /// </summary>
@@ -14,6 +14,8 @@ public class SalesManager
 {
     public const string ACTIONS = "actions";
     public const string BIGSALE = "bigsale";
+    public const string BULKS = "bulks";
+    public const string SALES = "sales";
 
     public static bool SalesDataReady;
 
@@ -91,18 +93,20 @@ public class SalesManager
             if (!IsOpen(act))
                 continue;
 
-            // A big sale is kept in its own archive and opens its own window; the game data's
+            // A big sale and the sets (bulks, sales) are kept in their own archives, a set under its
+            // plain sid as the sets window reads it, and open their own windows; the game data's
             // type "mira" marks the action Mira sells.
-            string type = (ActionType)act.type == ActionType.Bigsale ? BIGSALE : ACTIONS;
-            Dictionary<string, SalesItem> archive = type == BIGSALE ? _bigsaleArchive : _actionsArchive;
+            string type = Section((ActionType)act.type);
+            Dictionary<string, SalesItem> archive = Archive(type);
             if (type == ACTIONS && GameData.instance.jsonData[ACTIONS][sid]["type"].ToString() == "mira")
                 miraAction = sid;
             string key = Key(sid, type);
+            string archiveKey = type == BULKS || type == SALES ? sid : key;
             SalesItem item;
-            if (!archive.TryGetValue(key, out item))
+            if (!archive.TryGetValue(archiveKey, out item))
             {
                 item = new SalesItem { sid = sid, type = type, startTime = now };
-                archive.Add(key, item);
+                archive.Add(archiveKey, item);
             }
             if (item.buyed && !act.more)
                 continue;
@@ -112,6 +116,22 @@ public class SalesManager
         }
 
         TopPanelUI.instance.salesPresenter.UpdateSalesScroll(active);
+    }
+
+    static string Section(ActionType type)
+    {
+        switch (type)
+        {
+            case ActionType.Bigsale: return BIGSALE;
+            case ActionType.Bulks: return BULKS;
+            case ActionType.Sales: return SALES;
+            default: return ACTIONS;
+        }
+    }
+
+    Dictionary<string, SalesItem> Archive(string section)
+    {
+        return section == BIGSALE ? _bigsaleArchive : section == BULKS ? _bulksArchive : section == SALES ? _salesArchive : _actionsArchive;
     }
 
     bool IsOpen(SalesData.saledata act)
@@ -138,7 +158,8 @@ public class SalesManager
         int now = UnixTime.instance.GetNowTime();
         SalesItem item;
         if (!_bigsaleArchive.TryGetValue(Key(sid.ToString(), BIGSALE), out item)
-            && !_actionsArchive.TryGetValue(Key(sid.ToString(), ACTIONS), out item))
+            && !_actionsArchive.TryGetValue(Key(sid.ToString(), ACTIONS), out item)
+            && !_bulksArchive.TryGetValue(sid.ToString(), out item) && !_salesArchive.TryGetValue(sid.ToString(), out item))
             item = new SalesItem { startTime = now };
         SalesData.saledata act = DataUtility.saledata.GetActions(sid);
         int duration = act != null ? act.duration : 0;

@@ -1,6 +1,6 @@
 // Sales and offers in the game scene "4", as their prefabs hold them: the HUD's energy buttons
 // and hint, the sale row's bank bonus item; the offer windows (PromoWindow and its building and premium variants, MiraWindow,
-// BigsaleWindow: NGUI labels, the item grid and item prefab; the prefab wires the buy button to
+// BigsaleWindow, SalesSetsWindow: NGUI labels, the item grid and item prefab; the prefab wires the buy button to
 // BuyAction: the host's `send`); the changeable unit's views (ChangeableWindow, its ChangeableItem
 // rows, opened by a tap on a Changeable unit) and the price of a locked view (ActionUniversalWindow, its Confirm button); and the scene's
 // ParticleManager with a blank particle for each ParticleType.
@@ -72,6 +72,29 @@ namespace Start
                 .Set("bigsalePrefab", row).Set("plusSign", Ui("Plus", panel).gameObject).Set("TimeTable", timer.gameObject)
                 .Set("titleLabel", Label(panel, "Title")).Set("timerTitleLabel", Label(timer, "Title")).Set("timerLabel", Label(timer, "Time"))
                 .Set("buyBtnLabel", Label(panel, "Price")).Set("description", Label(panel, "Description"));
+
+            // The sets window: pages of four sets (a container with its grid) in a scroll centred on a
+            // page, the page buttons (the first is the prefab's own), the arrows (wired to
+            // ScrollNextStep and ScrollPrevStep), the title, description and timer labels.
+            GameObject page = UiPrefab("SetsPage");
+            Add<UIGrid>(page);
+            GameObject set = UiPrefab("SetsItem");
+            Add<SalesSetsItem>(set, "titleLabel", NLabel(set.transform, "Title"), "countLabel", NLabel(set.transform, "Count"), "icon", Add<UI2DSprite>(Ui("Icon", set.transform).gameObject));
+            GameObject decorSet = UiPrefab("SetsDecorItem");
+            Add<SalesSetsDecorItem>(decorSet, "titleLabel", NLabel(decorSet.transform, "Title"), "countLabel", NLabel(decorSet.transform, "Count"), "icon", Add<UI2DSprite>(Ui("Icon", decorSet.transform).gameObject));
+            Transform sets = prefabs[typeof(SalesSetsWindow)].transform, scroll = Ui("Scroll", sets), pages = Ui("Pages", sets), first = Ui("1", pages);
+            Add<UIPanel>(scroll.gameObject);
+            var scrollView = Add<UIScrollView>(scroll.gameObject);
+            GameObject setsGrid = NGrid(scroll, "Grid");
+            NLabel(first, "Label");
+            Add<UISprite>(Ui("Back", first).gameObject);
+            sets.GetComponent<SalesSetsWindow>().Set("grid", setsGrid).Set("salesSetsContainer", page).Set("salesSetsItem", set).Set("salesSetsDecorItem", decorSet)
+                .Set("pageButtonPrefab", first.gameObject).Set("pageButtonGrid", Add<UIGrid>(pages.gameObject).gameObject).Set("center", Add<UICenterOnChild>(setsGrid))
+                .Set("nextButton", Ui("Next", sets).gameObject).Set("prevButton", Ui("Prev", sets).gameObject)
+                .Set("titleLabel", NLabel(sets, "Title")).Set("descriptionLabel", NLabel(sets, "Description"))
+                .Set("timerTitleLabel", NLabel(sets, "TimerTitle")).Set("timerLabel", NLabel(sets, "Timer"))
+                .Set("sharpScroll", Add<SharpScroll>(scroll.gameObject, "grid", setsGrid.GetComponent<UIGrid>()))
+                .Set("paginatorScr", Add<PaginatorScroll>(pages.gameObject, "scroll", scrollView));
 
             // The changeable decor (sid 550) with a picture for each of its three views; a tap shows
             // them. Each row's picture, name and lock; its button calls ChangeSprite.

@@ -58,12 +58,12 @@ namespace Game.Tests
             UseSave(NewPlayersSave.Replace("\"actions\": {}", "\"actions\": {\"500_actions\": {\"sid\": \"500\", \"type\": \"actions\", \"startTime\": " + start + ", \"buyed\": false}}"));
             LoadWithTheServersTime();
             Host.Command("frames 5");
-            Assert.Equal(new[] { "500", "501", "502", "503", "504" }, RowSids());
+            Assert.Equal(new[] { "500", "501", "502", "503", "504", "505" }, RowSids());
             Assert.Equal("1 d", Text(Row + "/SaleScrollItem(Clone)[1]/Timer"));
             Assert.Equal("3 d", Text(Row + "/SaleScrollItem(Clone)[4]/Timer"));
 
             Host.Command("frames 150");
-            Assert.Equal(new[] { "501", "502", "503", "504" }, RowSids());
+            Assert.Equal(new[] { "501", "502", "503", "504", "505" }, RowSids());
 
             Host.Command("click " + Row + "/SaleScrollItem(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<BuildingSaleWindow>());
@@ -120,6 +120,18 @@ namespace Game.Tests
             Assert.Equal(0, Stock.instance.GetMaterialCount(2));
         }
     
+        [Fact]
+        public void TheSetsOfferOpensItsWindowWithAPageOfFourSetsAndItsTime()
+        {
+            LoadWithTheServersTime();
+            Host.Command("frames 30");
+            Host.Command("click " + Row + "/SaleScrollItem(Clone)[5]");
+            const string Sets = "canvas/SalesSetsWindow(Clone)";
+            Assert.Equal(4, Host.Find(Sets + "/Scroll/Grid/SetsPage(Clone)").transform.childCount);
+            Assert.Equal("1", Host.Find(Sets + "/Scroll/Grid/SetsPage(Clone)/SetsItem(Clone)/Count").GetComponent<UILabel>().text);
+            Assert.StartsWith("1 d 23 h", Host.Find(Sets + "/Timer").GetComponent<UILabel>().text);
+        }
+
         [Fact]
         public void ALockedViewOfTheChangeableDecorIsPaidForAndThenShown()
         {
