@@ -110,6 +110,7 @@ namespace Start
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
             SalesPrefabs(prefabs);
+            SocialPrefabs(prefabs);
             SpeedPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
