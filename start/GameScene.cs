@@ -110,6 +110,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SalesPrefabs(prefabs);
             SocialPrefabs(prefabs);
             SpeedPrefabs(prefabs);
             FieldsPrefabs(prefabs);
