@@ -22,9 +22,9 @@ public class LoadManager : MonoBehaviour {
 		QuasatoLogger.AddLog("Awake LoadManager");
 		OnSceneLoad();
 		isFirstStart = CheckDefaultSave();
+		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SpriteManager.instance.InitializeSpriteManager();
 		SceneGameData.instance.ParseSceneData();
-		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		UserController.instance.serverUserJsonFile = new JsonData();
 		UserController.instance.serverUserJsonFile["worlds"] = SceneGameData.instance.userCurrentWorldFile;
 		SceneGameData.instance.LoadShop();
@@ -39,6 +39,7 @@ public class LoadManager : MonoBehaviour {
 
 		QuestManager.instance.LoadQuests();
 		AchivementManager.instance.LoadAchivements();
+		DailyQuestManager.instance.LoadQuests();
 
 		FriendsManager.instance.ReadFriendData();
 		EnergyManager.instance.LoadEnergy();

@@ -96,7 +96,5 @@ namespace Start
                 .Set("progressBar", Add<UISprite>(Ui("Progress", store).gameObject)).Set("progressLabel", NLabel(store, "ProgressLabel"))
                 .Set("upgradeButtonParticles", Ui("Particles", upgrade).gameObject);
         }
-
-        static UILabel NLabel(Transform parent, string name) { return Add<UILabel>(Ui(name, parent).gameObject); }
     }
 }

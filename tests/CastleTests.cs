@@ -171,32 +171,30 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
     
-        /// <summary>The new player's world with the castle's line changed.</summary>
-        static void WorldWithCastle(string from, string to)
-        {
-            string world = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "4.json"));
-            SaveManagerNamespace.PrefsManager.SetObjLoadFromSave(SaveManagerNamespace.PrefsTypes.SceneName, "4", world.Replace("\"sid\": \"403\", \"x\": 4, \"z\": 9, " + from, "\"sid\": \"403\", \"x\": 4, \"z\": 9, " + to));
-            WorldWithStock("\"1\": 0");
-        }
-
         [Fact]
         public void ACastleStillBuildingOrFullAnswersWithItsHoldWindow()
         {
-            WorldWithCastle("\"level\": 1, \"capacity\": 0", "\"level\": 0, \"capacity\": 0");
-            Host.Command("click 4_1/403(Clone)");
-            Assert.True(WindowManager.instance.IsWindowOpen<HoldWindow>());
-            Assert.Equal("It is still being built.", NText("canvas/HoldWindow(Clone)/Message"));
+            // The world's castle with three kicks (its first view's need), and a second castle not yet built.
+            string world = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "4.json"));
+            string full = "\"sid\": \"403\", \"x\": 4, \"z\": 9, \"level\": 1, \"capacity\": 3, \"crafted\": 0, \"craftformula\": 0, \"formulaId\": [\"000000\"], \"island\": \"4_1\"},\n"
+                + "  \"65\": {\"id\": 65, \"sid\": \"403\", \"x\": 10, \"z\": 6, \"level\": 0, \"capacity\": 0, ";
+            SaveManagerNamespace.PrefsManager.SetObjLoadFromSave(SaveManagerNamespace.PrefsTypes.SceneName, "4",
+                world.Replace("\"sid\": \"403\", \"x\": 4, \"z\": 9, \"level\": 1, \"capacity\": 0, ", full));
+            WorldWithStock("\"1\": 0");
 
-            // Three kicks fill the first view: after its tribute, a tap says it is full.
-            WorldWithCastle("\"level\": 1, \"capacity\": 0", "\"level\": 1, \"capacity\": 3");
+            // After its tribute, a tap on the full castle says it is full.
             var castle = Host.Find("4_1/403(Clone)").GetComponent<Castle>();
             RunFramesUntil(() => castle.needCollect);
-            WindowManager.instance.GetWindow<EverydayBonusWindow>().CloseWindow(); // the day's bonus, on this second start
             Host.Command("click 4_1/403(Clone)");
             Host.Command("frames 5");
             Host.Command("click 4_1/403(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<HoldWindow>());
             Assert.Equal("The castle is full.", NText("canvas/HoldWindow(Clone)/Message"));
+            WindowManager.instance.GetWindow<HoldWindow>().CloseWindow();
+
+            Host.Command("click 4_1/403(Clone)[1]");
+            Assert.True(WindowManager.instance.IsWindowOpen<HoldWindow>());
+            Assert.Equal("It is still being built.", NText("canvas/HoldWindow(Clone)/Message"));
         }
     }
 }

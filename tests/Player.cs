@@ -21,12 +21,16 @@ namespace Game.Tests
             PlayerLoop.Reset();
             Application.persistentDataPath = DataPath;
             Start.Scenes.RegisterAll();
-            // The game keeps the stock and the unit pool in plain singletons, one per process: a new
+            // The game keeps the stock, the unit pool and the offers in plain singletons, one per process: a new
             // start of the player begins without them.
             typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(SalesManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The statistics collector of a scene "4" listens to the tutorial's end on a static event: a new start begins without those listeners.
             typeof(TutorialController).GetField("TutorialComplete", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // So do the quest tips and the tutorial on the windows' and the unit pool's static events.
+            foreach (var e in new[] { (typeof(WindowManager), "OnCloseLastWindow"), (typeof(Window), "OnOpenWindow"), (typeof(Window), "OnCloseWindow"), (typeof(UnitPool), "OnAllUnitsLoad") })
+                e.Item1.GetField(e.Item2, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();

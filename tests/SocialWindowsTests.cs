@@ -74,21 +74,25 @@ namespace Game.Tests
         [Fact]
         public void TheTradeBoardSellsAMaterialForCoinsAndTellsAMissingOne()
         {
-            UseSave(NewPlayersSaveWithStock("{\"1\": 0, \"20\": 9, \"21\": 9, \"91\": 9}"));
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0}"));
             LoadNewPlayersWorld();
+            // Nine of each material an order may want (a sellable one, drawn at random).
+            int[] goods = StorageManager.storagelist.sidsdobj.Where(i => i.type == "material" && i.cost > 0).Select(i => i.sid).ToArray();
+            foreach (int sid in goods) Stock.instance.Add(sid, 9);
             Host.Command("click 4_1/450(Clone)");
             Assert.Equal(9, Host.Find("canvas/TradeWindow(Clone)/Grid").transform.childCount);
             TradeItemData order = Host.Find("canvas/TradeWindow(Clone)/Grid/TradeItem(Clone)").GetComponent<TradeItem>().tradeItemData;
 
+            int coins = Stock.instance.GetMaterialCount(2);
             Host.Command("send canvas/TradeWindow(Clone)/Grid/TradeItem(Clone) Trade");
             Assert.Equal(9 - order.needCount, Stock.instance.GetMaterialCount(order.needSid));
-            Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(coins + order.rewardCoins, Stock.instance.GetMaterialCount(2));
 
             // The order's place waits for the next one; the others want what the stock no longer has.
-            foreach (int sid in new[] { 20, 21, 91 }) Stock.instance.Take(sid, Stock.instance.GetMaterialCount(sid));
+            foreach (int sid in goods) Stock.instance.Take(sid, Stock.instance.GetMaterialCount(sid));
             Host.Find("canvas/TradeWindow(Clone)/Grid").transform.GetChild(1).gameObject.SendMessage("Trade");
             Assert.True(WindowManager.instance.IsWindowOpen<NeedResWindow>());
-            Assert.Equal(order.rewardCoins, Stock.instance.GetMaterialCount(2));
+            Assert.Equal(coins + order.rewardCoins, Stock.instance.GetMaterialCount(2));
         }
 
         [Fact]
