@@ -86,6 +86,8 @@ public class TravelWindow : Window
 		// The icons pop in at 0.5s, when the back element's scale tween ends.
 		Invoke("OpenIconsTween", 0.5f);
         SetSprite();
+        // Each world's icon is named by its world and shows the world's title.
+        foreach (GameObject g in travelElement) g.GetComponent<WorldItem>().Initialization(StorageManager.GetSidTitle(int.Parse(g.name)), g.name);
 	}
 
     void SetSprite()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using LitJson;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using SaveManagerNamespace;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,7 +10,8 @@ using UnityEngine.SceneManagement;
 /// Holds the open world: its name and state, its units per island, its open zones. The world save
 /// is {"&lt;world&gt;": {"units": {"&lt;id&gt;": {unit, "island": name}}, "zones": {"&lt;zone&gt;": island}}}, as
 /// the server keeps it; a friend's world comes from UserController.friendJsonFile. Changes made in
-/// play are buffered in the helper, saved as CurrentSceneChanges and merged on the next load.
+/// play are buffered in the helper, saved as CurrentSceneChanges and merged into the world save on the
+/// next load or when the player travels.
 /// </summary>
 public class WorldManager : MonoBehaviour
 {
@@ -142,7 +144,9 @@ public class WorldManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies the buffered changes to the world's units and zones.
+    /// Applies the buffered changes to the world's units and zones. The merged world becomes the
+    /// world's save (the open scene's SceneName prefs, which the next load reads and a push sends), so
+    /// the buffered changes are done with.
     /// </summary>
     public void MergeUnitData()
     {
@@ -152,6 +156,25 @@ public class WorldManager : MonoBehaviour
                 unitData.Add(island, new Dictionary<string, UnitData>());
         }
         helper.MergeUnitData();
+
+        string saved = PrefsManager.GetObj(PrefsTypes.SceneName).ToString();
+        JObject worlds = saved == string.Empty ? new JObject() : JObject.Parse(saved);
+        JObject world = worlds[currentWorldName] as JObject ?? new JObject();
+        JObject units = new JObject();
+        foreach (KeyValuePair<string, Dictionary<string, UnitData>> island in unitData)
+        {
+            foreach (KeyValuePair<string, UnitData> unit in island.Value)
+            {
+                JObject json = JObject.FromObject(unit.Value);
+                json["island"] = island.Key;
+                units[unit.Key] = json;
+            }
+        }
+        world["units"] = units;
+        world["zones"] = JObject.FromObject(zonesData);
+        worlds[currentWorldName] = world;
+        PrefsManager.SetObj(PrefsTypes.SceneName, worlds.ToString(Formatting.None));
+        PrefsManager.SetObj(PrefsTypes.CurrentSceneChanges, string.Empty);
     }
 
     /// <summary>

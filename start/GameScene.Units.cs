@@ -13,13 +13,16 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's units "3" and "60" (a production building) and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the units of the worlds in Resources/Worlds and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
+            IEnumerable<string> placed = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds"), "*.json")
+                .Select(f => JObject.Parse(File.ReadAllText(f)).Properties().First().Value["units"])
+                .SelectMany(units => ((JObject)units).Properties()).Select(u => (string)u.Value["sid"]);
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60" }.Concat(sold).Distinct().ToArray();
+            return placed.Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()

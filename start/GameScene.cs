@@ -59,10 +59,11 @@ namespace Start
             Add<CameraScale>(camera);
             Add<RaycastThrow>(camera);
 
-            // The new player's island: its map is Resources/Islands/4_1; its zones are in GameScene.Zones.cs.
+            // The world's island: its map is Resources/Islands/<world>_1; world 4's zones are in
+            // GameScene.Zones.cs, another world's island is one open zone (GameScene.Travel.cs).
             var zones = new IslandZoneManager();
-            zones.Set("zoneStructure", IslandZones());
-            Add<Island>(new GameObject("4_1"), "zoneManager", zones);
+            zones.Set("zoneStructure", scene.name == "4" ? IslandZones() : WorldZones(scene.name));
+            Add<Island>(new GameObject(scene.name + "_1"), "zoneManager", zones);
         }
 
         // The HUD: the canvas windows open under, the top panel with the stock's labels, the quest
@@ -108,6 +109,8 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SettingsPrefabs(prefabs);
+            TravelPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -94,14 +95,23 @@ namespace Start
             PlayerLoop.RunFrame();
         }
 
-        /// <summary>The object at a path "Root/Child/...", active or not, in any open scene.</summary>
+        /// <summary>
+        /// The object at a path "Root/Child/...", active or not, in any open scene; a part "Name[i]"
+        /// is the i-th (from 0) of the children of that name, such as a window's rows.
+        /// </summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+            string[] parts = path.Trim('/').Split('/');
             foreach (GameObject root in OpenScenes().SelectMany(s => s.GetRootGameObjects()))
             {
                 if (root.name != parts[0]) continue;
-                Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+                Transform t = root.transform;
+                foreach (string part in parts.Skip(1))
+                {
+                    Match nth = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+                    t = !nth.Success ? t.Find(part) : t.Cast<Transform>().Where(c => c.name == nth.Groups[1].Value).ElementAtOrDefault(int.Parse(nth.Groups[2].Value));
+                    if (t == null) break;
+                }
                 if (t != null) return t.gameObject;
             }
             throw new ArgumentException("No object at " + path);

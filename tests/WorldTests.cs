@@ -28,11 +28,12 @@ namespace Game.Tests
             };
             PrefsManager.SetObj(PrefsTypes.CurrentSceneChanges, JsonConvert.SerializeObject(changes));
             LoadNewPlayersWorld();
-            WorldManager.instance.LoadWorld();
-            WorldManager.instance.MergeUnitData();
 
             Assert.False(WorldManager.instance.unitData["4_1"].ContainsKey("1"));
             Assert.Equal("4_1", WorldManager.instance.zonesData["7"]);
+            // The merged world is the world's save now.
+            Assert.DoesNotContain("\"1\":", PrefsManager.GetObj(PrefsTypes.SceneName).ToString());
+            Assert.Equal(string.Empty, PrefsManager.GetObj(PrefsTypes.CurrentSceneChanges).ToString());
         }
     }
 }

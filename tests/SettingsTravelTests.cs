@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using SaveManagerNamespace;
+using Start;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SettingsTravelTests : Player, IDisposable
+    {
+        readonly GameServer.Server server = new GameServer.Server();
+
+        public SettingsTravelTests()
+        {
+            server.Start();
+            Routes.RegisterAll(server);
+            Host.PointSettingsAt(server);
+        }
+
+        void IDisposable.Dispose()
+        {
+            server.Dispose();
+            Dispose();
+        }
+
+        // A start of the player: the loader (server time, locale, bundles, the intro), then scene "4".
+        static void StartTheGame()
+        {
+            Load(Scenes.PreGame);
+            PlayerLoop.RunFrames(500);
+        }
+
+        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
+
+        static void OpenSettingsTab(string tab)
+        {
+            Host.Command("click canvas/TopPanel/SettingsButton");
+            Host.Command("send canvas/SettingsWindowUI(Clone)/Tabs " + tab);
+            Host.Command("frames 10");
+        }
+
+        [Fact]
+        public void PickingALanguageSavesItAndTheReloadedSceneShowsIt()
+        {
+            StartTheGame();
+            OpenSettingsTab("LanguageBtn");
+            Assert.True(WindowManager.instance.IsWindowOpen<ChooseLangWindow>());
+            Assert.Equal(9, Host.Find("canvas/ChooseLangWindow(Clone)").GetComponentsInChildren<ChooseLangItem>(true).Length);
+
+            Host.Command("send canvas/ChooseLangWindow(Clone)/de SetLang");
+            Host.Command("send canvas/ChooseLangWindow(Clone) Click");
+            Host.Command("frames 10");
+            Assert.Equal("de", PrefsManager.GetObj(PrefsTypes.CurrentLanguage).ToString());
+            Host.Command("click canvas/TopPanel/SettingsButton");
+            Host.Command("frames 2");
+            Assert.Equal("Einstellungen", Text("canvas/SettingsWindowUI(Clone)/Tabs/SettingsLabel"));
+        }
+
+        [Fact]
+        public void FeedbackReachesTheServerAndASecondSendTooSoonIsHeldBack()
+        {
+            LoadNewPlayersWorld();
+            OpenSettingsTab("FeedbackBtn");
+            GameObject window = Host.Find("canvas/FeedBackWindow(Clone)");
+            window.transform.Find("Window/Mail").GetComponent<TMP_InputField>().text = "player@mail.example";
+            window.transform.Find("Window/Message").GetComponent<TMP_InputField>().text = "Nice island";
+            Host.Command("send canvas/FeedBackWindow(Clone) Send");
+            RunFramesUntil(() => server.Store.ContainsKey("feedback"));
+            Assert.Contains("Nice island", server.Store["feedback"]);
+            Host.Command("frames 10");
+            Assert.Equal("Thank you! Your message was sent.", Text("canvas/SimpleWindow(Clone)/Message"));
+            Host.Command("send canvas/SimpleWindow(Clone) Click");
+
+            OpenSettingsTab("FeedbackBtn");
+            Host.Find("canvas/FeedBackWindow(Clone)/Window/Mail").GetComponent<TMP_InputField>().text = "player@mail.example";
+            Host.Command("send canvas/FeedBackWindow(Clone) Send");
+            Host.Command("frames 10");
+            Assert.Equal("Please wait a few minutes before the next message.", Text("canvas/SimpleWindow(Clone)/Message"));
+        }
+
+        [Fact]
+        public void OurGamesOpensALink()
+        {
+            LoadNewPlayersWorld();
+            var links = new List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (message.StartsWith("Application.OpenURL")) links.Add(message); };
+            Application.logMessageReceived += log;
+            OpenSettingsTab("OurGamesBtn");
+            Assert.Equal("Go", Text("canvas/OurGamesWindow(Clone)/Window/Go1"));
+            Host.Command("send canvas/OurGamesWindow(Clone) GoToDome");
+            Application.logMessageReceived -= log;
+            Assert.Single(links);
+        }
+
+        [Fact]
+        public void TheRateWindowOpensWithTheRateQuestAndARatingIsRemembered()
+        {
+            UseSave(NewPlayersSave.Replace("\"quests\": {}", "\"quests\": {\"1155\": {\"missionAndCount\": {\"1\": 0}, \"finished\": 0}}"));
+            LoadNewPlayersWorld();
+            Assert.False(WindowManager.instance.IsWindowOpen<RateWindow>());
+            // Its reminder counts 600 one-second ticks.
+            PlayerLoop.RunFrames(30 * 640);
+            Assert.True(WindowManager.instance.IsWindowOpen<RateWindow>());
+            Assert.Equal("Do you like the game?", Text("canvas/RateWindow(Clone)/Window/Title"));
+
+            Host.Command("send canvas/RateWindow(Clone) RateNow");
+            Host.Command("frames 60");
+            Assert.False(WindowManager.instance.IsWindowOpen<RateWindow>());
+            Assert.Equal(1, (int)PrefsManager.GetObj(PrefsTypes.ClickRateButton));
+        }
+
+        [Fact]
+        public void TravellingToTheSecondWorldAndBackKeepsEachWorld()
+        {
+            // World 4 as the player leaves it: zone 111 opened for 100 coins, 50 left.
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"2\": 150}"));
+            var errors = CollectErrors();
+            StartTheGame();
+            Host.Command("click Zone111");
+            Host.Command("send canvas/OpenZoneWindow(Clone) Click");
+            Assert.Contains(111, UserController.instance.openZones);
+
+            Host.Command("click canvas/TopPanel/MapButton");
+            Assert.Equal("Coral reef", Host.Find("canvas/TravelWindow(Clone)/Back/5/Title").GetComponent<UILabel>().text);
+            Host.Command("send canvas/TravelWindow(Clone)/Back/5 Click");
+            Host.Command("frames 30");
+            Assert.Equal("5", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("60", Assert.Single(Host.Find("5_1").GetComponentsInChildren<Unit>()).sid);
+            Assert.Equal(50, Stock.instance.GetMaterialCount(2));
+
+            Host.Command("click canvas/TopPanel/MapButton");
+            Host.Command("frames 10");
+            Host.Command("send canvas/TravelWindow(Clone)/Back/4 Click");
+            Host.Command("frames 30");
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Equal("4", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Contains(111, UserController.instance.openZones);
+            Assert.Null(GameObject.Find("Zone111"));
+            Assert.False(UnitPool.Instance.GetUnit(3).replace.isBlocked);
+            Assert.Equal(50, Stock.instance.GetMaterialCount(2));
+        }
+
+        [Fact]
+        public void TheSyncWindowShowsBothSavesAndPickingTheServersLoadsIt()
+        {
+            // The server holds a save of the player's other device: 150 coins where this one has none.
+            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"2\": 150}"));
+            StartTheGame();
+            SocialNetworking.instance.StartPushUserDataToServer();
+            RunFramesUntil(() => server.Store.ContainsKey("save/" + User.StaticUserID));
+            server.Store["save/other"] = server.Store["save/" + User.StaticUserID];
+            Stock.instance.Take(2, 150);
+
+            Host.Command("send SyncManager OpenSyncWindow {\"data\": {\"users\": [{\"uID\": \"other\", \"name\": \"Tablet\", \"level\": 1, \"exp\": 0, \"coins\": 150, \"reals\": 0, \"time\": 1700000000, \"version\": \"1.0\"}]}}");
+            SyncItem[] rows = Host.Find("canvas/GameSyncWindow(Clone)/Grid").GetComponentsInChildren<SyncItem>();
+            Assert.Equal(new[] { "0", "150" }, System.Linq.Enumerable.Select(rows, r => r.coinsCount.text));
+            Assert.Equal("Current", rows[0].timeLabel.text);
+
+            Host.Command("send canvas/GameSyncWindow(Clone)/Grid/SyncItem(Clone)[1] Choose");
+            Host.Command("send canvas/GameSyncWindow(Clone) Confirm");
+            RunFramesUntil(() => Stock.instance.GetMaterialCount(2) == 150);
+            Host.Command("frames 10");
+            Assert.Equal("4", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("150", Text("canvas/TopPanel/Coins"));
+        }
+    }
+}
