@@ -108,7 +108,10 @@ namespace Start
             PlayerLoop.RunFrame();
         }
 
-        /// <summary>The object at a path "Root/Child/...", active or not, in any open scene.</summary>
+        /// <summary>
+        /// The object at a path "Root/Child/...", active or not, in any open scene; a part "Name[i]"
+        /// is the i-th (from 0) of the children of that name, such as a window's rows.
+        /// </summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
