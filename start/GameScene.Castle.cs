@@ -15,8 +15,8 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>This area's units: the huts, the castle, the towers, the stock's watchtower, and the huts' workers (free, trained, traveller).</summary>
-        static readonly string[] HutSids = { "400", "401", "402", "403", "404", "405", "406", "8", "584" };
+        /// <summary>Units this area makes that no world holds: the stock's watchtower and the huts' workers (free, trained, traveller).</summary>
+        static readonly string[] HutSids = { "406", "8", "584", "402" };
 
         static void CastleUnitParts(GameObject prefab, Unit unit)
         {

@@ -13,13 +13,16 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's units "3", "60" (a production building), "450" (the trade board), "451" (the trade shop), "550" (a changeable decor) and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the units of the worlds in Resources/Worlds and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
+            IEnumerable<string> placed = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds"), "*.json")
+                .Select(f => JObject.Parse(File.ReadAllText(f)).Properties().First().Value["units"])
+                .SelectMany(units => ((JObject)units).Properties()).Select(u => (string)u.Value["sid"]);
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60", "450", "451", "550" }.Concat(sold).Concat(HutSids).Distinct().ToArray();
+            return placed.Concat(sold).Concat(HutSids).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()
