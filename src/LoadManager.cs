@@ -22,9 +22,12 @@ public class LoadManager : MonoBehaviour {
 		QuasatoLogger.AddLog("Awake LoadManager");
 		OnSceneLoad();
 		isFirstStart = CheckDefaultSave();
+		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SpriteManager.instance.InitializeSpriteManager();
 		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SceneGameData.instance.ParseSceneData();
+		UserController.instance.serverUserJsonFile = new JsonData();
+		UserController.instance.serverUserJsonFile["worlds"] = SceneGameData.instance.userCurrentWorldFile;
 		SceneGameData.instance.LoadShop();
 		SceneGameData.instance.LoadShip();
 
@@ -37,6 +40,7 @@ public class LoadManager : MonoBehaviour {
 
 		QuestManager.instance.LoadQuests();
 		AchivementManager.instance.LoadAchivements();
+		DailyQuestManager.instance.LoadQuests();
 
 		FriendsManager.instance.ReadFriendData();
 		EnergyManager.instance.LoadEnergy();

@@ -3,7 +3,7 @@
 // swims in with the catch, a tap collects it), a mega field (MegaField: its window plants a recipe
 // of the game data, the crop grows and a tap harvests it), a fish and a food plant. Their unit
 // prefabs' parts (walk, animators, the feeder's fish and pest, the field's plant sample), the
-// scene's hand, particles and the clouds over units (feed and material samples), and the windows
+// animal's feed cloud, and the windows
 // FeederWindow (recipe strip of FeederItem, the chosen recipe, its feed button calling Click) and
 // MegaFieldWindow (NGUI grid of recipe rows: plant, time and price labels, a button that plants).
 using System;
@@ -58,24 +58,17 @@ namespace Start
             return prefab;
         }
 
-        /// <summary>The hand, the particle prefabs (blank, one per ParticleType) and the clouds the units show.</summary>
+        /// <summary>The animal's feed cloud (the hand, the particles and the material sample come with the fields', progress' and castle's parts).</summary>
         static void FarmScene(GameObject managers)
         {
-            if (UnityEngine.Object.FindObjectOfType<ParticleManager>() == null)
-                Add<ParticleManager>(new GameObject("ParticleManager"), "particlesPrefabs",
-                    Enum.GetValues(typeof(ParticleType)).Cast<ParticleType>().Select(t => PlayerLoop.CreatePrefab(t.ToString())).ToList());
-            if (UnityEngine.Object.FindObjectOfType<Hand>() == null)
-            {
-                var hand = new GameObject("Hand");
-                Add<Hand>(hand, "icon", Add<SpriteRenderer>(hand));
-            }
             GameObject feed = Sample<FeedSample>("FeedSample"), background = new GameObject("Background");
             background.transform.SetParent(feed.transform, false);
             feed.GetComponent<FeedSample>().Set("background", background).Set("stage", Enumerable.Range(0, 4).Select(i => Sprite.Placeholder("stage" + i)).ToArray());
             Add<SpriteRenderer>(background);
             // The walkers, the cow and the fish, stand under a holder, which their Walk moves and the animal's end takes away.
-            PrefabsManager manager = managers.GetComponent<PrefabsManager>().Set("feedSample", feed).Set("materialSample", Sample<MaterialSample>("MaterialSample"));
-            manager.unitPrefabs = manager.unitPrefabs.Concat(new[] { Walker("250", "Cow"), Walker("255", "Fish") }).ToArray();
+            PrefabsManager manager = managers.GetComponent<PrefabsManager>().Set("feedSample", feed);
+            // They take the place of the plain prefabs the world's sids were given.
+            manager.unitPrefabs = manager.unitPrefabs.Where(p => p.name != "250" && p.name != "255").Concat(new[] { Walker("250", "Cow"), Walker("255", "Fish") }).ToArray();
         }
 
         static GameObject Walker(string sid, string name)
@@ -84,6 +77,7 @@ namespace Start
             unit.name = name;
             unit.transform.SetParent(holder.transform, false);
             unit.GetComponent<Replace>().isWalker = true;
+            Resources.Register(sid, holder);
             return holder;
         }
 

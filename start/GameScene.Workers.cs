@@ -41,7 +41,10 @@ namespace Start
             bar.SetActive(false);
             Add<CharWorking>(hero, "replace", hero.GetComponent<Replace>(), "progBar", Add<ProgressBar>(bar, "FillBar", Scenes.Child(bar, "FillBar")));
 
-            manager.unitPrefabs = manager.unitPrefabs.Concat(new[] { tree, holder }).ToArray();
+            // These two take the place of the plain prefabs the world's sids were given.
+            Resources.Register("300", tree);
+            Resources.Register("301", holder);
+            manager.unitPrefabs = manager.unitPrefabs.Where(p => p.name != "300" && p.name != "301").Concat(new[] { tree, holder }).ToArray();
         }
 
         // The bubble over the resource being worked: the item's icon, its shadow and backing, and "left/max".

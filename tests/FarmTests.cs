@@ -8,9 +8,16 @@ namespace Game.Tests
     {
         static void WorldWithStock(string stock)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, " + stock + "}"));
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0, " + stock + "}"));
             Load("4");
             Host.Command("frames 30");
+        }
+
+        // A tap as the picking hands it to the unit's Replace (the fields' colliders may lie over the feeder's point).
+        static void Tap(string unit)
+        {
+            Host.Command("send " + unit + " MouseDown");
+            Host.Command("send " + unit + " MouseUp");
         }
 
         [Fact]
@@ -19,17 +26,18 @@ namespace Game.Tests
             WorldWithStock("\"40\": 2");
             var errors = CollectErrors();
             var cow = Host.Find("4_1/250(Clone)/Cow").GetComponent<Animal>();
-            // A double tap feeds: one wheat for two milk in 60 s.
-            Host.Command("click 4_1/250(Clone)/Cow");
-            Host.Command("click 4_1/250(Clone)/Cow");
+            // A double tap, sent to the cow itself (the hand its first tap shows over it would take a
+            // second click), feeds it: one wheat for two milk in 60 s.
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
             Assert.Equal(1, Stock.instance.GetMaterialCount(40));
             Assert.Equal(Unit.UnitState.Product, cow.unitState);
             Host.Command("frames 1750");
             Assert.Equal(Unit.UnitState.Product, cow.unitState);
             Host.Command("frames 100");
             Assert.Equal(Unit.UnitState.NeedCollect, cow.unitState);
-            Host.Command("click 4_1/250(Clone)/Cow");
-            Host.Command("click 4_1/250(Clone)/Cow");
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
             Assert.Equal(2, Stock.instance.GetMaterialCount(252));
             Assert.Equal(1, Stock.instance.GetMaterialCount(40));
             Assert.Equal(2, cow.capacity);
@@ -44,9 +52,9 @@ namespace Game.Tests
             var feeder = Host.Find("4_1/253(Clone)").GetComponent<Feeder>();
             // The new player's feeder has a catch on its way: the fish brings it, a tap takes it.
             Host.Command("frames 300");
-            Host.Command("click 4_1/253(Clone)");
+            Tap("4_1/253(Clone)");
             Assert.Equal(1, Stock.instance.GetMaterialCount(21));
-            Host.Command("click 4_1/253(Clone)");
+            Tap("4_1/253(Clone)");
             Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
             Assert.Equal("Stone", Host.Find("canvas/FeederWindow(Clone)/Recipe/Title").GetComponent<TextMeshProUGUI>().text);
             Host.Command("send canvas/FeederWindow(Clone) Click");
@@ -58,7 +66,7 @@ namespace Game.Tests
             Host.Command("frames 100");
             Assert.Equal(Unit.UnitState.WaitToCollect, feeder.unitState);
             Host.Command("frames 300");
-            Host.Command("click 4_1/253(Clone)");
+            Tap("4_1/253(Clone)");
             Assert.Equal(2, Stock.instance.GetMaterialCount(21));
             Assert.Equal(2, feeder.capacity);
             Assert.Empty(errors);
@@ -69,8 +77,8 @@ namespace Game.Tests
         {
             WorldWithStock("\"2\": 5");
             Host.Command("frames 300");
-            Host.Command("click 4_1/253(Clone)");
-            Host.Command("click 4_1/253(Clone)");
+            Tap("4_1/253(Clone)");
+            Tap("4_1/253(Clone)");
             Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
             Host.Command("send canvas/FeederWindow(Clone) Click");
             // The message waits behind the feeder's window, which stays open.
