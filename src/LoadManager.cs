@@ -24,7 +24,6 @@ public class LoadManager : MonoBehaviour {
 		isFirstStart = CheckDefaultSave();
 		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SpriteManager.instance.InitializeSpriteManager();
-		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SceneGameData.instance.ParseSceneData();
 		UserController.instance.serverUserJsonFile = new JsonData();
 		UserController.instance.serverUserJsonFile["worlds"] = SceneGameData.instance.userCurrentWorldFile;
