@@ -26,6 +26,8 @@ namespace Game.Tests
             typeof(Stock).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UnitPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(SalesManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // So are the countdowns of the units (TimerCallback): a new start has none of the last one's.
+            typeof(TimerCallback).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The statistics collector of a scene "4" listens to the tutorial's end on a static event: a new start begins without those listeners.
             typeof(TutorialController).GetField("TutorialComplete", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // So do the quest tips and the tutorial on the windows' and the unit pool's static events.
@@ -53,8 +55,10 @@ namespace Game.Tests
 
         protected static void Load(string scene)
         {
-            // A game scene opened directly gets the clock (with its Timer) the loader scene leaves to it.
-            if (scene != Start.Scenes.PreGame) Assert.NotNull(UnixTime.instance);
+            // A game scene opened directly gets the clock (with its Timer) the loader scene leaves to it,
+            // set to the time the loader got: the countdowns start from it, as after the loader.
+            if (scene != Start.Scenes.PreGame && UnixTime.instance.GetNowTime() == 0)
+                typeof(UnixTime).GetField("serverTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(UnixTime.instance, (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
             SceneManager.LoadScene(scene);
             PlayerLoop.RunFrame();
         }
