@@ -23,6 +23,7 @@ public class LoadManager : MonoBehaviour {
 		OnSceneLoad();
 		isFirstStart = CheckDefaultSave();
 		SpriteManager.instance.InitializeSpriteManager();
+		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SceneGameData.instance.ParseSceneData();
 		SceneGameData.instance.LoadShop();
 		SceneGameData.instance.LoadShip();

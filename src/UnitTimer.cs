@@ -17,7 +17,7 @@ public class UnitTimer : ITimer {
         int nowTime = UnixTime.instance.GetNowTime();
         SenderUnit.unitData.craftformula = _fid;
         // Finish time is now plus the unit's craft time.
-        SenderUnit.unitData.crafted = nowTime + SenderUnit.GetTimeToCraft();
+        SenderUnit.crafted = SenderUnit.unitData.crafted = nowTime + SenderUnit.GetTimeToCraft();
         WorldManager.instance.UpdateUnit(SenderUnit.replace.unitIsland.name, SenderUnit);
         StartWork();
     }

@@ -13,13 +13,14 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the world's units "3" and "60" (a production building) and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the new player's world's units and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return new[] { "3", "60" }.Concat(sold).Distinct().ToArray();
+            JObject world = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "4.json")));
+            return world["4"]["units"].Values().Select(u => (string)u["sid"]).Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()

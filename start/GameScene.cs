@@ -108,6 +108,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SpecialsPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 
