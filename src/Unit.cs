@@ -398,7 +398,7 @@ public class Unit : MonoBehaviour, IEventDrivenUnit
 		notification.transform.localPosition = new Vector3(0, offset, 0);
 		SpriteRenderer sr = notification.GetComponent<SpriteRenderer>();
 		if (sr != null && !string.IsNullOrEmpty(icon))
-			sr.sprite = SpriteManager.instance.GetSprite(icon);
+			sr.sprite = SpriteManager.instance.GetMaterialSpriteByName(icon);
 		if (sr != null && own != null)
 		{
 			sr.sortingLayerName = own.sortingLayerName;
