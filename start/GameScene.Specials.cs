@@ -20,7 +20,10 @@ namespace Start
             Add<BonusItem>(bonus, "partycles", Add<ParticleSystem>(Child("Sparkles", bonus.transform)), "itemsprite", Add<SpriteRenderer>(Child("Item", bonus.transform)));
             GameObject notice = PlayerLoop.CreatePrefab("Notification");
             Add<SpriteRenderer>(notice);
-            manager.Set("bonusItem", bonus).Set("notificationSample", notice);
+            // A reward a window pays flies from it (UITreasure's drop item).
+            GameObject drop = UiPrefab("UIDropItem");
+            Add<UIDropItem>(drop, "tweenAlpha", Add<TweenAlphaUI>(drop), "tweenPosition", Add<TweenPosition>(drop), "itemSprite", Add<Image>(Ui("Icon", drop.transform).gameObject), "countLabel", Label(drop.transform, "Count"));
+            manager.Set("bonusItem", bonus).Set("notificationSample", notice).Set("UIDropPrefabs", new List<GameObject> { drop });
 
             // The effects a flying reward plays (ParticleManager, a scene object): one blank particle per type.
             GameObject particle = PlayerLoop.CreatePrefab("Particle");

@@ -37,6 +37,21 @@ namespace Game.Tests
         static int Count(int sid) { return Stock.instance.GetMaterialCount(sid); }
 
         [Fact]
+        public void TheGoldenChestPaysItsTreasureAndBeforeItsTimeOffersTheSpeedUp()
+        {
+            StartWithStock("");
+            Host.Command("click 4_1/80(Clone)");
+            Assert.Equal(50, Count(2));
+            Assert.Equal(3, Count(20));
+            Assert.Equal(Unit.UnitState.Product, Host.Find("4_1/80(Clone)").GetComponent<Golden>().unitState);
+
+            Host.Command("click 4_1/80(Clone)");
+            Host.Command("frames 5");
+            Assert.True(WindowManager.instance.IsWindowOpen<SpeedWindow>());
+            Assert.Equal(50, Count(2));
+        }
+
+        [Fact]
         public void TheSnailPaysItsTreasureThenATapShowsTheTimeLeft()
         {
             StartWithStock("");
