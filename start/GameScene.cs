@@ -18,6 +18,8 @@ namespace Start
         public static void Build(Scene scene)
         {
             Transform canvas = BuildHud();
+            // The clock the loader leaves (UnixTime, its Timer), made as its getter makes it when this scene is loaded first: it wakes before LoadManager, whose scene-load event starts the units' timers.
+            _ = UnixTime.instance;
 
             // Root order is wake order: LoadManager's Awake, last of the managers, reads what the others
             // hold; the island comes last, so the managers' Start runs before it places its units.

@@ -37,18 +37,28 @@ namespace Game.Tests
         static int Count(int sid) { return Stock.instance.GetMaterialCount(sid); }
 
         [Fact]
-        public void TheGoldenChestPaysItsTreasureAndBeforeItsTimeOffersTheSpeedUp()
+        public void TheBoughtChestOffersTheSpeedUpBeforeItsTimeAndThenPaysItsTreasure()
         {
-            StartWithStock("");
+            StartWithStock(", \"2\": 100, \"3\": 1");
+            Host.Command("send canvas/TopPanel OpenShop");
+            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(2).gameObject);
+            Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)");
             Host.Command("click 4_1/80(Clone)");
-            Assert.Equal(50, Count(2));
-            Assert.Equal(3, Count(20));
-            Assert.Equal(Unit.UnitState.Product, Host.Find("4_1/80(Clone)").GetComponent<Golden>().unitState);
+            var chest = Host.Find("4_1/80(Clone)").GetComponent<Golden>();
+            Assert.Equal(Unit.UnitState.Product, chest.unitState);
 
             Host.Command("click 4_1/80(Clone)");
             Host.Command("frames 5");
             Assert.True(WindowManager.instance.IsWindowOpen<SpeedWindow>());
+            Host.Command("send canvas/SpeedWindow(Clone) Click");
+            Host.Command("send canvas/ConfirmWindow(Clone) Click");
+            Assert.Equal(0, Count(3));
+            Assert.Equal(Unit.UnitState.NeedCollect, chest.unitState);
+
+            Host.Command("click 4_1/80(Clone)");
             Assert.Equal(50, Count(2));
+            Assert.Equal(3, Count(20));
+            Assert.Equal(Unit.UnitState.Product, chest.unitState);
         }
 
         [Fact]
