@@ -94,14 +94,23 @@ namespace Start
             PlayerLoop.RunFrame();
         }
 
-        /// <summary>The object at a path "Root/Child/...", active or not, in any open scene.</summary>
+        /// <summary>
+        /// The object at a path "Root/Child/...", active or not, in any open scene; "Child#2" is the
+        /// second child of that name.
+        /// </summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
             foreach (GameObject root in OpenScenes().SelectMany(s => s.GetRootGameObjects()))
             {
                 if (root.name != parts[0]) continue;
-                Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+                Transform t = root.transform;
+                foreach (string part in parts.Length > 1 ? parts[1].Split('/') : new string[0])
+                {
+                    int hash = part.LastIndexOf('#'), n = 1;
+                    string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+                    t = t?.Cast<Transform>().Where(c => c != null && c.name == name).Skip(n - 1).FirstOrDefault();
+                }
                 if (t != null) return t.gameObject;
             }
             throw new ArgumentException("No object at " + path);
