@@ -22,8 +22,8 @@ public class LoadManager : MonoBehaviour {
 		QuasatoLogger.AddLog("Awake LoadManager");
 		OnSceneLoad();
 		isFirstStart = CheckDefaultSave();
-		SpriteManager.instance.InitializeSpriteManager();
 		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
+		SpriteManager.instance.InitializeSpriteManager();
 		SceneGameData.instance.ParseSceneData();
 		SceneGameData.instance.LoadShop();
 		SceneGameData.instance.LoadShip();
@@ -37,6 +37,7 @@ public class LoadManager : MonoBehaviour {
 
 		QuestManager.instance.LoadQuests();
 		AchivementManager.instance.LoadAchivements();
+		DailyQuestManager.instance.LoadQuests();
 
 		FriendsManager.instance.ReadFriendData();
 		EnergyManager.instance.LoadEnergy();

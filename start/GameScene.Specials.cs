@@ -25,11 +25,6 @@ namespace Start
             Add<UIDropItem>(drop, "tweenAlpha", Add<TweenAlphaUI>(drop), "tweenPosition", Add<TweenPosition>(drop), "itemSprite", Add<Image>(Ui("Icon", drop.transform).gameObject), "countLabel", Label(drop.transform, "Count"));
             manager.Set("bonusItem", bonus).Set("notificationSample", notice).Set("UIDropPrefabs", new List<GameObject> { drop });
 
-            // The effects a flying reward plays (ParticleManager, a scene object): one blank particle per type.
-            GameObject particle = PlayerLoop.CreatePrefab("Particle");
-            Add<ParticleSystem>(particle);
-            Add<ParticleManager>(new GameObject("ParticleManager"), "particlesPrefabs", Enum.GetValues(typeof(ParticleType)).Cast<object>().Select(t => particle).ToList());
-
             // The walking golden of this world is the snail; the mission house shows its chest; the pharmacy's customers ask for the remedy.
             Func<string, GameObject> unit = sid => manager.unitPrefabs.First(p => p.name == sid);
             unit("350").GetComponent<WalkenGolden>().Set("isSnail", true);
@@ -37,7 +32,7 @@ namespace Start
             unit("354").GetComponent<Pharmacy>().drugSids = new[] { 355 };
 
             // The lanterns fly between two sides of the island; the spawner keeps one.
-            Add<InstanceManager>(new GameObject("InstanceManager"));
+            if (UnityEngine.Object.FindObjectOfType<InstanceManager>() == null) Add<InstanceManager>(new GameObject("InstanceManager"));
             var spawner = new GameObject("LanternSpawner");
             GameObject lantern = PlayerLoop.CreatePrefab("Lantern"), light = Child("351", lantern.transform);
             Add<SpriteRenderer>(light, "sprite", Sprite.Placeholder("351"));

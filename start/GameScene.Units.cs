@@ -13,14 +13,16 @@ namespace Start
 {
     public static partial class GameScene
     {
-        /// <summary>The sids with a unit prefab: the new player's world's units and the shop's items for world 4.</summary>
+        /// <summary>The sids with a unit prefab: the units of the worlds in Resources/Worlds and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
+            IEnumerable<string> placed = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds"), "*.json")
+                .Select(f => JObject.Parse(File.ReadAllText(f)).Properties().First().Value["units"])
+                .SelectMany(units => ((JObject)units).Properties()).Select(u => (string)u.Value["sid"]);
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            JObject world = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "4.json")));
-            return world["4"]["units"].Values().Select(u => (string)u["sid"]).Concat(sold).Distinct().ToArray();
+            return placed.Concat(sold).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()
@@ -56,7 +58,7 @@ namespace Start
             { "Lantern", typeof(Lantern) }, { "instance", typeof(Instance) }, { "oracle", typeof(Oracle) },
             { "pharmacy", typeof(Pharmacy) }, { "hero", typeof(Hero) }, { "wigwam", typeof(Wigwam) },
             { "twigwam", typeof(WigwamTraveler) }, { "Castle", typeof(Castle) }, { "floors", typeof(Floors) },
-            { "mfloors", typeof(MFloors) }, { "techno", typeof(Assets.scripts.City.Techno) }, { "slave", typeof(Slave) },
+            { "mfloors", typeof(MFloors) }, { "techno", typeof(Assets.scripts.City.Techno) }, { "slave", typeof(Slave) }, { "trade", typeof(Trade) }, { "tradeshop", typeof(Tradeshop) },
         };
 
         static JObject storage;

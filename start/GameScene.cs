@@ -18,6 +18,7 @@ namespace Start
         public static void Build(Scene scene)
         {
             Transform canvas = BuildHud();
+            ProgressHud(canvas);
             // The clock the loader leaves (UnixTime, its Timer), made as its getter makes it when this scene is loaded first: it wakes before LoadManager, whose scene-load event starts the units' timers.
             _ = UnixTime.instance;
 
@@ -60,11 +61,13 @@ namespace Start
             Add<CameraControl>(camera);
             Add<CameraScale>(camera);
             Add<RaycastThrow>(camera);
+            ResourcesAndWorkers(managers.GetComponent<PrefabsManager>());
 
-            // The new player's island: its map is Resources/Islands/4_1; its zones are in GameScene.Zones.cs.
+            // The world's island: its map is Resources/Islands/<world>_1; world 4's zones are in
+            // GameScene.Zones.cs, another world's island is one open zone (GameScene.Travel.cs).
             var zones = new IslandZoneManager();
-            zones.Set("zoneStructure", IslandZones());
-            Add<Island>(new GameObject("4_1"), "zoneManager", zones);
+            zones.Set("zoneStructure", scene.name == "4" ? IslandZones() : WorldZones(scene.name));
+            Add<Island>(new GameObject(scene.name + "_1"), "zoneManager", zones);
         }
 
         // The HUD: the canvas windows open under, the top panel with the stock's labels, the quest
@@ -110,8 +113,14 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            SalesPrefabs(prefabs);
+            SocialPrefabs(prefabs);
             SpecialsPrefabs(prefabs);
             SpeedPrefabs(prefabs);
+            FieldsPrefabs(prefabs);
+            ProgressPrefabs(prefabs);
+            SettingsPrefabs(prefabs);
+            TravelPrefabs(prefabs);
             return prefabs.Values.ToList();
         }
 

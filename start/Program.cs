@@ -1,12 +1,14 @@
 // The host: starts the server stand-in and points the game's hosts at it, loads the first scene, runs
 // frames and reads the user's input from standard input, one command a line:
-//   frames N | click PATH | send PATH METHOD [ARG] | tree | quit
+//   frames N | click PATH | send PATH METHOD [ARG] | type PATH TEXT | mouse X Y BUTTON | tree | quit
+// An argument names the scene to start on instead of the loader (e.g. MapEditorV2).
 using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -20,7 +22,7 @@ namespace Start
                 Routes.RegisterAll(server);
                 Host.PointSettingsAt(server);
                 Scenes.RegisterAll();
-                SceneManager.LoadScene(Scenes.PreGame);
+                SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.PreGame);
                 PlayerLoop.RunFrame();
 
                 string line;
@@ -61,6 +63,18 @@ namespace Start
                     Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
                     PlayerLoop.RunFrame();
                     break;
+                case "type":
+                    InputField field = Find(words[1]).GetComponent<InputField>();
+                    field.text = string.Join(" ", words.Skip(2));
+                    field.onEndEdit.Invoke(field.text);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "mouse":
+                    Input.SetMouse(new Vector3(float.Parse(words[1]), float.Parse(words[2])), true, int.Parse(words[3]));
+                    PlayerLoop.RunFrame();
+                    Input.SetMouse(Input.mousePosition, false, int.Parse(words[3]));
+                    PlayerLoop.RunFrame();
+                    break;
                 case "tree":
                     Console.Write(Tree());
                     break;
@@ -95,8 +109,8 @@ namespace Start
         }
 
         /// <summary>
-        /// The object at a path "Root/Child/...", active or not, in any open scene; "Child#2" is the
-        /// second child of that name.
+        /// The object at a path "Root/Child/...", active or not, in any open scene; a part "Name[i]"
+        /// is the i-th (from 0) of the children of that name, such as a window's rows.
         /// </summary>
         public static GameObject Find(string path)
         {
@@ -105,11 +119,12 @@ namespace Start
             {
                 if (root.name != parts[0]) continue;
                 Transform t = root.transform;
+                // A part "Name[N]" is the child N (from 0) of those of that name, e.g. one of a row's clones.
                 foreach (string part in parts.Length > 1 ? parts[1].Split('/') : new string[0])
                 {
-                    int hash = part.LastIndexOf('#'), n = 1;
-                    string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
-                    t = t?.Cast<Transform>().Where(c => c != null && c.name == name).Skip(n - 1).FirstOrDefault();
+                    int at = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                    t = at < 0 ? t.Find(part) : t.Cast<Transform>().Where(c => c != null && c.name == part.Substring(0, at)).ElementAtOrDefault(int.Parse(part.Substring(at + 1, part.Length - at - 2)));
+                    if (t == null) break;
                 }
                 if (t != null) return t.gameObject;
             }

@@ -8,7 +8,7 @@ namespace Game.Tests
         [Fact]
         public void TheBuildingProducesItsRecipeAndATapCollectsIt()
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"20\": 3}"));
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0, \"20\": 3}"));
             Load("4");
             Host.Command("frames 30");
 

@@ -27,7 +27,7 @@ namespace Game.Tests
         // The world with the given stock, on the server's clock as the loader leaves it.
         void StartWithStock(string stock)
         {
-            UseSave(NewPlayersSave.Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0" + stock + "}"));
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0" + stock + "}"));
             UnixTime.instance.CheckServerTimeWebRequest();
             RunFramesUntil(() => UnixTime.instance.GetNowTime() > 1000000);
             LoadNewPlayersWorld();
