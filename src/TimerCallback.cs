@@ -147,8 +147,8 @@ public class TimerCallback
 
     public void AddTimer(int timeLeft, TimerCallback.TimerFinish callback)
     {
-        // A negative time fires the callback at once, and nothing is stored.
-        if (timeLeft < 0)
+        // A time of zero or less fires the callback at once, and nothing is stored.
+        if (timeLeft <= 0)
         {
             if (callback != null)
             {

@@ -41,7 +41,7 @@ namespace Game.Tests
         {
             StartWithStock(", \"2\": 100, \"3\": 1");
             Host.Command("send canvas/TopPanel OpenShop");
-            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(2).gameObject);
+            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(1).gameObject);
             Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)");
             Host.Command("click 4_1/80(Clone)");
             var chest = Host.Find("4_1/80(Clone)").GetComponent<Golden>();
