@@ -31,7 +31,7 @@ namespace Start
             unit("352").GetComponent<Instance>().instanceSample = InstanceSamplePrefab();
             unit("354").GetComponent<Pharmacy>().drugSids = new[] { 355 };
 
-            // The lanterns fly between two sides of the island; the spawner keeps one.
+            // The lanterns fly between two sides above the island's units (no lower on each crossing); the spawner keeps one.
             if (UnityEngine.Object.FindObjectOfType<InstanceManager>() == null) Add<InstanceManager>(new GameObject("InstanceManager"));
             var spawner = new GameObject("LanternSpawner");
             GameObject lantern = PlayerLoop.CreatePrefab("Lantern"), light = Child("351", lantern.transform);
@@ -39,8 +39,8 @@ namespace Start
             Add<BoxCollider>(light);
             Add<Replace>(light, "isStatic", true);
             Add<Lantern>(light).sid = "351";
-            Add<LanternSpawner>(spawner, "prefabs", new List<GameObject> { lantern }, "poolSize", 1, "lanternSpeed", 1, "lanternDelay", 2,
-                "LeftSide", Child("LeftSide", spawner.transform, new Vector3(-3f, 0f, 0f)), "RightSide", Child("RightSide", spawner.transform, new Vector3(3f, 0f, 0f)));
+            Add<LanternSpawner>(spawner, "prefabs", new List<GameObject> { lantern }, "poolSize", 1, "lanternSpeed", 1, "lanternDelay", 2, "yShifting", 0f,
+                "LeftSide", Child("LeftSide", spawner.transform, new Vector3(-3f, 3f, 0f)), "RightSide", Child("RightSide", spawner.transform, new Vector3(3f, 3f, 0f)));
 
             Transform snail = prefabs[typeof(SnailInfoWindow)].transform, box = Ui("Window", snail);
             snail.GetComponent<SnailInfoWindow>().Set("snailWindow", box.gameObject).Set("titleLabel", Label(box, "Title")).Set("descriptionLabel", Label(box, "Description"))
