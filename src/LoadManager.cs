@@ -25,6 +25,8 @@ public class LoadManager : MonoBehaviour {
 		GameData.instance.jsonData = JsonMapper.ToObject(GameData.instance.ReadFromResources("Data/GameData"));
 		SpriteManager.instance.InitializeSpriteManager();
 		SceneGameData.instance.ParseSceneData();
+		UserController.instance.serverUserJsonFile = new JsonData();
+		UserController.instance.serverUserJsonFile["worlds"] = SceneGameData.instance.userCurrentWorldFile;
 		SceneGameData.instance.LoadShop();
 		SceneGameData.instance.LoadShip();
 

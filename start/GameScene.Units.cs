@@ -22,7 +22,7 @@ namespace Start
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
-            return placed.Concat(sold).Distinct().ToArray();
+            return placed.Concat(sold).Concat(HutSids).Distinct().ToArray();
         }
 
         static GameObject[] UnitPrefabs()
@@ -44,7 +44,9 @@ namespace Start
             Add<Replace>(prefab);
             Type kind;
             if (!UnitKinds.TryGetValue(StorageType(sid), out kind)) kind = typeof(Unit);
-            Fill((Unit)prefab.AddComponent(kind)).sid = sid;
+            Unit unit = Fill((Unit)prefab.AddComponent(kind));
+            unit.sid = sid;
+            CastleUnitParts(prefab, unit);
             return prefab;
         }
 

@@ -113,6 +113,7 @@ namespace Start
             StockSellPrefabs(prefabs);
             AchievementsPrefabs(prefabs);
             ZonesPrefabs(prefabs);
+            CastlePrefabs(prefabs);
             SalesPrefabs(prefabs);
             SocialPrefabs(prefabs);
             SpecialsPrefabs(prefabs);

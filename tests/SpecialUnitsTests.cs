@@ -124,7 +124,7 @@ namespace Game.Tests
             Assert.Equal(Unit.UnitState.NeedCollect, house.unitState);
             Host.Command("click 4_1/352(Clone)/InstanceSample(Clone)");
             Assert.Equal(3, Count(21));
-            Assert.Equal(20, Count(2));
+            Assert.Equal(1, Count(20));
             Assert.True(UserController.instance.freeHero.ContainsKey(353));
             Assert.Equal(Unit.UnitState.Empty, house.unitState);
         }
