@@ -44,9 +44,11 @@ namespace Start
             Add<Replace>(prefab);
             Type kind;
             if (!UnitKinds.TryGetValue(StorageType(sid), out kind)) kind = typeof(Unit);
+            WalkParts(prefab, kind);
             Unit unit = Fill((Unit)prefab.AddComponent(kind));
             unit.sid = sid;
             CastleUnitParts(prefab, unit);
+            AnimalParts(prefab);
             return prefab;
         }
 

@@ -31,6 +31,9 @@ namespace Game.Tests
             // So do the quest tips and the tutorial on the windows' and the unit pool's static events.
             foreach (var e in new[] { (typeof(WindowManager), "OnCloseLastWindow"), (typeof(Window), "OnOpenWindow"), (typeof(Window), "OnCloseWindow"), (typeof(UnitPool), "OnAllUnitsLoad") })
                 e.Item1.GetField(e.Item2, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // Units that count down (a mega field) listen to the clock's static ticks and syncs: a new start begins without them.
+            typeof(Timer).GetField("OnTick", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(UnixTime).GetField("OnServerTimeSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (Action)delegate { });
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();
@@ -50,6 +53,8 @@ namespace Game.Tests
 
         protected static void Load(string scene)
         {
+            // A game scene opened directly gets the clock (with its Timer) the loader scene leaves to it.
+            if (scene != Start.Scenes.PreGame) Assert.NotNull(UnixTime.instance);
             SceneManager.LoadScene(scene);
             PlayerLoop.RunFrame();
         }

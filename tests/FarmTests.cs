@@ -1,0 +1,117 @@
+using Start;
+using TMPro;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FarmTests : Player
+    {
+        static void WorldWithStock(string stock)
+        {
+            UseSave(NewPlayersSaveWithStock("{\"1\": 0, " + stock + "}"));
+            Load("4");
+            Host.Command("frames 30");
+        }
+
+        // A tap as the picking hands it to the unit's Replace (the fields' colliders may lie over the feeder's point).
+        static void Tap(string unit)
+        {
+            Host.Command("send " + unit + " MouseDown");
+            Host.Command("send " + unit + " MouseUp");
+        }
+
+        [Fact]
+        public void TheAnimalIsFedWaitsAndIsGathered()
+        {
+            WorldWithStock("\"40\": 2");
+            var errors = CollectErrors();
+            var cow = Host.Find("4_1/250(Clone)/Cow").GetComponent<Animal>();
+            // A double tap, sent to the cow itself (the hand its first tap shows over it would take a
+            // second click), feeds it: one wheat for two milk in 60 s.
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(40));
+            Assert.Equal(Unit.UnitState.Product, cow.unitState);
+            Host.Command("frames 1750");
+            Assert.Equal(Unit.UnitState.Product, cow.unitState);
+            Host.Command("frames 100");
+            Assert.Equal(Unit.UnitState.NeedCollect, cow.unitState);
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
+            Host.Command("send 4_1/250(Clone)/Cow Clicked");
+            Assert.Equal(2, Stock.instance.GetMaterialCount(252));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(40));
+            Assert.Equal(2, cow.capacity);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void TheFeederTakesItsBaitAndTheFishBringsTheCatch()
+        {
+            WorldWithStock("\"20\": 1");
+            var errors = CollectErrors();
+            var feeder = Host.Find("4_1/253(Clone)").GetComponent<Feeder>();
+            // The new player's feeder has a catch on its way: the fish brings it, a tap takes it.
+            Host.Command("frames 300");
+            Tap("4_1/253(Clone)");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(21));
+            Tap("4_1/253(Clone)");
+            Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
+            Assert.Equal("Stone", Host.Find("canvas/FeederWindow(Clone)/Recipe/Title").GetComponent<TextMeshProUGUI>().text);
+            Host.Command("send canvas/FeederWindow(Clone) Click");
+            Assert.False(WindowManager.instance.IsWindowOpen<FeederWindow>());
+            Assert.Equal(0, Stock.instance.GetMaterialCount(20));
+            Assert.Equal(Unit.UnitState.Product, feeder.unitState);
+            Host.Command("frames 1750");
+            Assert.Equal(Unit.UnitState.Product, feeder.unitState);
+            Host.Command("frames 100");
+            Assert.Equal(Unit.UnitState.WaitToCollect, feeder.unitState);
+            Host.Command("frames 300");
+            Tap("4_1/253(Clone)");
+            Assert.Equal(2, Stock.instance.GetMaterialCount(21));
+            Assert.Equal(2, feeder.capacity);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void FeedingTheFeederWithoutItsBaitShowsTheMissingMaterialMessage()
+        {
+            WorldWithStock("\"2\": 5");
+            Host.Command("frames 300");
+            Tap("4_1/253(Clone)");
+            Tap("4_1/253(Clone)");
+            Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
+            Host.Command("send canvas/FeederWindow(Clone) Click");
+            // The message waits behind the feeder's window, which stays open.
+            Assert.True(WindowManager.instance.IsWindowInQueue<NeedResWindow>());
+            Host.Command("send canvas/FeederWindow(Clone) CloseWithSound");
+            Host.Command("frames 5");
+            Assert.Equal("Not enough Wood.", Host.Find("canvas/NeedResWindow(Clone)/Message").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(Unit.UnitState.None, Host.Find("4_1/253(Clone)").GetComponent<Feeder>().unitState);
+        }
+
+        [Fact]
+        public void TheMegaFieldIsHarvestedPlantedAndGrowsAgain()
+        {
+            WorldWithStock("\"2\": 15");
+            var errors = CollectErrors();
+            var field = Host.Find("4_1/254(Clone)").GetComponent<MegaField>();
+            // The new player's field is grown: a tap harvests its 4 cells of wheat and offers its recipes.
+            Host.Command("frames 60");
+            Host.Command("click 4_1/254(Clone)");
+            Assert.Equal(4, Stock.instance.GetMaterialCount(40));
+            Assert.True(WindowManager.instance.IsWindowOpen<MegaFieldWindow>());
+            // Its one recipe: wheat for 10 coins in 60 s.
+            Host.Command("click canvas/MegaFieldWindow(Clone)/Grid/MegaFieldItem(Clone)");
+            Assert.Equal(5, Stock.instance.GetMaterialCount(2));
+            Assert.True(field.cantClick);
+            Host.Command("frames 1700");
+            Assert.False(field.needCollect);
+            Host.Command("frames 150");
+            Assert.True(field.needCollect);
+            Host.Command("click 4_1/254(Clone)");
+            Assert.Equal(8, Stock.instance.GetMaterialCount(40));
+            Assert.False(field.needCollect);
+            Assert.Empty(errors);
+        }
+    }
+}
