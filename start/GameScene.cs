@@ -19,6 +19,8 @@ namespace Start
         {
             Transform canvas = BuildHud();
             ProgressHud(canvas);
+            // The clock the loader leaves (UnixTime, its Timer), made as its getter makes it when this scene is loaded first: it wakes before LoadManager, whose scene-load event starts the units' timers.
+            _ = UnixTime.instance;
 
             // Root order is wake order: LoadManager's Awake, last of the managers, reads what the others
             // hold; the island comes last, so the managers' Start runs before it places its units.
@@ -116,6 +118,7 @@ namespace Start
             CastlePrefabs(prefabs);
             SalesPrefabs(prefabs);
             SocialPrefabs(prefabs);
+            SpecialsPrefabs(prefabs);
             SpeedPrefabs(prefabs);
             FieldsPrefabs(prefabs);
             ProgressPrefabs(prefabs);
