@@ -143,6 +143,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMapsUpgradeInWorld4OpensThePickedUnitsConstruction()
+        {
+            LoadNewPlayersWorld();
+            RaycastThrow.Instance.pickedUnit = Host.Find("4_1/404(Clone)"); // the tower, last tapped
+            Host.Command("click canvas/TopPanel/MapButton");
+            Host.Command("send canvas/TravelWindow(Clone) OpenUpgradeWindow");
+            Host.Command("frames 5");
+            Assert.True(WindowManager.instance.IsWindowOpen<ConstructWindow>());
+            Assert.False(WindowManager.instance.IsWindowOpen<TravelWindow>());
+        }
+
+        [Fact]
         public void TheSyncWindowShowsBothSavesAndPickingTheServersLoadsIt()
         {
             // The server holds a save of the player's other device: 150 coins where this one has none.
