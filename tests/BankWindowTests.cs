@@ -8,22 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class BankWindowTests : Player, IDisposable
+    public class BankWindowTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
-        public BankWindowTests()
-        {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
-        }
 
         const string Pack = "canvas/BankWindow(Clone)/Gems/BankItem(Clone)";
 

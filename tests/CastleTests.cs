@@ -6,27 +6,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class CastleTests : Player, IDisposable
+    // With the server stand-in, for the tower's connection check and its boost and grow requests.
+    public class CastleTests : PlayerWithServer
     {
-        // The server stand-in, for the tower's connection check and its boost and grow requests.
-        readonly GameServer.Server server = new GameServer.Server();
-
-        public CastleTests()
-        {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
-            // A tower left building keeps its handlers on the clock's static events: a new start of the player begins without them.
-            typeof(Timer).GetField("OnTick", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(UnixTime).GetField("OnServerTimeSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (Action)delegate { });
-        }
-
         static void WorldWithStock(string stock)
         {
             UseSave(NewPlayersSaveWithStock("{" + stock + "}"));

@@ -9,23 +9,16 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Requests of the game to the server stand-in, started as the host starts it.</summary>
-    public class NetworkTests : Player, IDisposable
+    public class NetworkTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
         public NetworkTests()
         {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
             Load(Scenes.PreGame);
         }
 
-        void IDisposable.Dispose()
+        protected override void Restore()
         {
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            server.Dispose();
-            Dispose();
         }
 
         static Dictionary<string, string> Form(string ctr, string act)

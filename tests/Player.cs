@@ -133,4 +133,34 @@ namespace Game.Tests
             if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
         }
     }
+
+    /// <summary>A start of the player with the game's server stand-in on this machine and the settings pointed at it.</summary>
+    public abstract class PlayerWithServer : Player, IDisposable
+    {
+        protected readonly GameServer.Server server = new GameServer.Server();
+
+        protected PlayerWithServer()
+        {
+            server.Start();
+            Start.Routes.RegisterAll(server);
+            Start.Host.PointSettingsAt(server);
+        }
+
+        /// <summary>What a test puts back before the server stops.</summary>
+        protected virtual void Restore() { }
+
+        void IDisposable.Dispose()
+        {
+            Restore();
+            server.Dispose();
+            Dispose();
+        }
+
+        // A start of the player: the loader (server time, locale, bundles, the intro), then scene "4".
+        protected static void StartTheGame()
+        {
+            Load(Start.Scenes.PreGame);
+            PlayerLoop.RunFrames(500);
+        }
+    }
 }

@@ -7,24 +7,17 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SalesTests : Player, IDisposable
+    public class SalesTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
         public SalesTests()
         {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
             // The sales bundle came with the loader (the same data as Resources/Data/SalesData.json).
             SalesManager.SalesDataReady = true;
         }
 
-        void IDisposable.Dispose()
+        protected override void Restore()
         {
             SalesManager.SalesDataReady = false;
-            server.Dispose();
-            Dispose();
         }
 
         const string Row = "canvas/TopPanel/Sales/Grid";

@@ -12,22 +12,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The game's requests to the server stand-in, sent by the game's own code.</summary>
-    public class ServerRoutesTests : Player, IDisposable
+    public class ServerRoutesTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
         public ServerRoutesTests()
         {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
             Load(Scenes.PreGame);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
         }
 
         // Only to wait for a request whose answer the game does not tell anyone.

@@ -8,29 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SettingsTravelTests : Player, IDisposable
+    public class SettingsTravelTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
-        public SettingsTravelTests()
-        {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
-        }
-
-        // A start of the player: the loader (server time, locale, bundles, the intro), then scene "4".
-        static void StartTheGame()
-        {
-            Load(Scenes.PreGame);
-            PlayerLoop.RunFrames(500);
-        }
 
         static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
 

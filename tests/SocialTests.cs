@@ -115,22 +115,8 @@ namespace Game.Tests
         }
     }
 
-    public class GiftTests : Player, IDisposable
+    public class GiftTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
-        public GiftTests()
-        {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
-        }
 
         [Fact]
         public void TheWaitingGiftsAreListedFromTheServer()

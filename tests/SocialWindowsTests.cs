@@ -6,22 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SocialWindowsTests : Player, IDisposable
+    public class SocialWindowsTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
-        public SocialWindowsTests()
-        {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
-        }
 
         [Fact]
         public void WithNoFriendsThePanelOffersTheSignInWhichAnswersFalse()

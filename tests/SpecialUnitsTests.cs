@@ -7,22 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The special units of the new player's world: goldens, the lantern, the mission house, the oracle, the pharmacy.</summary>
-    public class SpecialUnitsTests : Player, IDisposable
+    public class SpecialUnitsTests : PlayerWithServer
     {
-        readonly GameServer.Server server = new GameServer.Server();
-
-        public SpecialUnitsTests()
-        {
-            server.Start();
-            Routes.RegisterAll(server);
-            Host.PointSettingsAt(server);
-        }
-
-        void IDisposable.Dispose()
-        {
-            server.Dispose();
-            Dispose();
-        }
 
         // The world with the given stock, on the server's clock as the loader leaves it.
         void StartWithStock(string stock)
