@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// The sign over a building while one of its construction stages is timing. When the stage is done
 /// (its time ran out, or it was sped up) the sign shows it is ready to be taken; once the unit has
-/// been collected the sign goes away.
+/// been collected the sign goes away. It is the cloud a tap on the finished unit hands on to: the
+/// stage is completed (the unit's level rises) and collected.
 /// </summary>
-public class ConstructConfirm : MonoBehaviour
+public class ConstructConfirm : Cloud
 {
     public GameObject inWork;
     public GameObject complete;
@@ -13,8 +14,9 @@ public class ConstructConfirm : MonoBehaviour
     private Unit unit;
     private bool completed;
 
-    void Start()
+    protected override void Start()
     {
+        base.Start();
         unit = GetComponentInParent<Unit>();
         SetLook();
     }
@@ -27,6 +29,12 @@ public class ConstructConfirm : MonoBehaviour
             CompleteProduct();
         else if (completed && !unit.needCollect)
             Destroy(gameObject);
+    }
+
+    public override void MouseUp()
+    {
+        unit.unitLevel++;
+        unit.Collect(true);
     }
 
     public void CompleteProduct()

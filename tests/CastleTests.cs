@@ -129,6 +129,32 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void AWatchtowersStageIsCompletedByATapAfterItsTime()
+        {
+            // A watchtower put down but not built (its stage 0), and the stage's 2 wood in the stock.
+            string world = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", "4.json"));
+            SaveManagerNamespace.PrefsManager.SetObjLoadFromSave(SaveManagerNamespace.PrefsTypes.SceneName, "4", world.Replace("\"34\": {",
+                "\"66\": {\"id\": 66, \"sid\": \"406\", \"x\": 6, \"z\": 3, \"level\": 0, \"capacity\": 0, \"crafted\": 0, \"craftformula\": 0, \"formulaId\": [\"0\"], \"island\": \"4_1\"},\n  \"34\": {"));
+            WorldWithStock("\"20\": 2");
+            var errors = CollectErrors();
+            var tower = Host.Find("4_1/406(Clone)").GetComponent<Floors>();
+            Host.Command("click 4_1/406(Clone)");
+            Host.Command("send canvas/ConstructWindow(Clone) Click");
+            Host.Command("frames 1850");
+            Assert.True(tower.needCollect);
+
+            // After its 60 s a tap completes the stage: a level higher, the sign gone, its floors window on the next tap.
+            Host.Command("click 4_1/406(Clone)");
+            Host.Command("frames 30");
+            Assert.Equal(1, tower.unitLevel);
+            Assert.Null(tower.GetComponentInChildren<ConstructConfirm>());
+            Host.Command("click 4_1/406(Clone)");
+            RunFramesUntil(() => WindowManager.instance.IsWindowOpen<FloorsWindow>());
+            Assert.Equal("1/2", NText("canvas/FloorsWindow(Clone)/Floor"));
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void TheCastlesReadyTributeIsCollectedAndATapThenShowsItsKicks()
         {
             WorldWithStock("\"1\": 0");
