@@ -68,9 +68,8 @@ namespace Start
             // GameScene.Zones.cs, another world's island is one open zone (GameScene.Travel.cs).
             var zones = new IslandZoneManager();
             zones.Set("zoneStructure", scene.name == "4" ? IslandZones() : WorldZones(scene.name));
-            Add<Island>(new GameObject(scene.name + "_1"), "zoneManager", zones);
             // The island's ground sprite (blank): a finished construction stage's stars take its sorting.
-            Add<SpriteRenderer>(UnityEngine.Object.FindObjectOfType<Island>().gameObject);
+            Add<SpriteRenderer>(Add<Island>(new GameObject(scene.name + "_1"), "zoneManager", zones).gameObject);
         }
 
         // The HUD: the canvas windows open under, the top panel with the stock's labels, the quest
