@@ -24,11 +24,17 @@ namespace Start
                 .Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray();
         }
 
+        /// <summary>A world's data as its file holds it: its "units" and "zones".</summary>
+        static Newtonsoft.Json.Linq.JObject WorldData(string world)
+        {
+            var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", world + ".json")));
+            return (Newtonsoft.Json.Linq.JObject)data[world];
+        }
+
         /// <summary>Another world's island zone: the storage sid its world file opens, on map id 1.</summary>
         static IslandZoneManager.ZoneStructure[] WorldZones(string world)
         {
-            var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds", world + ".json")));
-            return ((Newtonsoft.Json.Linq.JObject)data[world]["zones"]).Properties()
+            return ((Newtonsoft.Json.Linq.JObject)WorldData(world)["zones"]).Properties()
                 .Select(z => new IslandZoneManager.ZoneStructure { zoneSid = z.Name, mapId = "1" }).ToArray();
         }
 

@@ -16,9 +16,7 @@ namespace Start
         /// <summary>The sids with a unit prefab: the units of the worlds in Resources/Worlds and the shop's items for world 4.</summary>
         public static string[] UnitSids()
         {
-            IEnumerable<string> placed = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Worlds"), "*.json")
-                .Select(f => JObject.Parse(File.ReadAllText(f)).Properties().First().Value["units"])
-                .SelectMany(units => ((JObject)units).Properties()).Select(u => (string)u.Value["sid"]);
+            IEnumerable<string> placed = Worlds().SelectMany(world => ((JObject)WorldData(world)["units"]).Properties()).Select(u => (string)u.Value["sid"]);
             JObject shop = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "ShopListData.json")));
             IEnumerable<string> sold = shop["shopWorldDatas"].Where(w => (string)w["name"] == "4")
                 .SelectMany(w => w["shopchapt"]).SelectMany(c => c["shopsid"]).Select(s => (string)s);
