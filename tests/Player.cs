@@ -39,6 +39,8 @@ namespace Game.Tests
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();
+            // The player has been through the new player's tutorial (its own test starts without a save).
+            UseSave(NewPlayersSave);
         }
 
         /// <summary>Runs frames until done, for an answer that comes over the network (at most 10 s).</summary>
@@ -100,10 +102,10 @@ namespace Game.Tests
             PlayerLoop.RunFrame();
         }
 
-        /// <summary>The new player's save as the game ships it (src/Resources/DefaultSaveData/Save.json).</summary>
+        /// <summary>The new player's save as the game ships it (src/Resources/DefaultSaveData/Save.json), its tutorial over.</summary>
         protected static string NewPlayersSave
         {
-            get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json")); }
+            get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "DefaultSaveData", "Save.json")).Replace("\"isTutorial\": true", "\"isTutorial\": false"); }
         }
 
         /// <summary>The new player's save with the stock given (a JSON object of sid: count) in place of its own.</summary>

@@ -27,7 +27,7 @@ namespace Game.Tests
         public void MissingSettingsReadAsPlayerPrefsDefaults()
         {
             Assert.Equal(0, PrefsManager.GetObj(PrefsTypes.NeedConnectGameServices));
-            Assert.Equal("", PrefsManager.GetObj(PrefsTypes.User));
+            Assert.Equal("", PrefsManager.GetObj(PrefsTypes.LastSceneName));
         }
 
         [Fact]

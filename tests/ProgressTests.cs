@@ -1,3 +1,4 @@
+using SaveManagerNamespace;
 using System.Linq;
 using Start;
 using TMPro;
@@ -129,7 +130,7 @@ namespace Game.Tests
         [Fact]
         public void ANewPlayersTutorialPointsAtEachStepsButtonAndEndsAfterTheLastTap()
         {
-            UseSave(NewPlayersSave.Replace("\"isTutorial\": false", "\"isTutorial\": true").Replace("\"stock\": {\"1\": 0}", "\"stock\": {\"1\": 0, \"2\": 150}"));
+            UseSave(""); // a first start: the new player's save as it ships
             World();
             bool ended = false;
             TutorialController.TutorialComplete += () => ended = true;
@@ -155,6 +156,7 @@ namespace Game.Tests
             Assert.True(ended);
             Assert.False(UserController.instance.isTutorial);
             Assert.Null(TutorialController.instance);
+            Assert.Contains("\"isTutorial\":false", PrefsManager.GetObj(PrefsTypes.User).ToString());
         }
 
         [Fact]
