@@ -60,9 +60,11 @@ public class TopPanelUI : MonoBehaviour
         _instance = this;
     }
 
+    // The panel shown again (after the tutorial hid it) shows what the stock changed meanwhile.
     void OnEnable()
     {
         Stock.OnStockUpdate += Refresh;
+        Refresh();
     }
 
     void OnDisable()

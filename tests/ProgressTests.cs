@@ -157,6 +157,10 @@ namespace Game.Tests
             Assert.False(UserController.instance.isTutorial);
             Assert.Null(TutorialController.instance);
             Assert.Contains("\"isTutorial\":false", PrefsManager.GetObj(PrefsTypes.User).ToString());
+
+            // The button's own action opens the zone; the HUD, hidden in the tutorial, shows the coins it took.
+            Host.Command("send canvas/OpenZoneWindow(Clone) Click");
+            Assert.Equal("200", Text("canvas/TopPanel/Coins"));
         }
 
         [Fact]
