@@ -38,6 +38,8 @@ public class ChooseLangWindow : Window
             return;
         PrefsManager.SetObj(PrefsTypes.CurrentLanguage, chosenLang);
         Lang.PickLanguage();
+        // The scene reloads from the save, as a trip does: what changed since the last save is saved first.
+        SaveManager.instance.SaveUserData();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }

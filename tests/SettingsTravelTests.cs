@@ -28,10 +28,12 @@ namespace Game.Tests
             Assert.True(WindowManager.instance.IsWindowOpen<ChooseLangWindow>());
             Assert.Equal(9, Host.Find("canvas/ChooseLangWindow(Clone)").GetComponentsInChildren<ChooseLangItem>(true).Length);
 
+            Stock.instance.Add(Stock.COINS, 5);
             Host.Command("send canvas/ChooseLangWindow(Clone)/de SetLang");
             Host.Command("send canvas/ChooseLangWindow(Clone) Click");
             Host.Command("frames 10");
             Assert.Equal("de", PrefsManager.GetObj(PrefsTypes.CurrentLanguage).ToString());
+            Assert.Equal(305, Stock.instance.GetMaterialCount(Stock.COINS));
             Host.Command("click canvas/TopPanel/SettingsButton");
             Host.Command("frames 2");
             Assert.Equal("Einstellungen", Text("canvas/SettingsWindowUI(Clone)/Tabs/SettingsLabel"));
