@@ -65,8 +65,13 @@ namespace Start
                     break;
                 case "type":
                     InputField field = Find(words[1]).GetComponent<InputField>();
-                    field.text = string.Join(" ", words.Skip(2));
-                    field.onEndEdit.Invoke(field.text);
+                    if (field == null)
+                        Find(words[1]).GetComponent<TMPro.TMP_InputField>().text = string.Join(" ", words.Skip(2));
+                    else
+                    {
+                        field.text = string.Join(" ", words.Skip(2));
+                        field.onEndEdit.Invoke(field.text);
+                    }
                     PlayerLoop.RunFrame();
                     break;
                 case "mouse":
