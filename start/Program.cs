@@ -64,13 +64,15 @@ namespace Start
                     PlayerLoop.RunFrame();
                     break;
                 case "type":
-                    InputField field = Find(words[1]).GetComponent<InputField>();
+                    GameObject input = Find(words[1]);
+                    string typed = string.Join(" ", words.Skip(2));
+                    InputField field = input.GetComponent<InputField>();
                     if (field == null)
-                        Find(words[1]).GetComponent<TMPro.TMP_InputField>().text = string.Join(" ", words.Skip(2));
+                        input.GetComponent<TMPro.TMP_InputField>().text = typed;
                     else
                     {
-                        field.text = string.Join(" ", words.Skip(2));
-                        field.onEndEdit.Invoke(field.text);
+                        field.text = typed;
+                        field.onEndEdit.Invoke(typed);
                     }
                     PlayerLoop.RunFrame();
                     break;
