@@ -1,5 +1,4 @@
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -8,8 +7,6 @@ namespace Game.Tests
     public class AchievementWindowTests : Player
     {
         const string Row = "canvas/AchivementWindow(Clone)/Window/Grid/AchivementItem(Clone)/";
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
         [Fact]
         public void TheHudOpensTheAchievementsAndTheWoodAchievementPaysOnceWhenTheStockCountsTen()

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using IAPSystem;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -45,8 +44,8 @@ namespace Game.Tests
             OpenTheBanksGems();
             Assert.True(WindowManager.instance.IsWindowOpen<BankWindow>());
             Assert.True(Host.Find("canvas/BankWindow(Clone)/Gems").activeSelf);
-            Assert.Equal("9.99 USD", Host.Find(Pack + "/Price").GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal("4.99 USD", Host.Find("canvas/BankWindow(Clone)/Coins/BankItem(Clone)/Price").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("9.99 USD", Text(Pack + "/Price"));
+            Assert.Equal("4.99 USD", Text("canvas/BankWindow(Clone)/Coins/BankItem(Clone)/Price"));
         }
 
         [Fact]

@@ -9,13 +9,6 @@ namespace Game.Tests
     // With the server stand-in, for the tower's connection check and its boost and grow requests.
     public class CastleTests : PlayerWithServer
     {
-        static void WorldWithStock(string stock)
-        {
-            UseSave(NewPlayersSaveWithStock("{" + stock + "}"));
-            Load("4");
-            Host.Command("frames 30");
-        }
-
         [Fact]
         public void TheHutTrainsItsWorkerAndTheTravellerComesBackWithItsTreasure()
         {
@@ -24,7 +17,7 @@ namespace Game.Tests
 
             // The hut's free octopus (sid 8) is trained as a cook for itself and ten coins.
             Host.Command("click 4_1/400(Clone)");
-            Assert.Equal("Cook", Host.Find("canvas/WigwamInfoWindow(Clone)/Window/Job").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Cook", Text("canvas/WigwamInfoWindow(Clone)/Window/Job"));
             Host.Command("send canvas/WigwamInfoWindow(Clone) ProductPress");
             Host.Command("frames 5");
             Assert.Equal(20, Stock.instance.GetMaterialCount(2));
@@ -92,7 +85,7 @@ namespace Game.Tests
             Host.Command("send canvas/FloorsWindow(Clone) BuyKicks");
             Host.Command("frames 5");
             Assert.True(WindowManager.instance.IsWindowOpen<SimpleWindow>());
-            Assert.Equal("Not enough gems", Host.Find("canvas/SimpleWindow(Clone)/Message").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Not enough gems", Text("canvas/SimpleWindow(Clone)/Message"));
             Assert.Equal(4, Stock.instance.GetMaterialCount(3));
             Assert.Equal(0, Host.Find("4_1/404(Clone)").GetComponent<Floors>().capacity);
         }
@@ -104,7 +97,7 @@ namespace Game.Tests
             var errors = CollectErrors();
             Host.Command("send canvas/TopPanel OpenStock");
             Host.Command("send canvas/StockWindow(Clone)/Scroll/Content/Row0/Item0 Click");
-            Assert.Equal("Watchtower", Host.Find("canvas/StockBuildWindow(Clone)/Window/Name").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Watchtower", Text("canvas/StockBuildWindow(Clone)/Window/Name"));
             Host.Command("send canvas/StockBuildWindow(Clone) Confirm");
             Host.Command("frames 5");
             Replace tower = Host.Find("4_1/406(Clone)").GetComponent<Replace>();
@@ -120,7 +113,7 @@ namespace Game.Tests
             Host.Command("frames 5");
             Host.Command("click 4_1/406(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<ConstructWindow>());
-            Assert.Equal("2/2", Host.Find("canvas/ConstructWindow(Clone)/Grid/Material(Clone)/Count").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("2/2", Text("canvas/ConstructWindow(Clone)/Grid/Material(Clone)/Count"));
             Host.Command("send canvas/ConstructWindow(Clone) Click");
             Assert.Equal(0, Stock.instance.GetMaterialCount(20));
             Host.Command("click 4_1/406(Clone)");

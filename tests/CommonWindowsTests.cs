@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using SaveManagerNamespace;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +9,6 @@ namespace Game.Tests
 {
     public class CommonWindowsTests : PlayerWithServer
     {
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
-
         [Fact]
         public void AMessageOpensWithItsTitleAndTextAndClosesOnOk()
         {

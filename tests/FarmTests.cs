@@ -1,18 +1,10 @@
 using Start;
-using TMPro;
 using Xunit;
 
 namespace Game.Tests
 {
     public class FarmTests : Player
     {
-        static void WorldWithStock(string stock)
-        {
-            UseSave(NewPlayersSaveWithStock("{\"1\": 0, " + stock + "}"));
-            Load("4");
-            Host.Command("frames 30");
-        }
-
         // A tap as the picking hands it to the unit's Replace (the fields' colliders may lie over the feeder's point).
         static void Tap(string unit)
         {
@@ -23,7 +15,7 @@ namespace Game.Tests
         [Fact]
         public void TheAnimalIsFedWaitsAndIsGathered()
         {
-            WorldWithStock("\"40\": 2");
+            WorldWithStock("\"1\": 0, \"40\": 2");
             var errors = CollectErrors();
             var cow = Host.Find("4_1/250(Clone)/Cow").GetComponent<Animal>();
             // A double tap, sent to the cow itself (the hand its first tap shows over it would take a
@@ -47,7 +39,7 @@ namespace Game.Tests
         [Fact]
         public void TheFeederTakesItsBaitAndTheFishBringsTheCatch()
         {
-            WorldWithStock("\"20\": 1");
+            WorldWithStock("\"1\": 0, \"20\": 1");
             var errors = CollectErrors();
             var feeder = Host.Find("4_1/253(Clone)").GetComponent<Feeder>();
             // The new player's feeder has a catch on its way: the fish brings it, a tap takes it.
@@ -56,7 +48,7 @@ namespace Game.Tests
             Assert.Equal(1, Stock.instance.GetMaterialCount(21));
             Tap("4_1/253(Clone)");
             Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
-            Assert.Equal("Stone", Host.Find("canvas/FeederWindow(Clone)/Recipe/Title").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("Stone", Text("canvas/FeederWindow(Clone)/Recipe/Title"));
             Host.Command("send canvas/FeederWindow(Clone) Click");
             Assert.False(WindowManager.instance.IsWindowOpen<FeederWindow>());
             Assert.Equal(0, Stock.instance.GetMaterialCount(20));
@@ -75,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void FeedingTheFeederWithoutItsBaitShowsTheMissingMaterialMessage()
         {
-            WorldWithStock("\"2\": 5");
+            WorldWithStock("\"1\": 0, \"2\": 5");
             Host.Command("frames 300");
             Tap("4_1/253(Clone)");
             Tap("4_1/253(Clone)");
@@ -85,14 +77,14 @@ namespace Game.Tests
             Assert.True(WindowManager.instance.IsWindowInQueue<NeedResWindow>());
             Host.Command("send canvas/FeederWindow(Clone) CloseWithSound");
             Host.Command("frames 5");
-            Assert.Equal("Not enough Wood.", Host.Find("canvas/NeedResWindow(Clone)/Message").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("Not enough Wood.", Text("canvas/NeedResWindow(Clone)/Message"));
             Assert.Equal(Unit.UnitState.None, Host.Find("4_1/253(Clone)").GetComponent<Feeder>().unitState);
         }
 
         [Fact]
         public void TheMegaFieldIsHarvestedPlantedAndGrowsAgain()
         {
-            WorldWithStock("\"2\": 15");
+            WorldWithStock("\"1\": 0, \"2\": 15");
             var errors = CollectErrors();
             var field = Host.Find("4_1/254(Clone)").GetComponent<MegaField>();
             // The new player's field is grown: a tap harvests its 4 cells of wheat and offers its recipes.

@@ -83,7 +83,7 @@ namespace Game.Tests
             Host.Command("send canvas/PurchaseWindow(Clone)/Window/Scroll/Grid/PurchaseItem(Clone) BuyItem");
             Assert.False(WindowManager.instance.IsWindowOpen<ConfirmWindow>());
             Assert.True(WindowManager.instance.IsWindowOpen<SimpleWindow>());
-            Assert.Equal("Not enough gems", Host.Find("canvas/SimpleWindow(Clone)/Message").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Not enough gems", Text("canvas/SimpleWindow(Clone)/Message"));
             Assert.Equal(1, Stock.instance.GetMaterialCount(3));
             Assert.Equal(Unit.UnitState.Product, field.unitState);
         }

@@ -1,5 +1,4 @@
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -19,15 +18,15 @@ namespace Game.Tests
             Assert.Equal("3", unit.sid);
             Assert.Same(unit, UnitPool.Instance.GetUnit(1));
             Assert.True(Host.Find("canvas/TopPanel").activeInHierarchy);
-            Assert.Equal("150", Host.Find("canvas/TopPanel/Coins").GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal("7", Host.Find("canvas/TopPanel/Gems").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("150", Text("canvas/TopPanel/Coins"));
+            Assert.Equal("7", Text("canvas/TopPanel/Gems"));
 
             Host.Command("click canvas/TopPanel/SettingsButton");
             Assert.True(WindowManager.instance.IsWindowOpen<SettingsWindowUI>());
 
             // Three minutes on, EnergyManager adds one energy (sid 7), which is not an energy pack.
             Host.Command("frames 5420");
-            Assert.Equal("1/25", Host.Find("canvas/TopPanel/Energy").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("1/25", Text("canvas/TopPanel/Energy"));
             Assert.Empty(errors);
         }
     }

@@ -1,5 +1,4 @@
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +20,7 @@ namespace Game.Tests
             // A tap on the fog of zone 111 opens its window: the price is 100 coins.
             Host.Command("click Zone111");
             Assert.True(WindowManager.instance.IsWindowOpen<OpenZoneWindow>());
-            Assert.Equal("100", Host.Find("canvas/OpenZoneWindow(Clone)/Window/Grid/ZoneItem(Clone)/Count").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("100", Text("canvas/OpenZoneWindow(Clone)/Window/Grid/ZoneItem(Clone)/Count"));
             Assert.True(Host.Find("canvas/OpenZoneWindow(Clone)/Window/OpenButton").activeSelf);
 
             Host.Command("send canvas/OpenZoneWindow(Clone) Click");

@@ -114,6 +114,17 @@ namespace Game.Tests
             return System.Text.RegularExpressions.Regex.Replace(NewPlayersSave, "\"stock\": \\{[^}]*\\}", "\"stock\": " + stock);
         }
 
+        /// <summary>The game scene "4" with the new player's save holding the stock given (`"sid": count, ...`).</summary>
+        protected static void WorldWithStock(string stock)
+        {
+            UseSave(NewPlayersSaveWithStock("{" + stock + "}"));
+            Load("4");
+            Start.Host.Command("frames 30");
+        }
+
+        /// <summary>The text of the TextMeshPro label at the path.</summary>
+        protected static string Text(string path) { return Start.Host.Find(path).GetComponent<TMPro.TextMeshProUGUI>().text; }
+
         /// <summary>The save the game loads at its next scene load.</summary>
         protected static void UseSave(string save) { PrefsManager.SetObj(PrefsTypes.User, save); }
 

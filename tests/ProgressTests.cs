@@ -9,8 +9,6 @@ namespace Game.Tests
 {
     public class ProgressTests : Player
     {
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
-
         static void World()
         {
             LoadNewPlayersWorld();

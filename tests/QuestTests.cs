@@ -1,5 +1,4 @@
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +8,6 @@ namespace Game.Tests
     {
         const string Icon = "canvas/TopPanel/Quests/StoryScrollItem(Clone)/QuestsScroolview(Clone)/Content/0";
         const string Mission = "canvas/QuestWindow(Clone)/Main/Missions/MissionItem(Clone)/";
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
         static void WorldWithSave(string stock, string quests)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -23,8 +22,6 @@ namespace Game.Tests
         const string Row = "canvas/TopPanel/Sales/Grid";
 
         static string[] RowSids() { return TopPanelUI.instance.salesPresenter.SaleScrollItems.Select(i => i.sid).ToArray(); }
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
 
         // The game scene after the server's time came, as the loader has it before.
         static void LoadWithTheServersTime()

@@ -10,9 +10,6 @@ namespace Game.Tests
 {
     public class SettingsTravelTests : PlayerWithServer
     {
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
-
         static void OpenSettingsTab(string tab)
         {
             Host.Command("click canvas/TopPanel/SettingsButton");

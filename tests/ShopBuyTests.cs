@@ -1,6 +1,5 @@
 using System.Linq;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +7,7 @@ namespace Game.Tests
 {
     public class ShopBuyTests : Player
     {
-        static string Coins() { return Host.Find("canvas/TopPanel/Coins").GetComponent<TextMeshProUGUI>().text; }
+        static string Coins() { return Text("canvas/TopPanel/Coins"); }
 
         static Unit[] Units(string sid) { return Host.Find("4_1").GetComponentsInChildren<Unit>().Where(u => u.sid == sid).ToArray(); }
 

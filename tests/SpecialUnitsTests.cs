@@ -1,6 +1,5 @@
 using System;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -60,7 +59,7 @@ namespace Game.Tests
             Host.Command("click 4_1/350(Clone)");
             Host.Command("frames 5");
             Assert.True(WindowManager.instance.IsWindowOpen<SnailInfoWindow>());
-            Assert.Equal("Snail", Host.Find("canvas/SnailInfoWindow(Clone)/Window/Title").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("Snail", Text("canvas/SnailInfoWindow(Clone)/Window/Title"));
             Host.Command("frames 18000");
             Assert.False(WindowManager.instance.IsWindowOpen<SnailInfoWindow>());
             Assert.Equal(Unit.UnitState.NeedCollect, snail.unitState);

@@ -1,20 +1,10 @@
 using Start;
-using TMPro;
 using Xunit;
 
 namespace Game.Tests
 {
     public class StockSellTests : Player
     {
-        static void WorldWithStock(string stock)
-        {
-            UseSave(NewPlayersSaveWithStock("{" + stock + "}"));
-            Load("4");
-            Host.Command("frames 30");
-        }
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
-
         [Fact]
         public void StartingTheSawmillsRecipeWithoutWoodOpensTheMissingMaterialsWindow()
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -9,15 +8,6 @@ namespace Game.Tests
 {
     public class StockShopTests : Player
     {
-        static void WorldWithStock(string stock)
-        {
-            UseSave(NewPlayersSaveWithStock("{" + stock + "}"));
-            Load("4");
-            Host.Command("frames 30");
-        }
-
-        static string Text(string path) { return Host.Find(path).GetComponent<TextMeshProUGUI>().text; }
-
         [Fact]
         public void TheStockOpensFromTheHudAndListsTheItemsWithTheirCounts()
         {
