@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +14,6 @@ public class EverydayBonusWindow : Window
     [SerializeField] private RewardItem[] dayItems;
     [SerializeField] private GameObject[] takenMarks;
     [SerializeField] private GameObject[] todayShines;
-    [SerializeField] private TextMeshProUGUI titleLabel;
 
     private int dayNumber;
     private Dictionary<int, int> todayReward;

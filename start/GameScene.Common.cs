@@ -48,7 +48,7 @@ namespace Start
                 shines[i] = Ui("Shine", day).gameObject;
             }
             bonus.GetComponent<EverydayBonusWindow>().Set("bonusWindow", panel.gameObject).Set("dayItems", items)
-                .Set("takenMarks", taken).Set("todayShines", shines).Set("titleLabel", Label(panel, "Title"));
+                .Set("takenMarks", taken).Set("todayShines", shines);
 
             // The tooltips that reward icons show through ToolTipManager (a scene object).
             Add<ToolTipManager>(new GameObject("ToolTipManager"), "toolTipPrefab", ToolTipPrefab());
