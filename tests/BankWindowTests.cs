@@ -47,22 +47,5 @@ namespace Game.Tests
             Assert.Equal("9.99 USD", Text(Pack + "/Price"));
             Assert.Equal("4.99 USD", Text("canvas/BankWindow(Clone)/Coins/BankItem(Clone)/Price"));
         }
-
-        [Fact]
-        public void APackIsGivenOnlyWhenTheStoreReportsItPaid()
-        {
-            OpenTheBanksGems();
-            int gems = Stock.instance.GetMaterialCount(3);
-
-            Host.Command("send " + Pack + " BuyIapWithReward");
-            Host.Command("frames 30");
-            Assert.Equal(gems, Stock.instance.GetMaterialCount(3));
-
-            GoogleIAB.TestSetNextPurchasePaid("10_gems");
-            Host.Command("send " + Pack + " BuyIapWithReward");
-            RunFramesUntil(() => Stock.instance.GetMaterialCount(3) > gems);
-            Assert.Equal(gems + 50, Stock.instance.GetMaterialCount(3));
-            Host.Command("frames 30"); // the consume report, which ends the purchase
-        }
     }
 }

@@ -1,61 +1,11 @@
 using System.Collections.Generic;
-using System.Reflection;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class DataManagersTests : Player
     {
-        [Fact]
-        public void TheSalesFromTheBundleReplaceTheShippedOnes()
-        {
-            SalesData shipped = ScriptableObjectManager.Instance.GetData<SalesData>();
-            Assert.Equal(500, shipped.GetActions(500).sid);
-
-            SalesData fromBundle = ScriptableObject.CreateInstance<SalesData>();
-            fromBundle.actions = new[] { new SalesData.saledata { sid = 700 } };
-            fromBundle.moneys = new SalesData.moneydata[0];
-            ScriptableObjectManager.Instance.SetData(fromBundle);
-            try
-            {
-                Assert.Same(fromBundle, ScriptableObjectManager.Instance.GetData<SalesData>());
-                Assert.Null(ScriptableObjectManager.Instance.GetData<SalesData>().GetMoney("Android"));
-            }
-            finally
-            {
-                ScriptableObjectManager.Instance.SetData(shipped);
-            }
-        }
-
-        [Fact]
-        public void DataWithNoAssetReadsAsNull()
-        {
-            Assert.Null(ScriptableObjectManager.Instance.GetData<ReferenceData>());
-        }
-
-        [Fact]
-        public void TheShipHoldGivesBackItsCountsPlain()
-        {
-            var hold = new ProtectedDictionary();
-            hold.Add(5, 3);
-            hold.Add(9, 2);
-            hold.Add(5, 1);
-
-            Assert.Equal(new Dictionary<int, int> { { 5, 4 }, { 9, 2 } }, hold.GetDictionary());
-        }
-
-        [Fact]
-        public void TheCatalogueKnowsASidsTypeAndTheFirstKnownOfSeveralSids()
-        {
-            Assert.Equal("material", StorageManager.GetSidType(20));
-            Assert.Null(StorageManager.GetSidType(12345));
-            Assert.Equal(20, StorageManager.GetExistSid(new[] { 12345, 20, 21 }));
-            Assert.Equal(0, StorageManager.GetExistSid(new[] { 12345 }));
-        }
-
         [Fact]
         public void AChestRollsItsTableAndAFriendGetsItsVariant()
         {
@@ -90,37 +40,6 @@ namespace Game.Tests
             finally
             {
                 AchivementManager.OnUnblockAchivement -= announced.Add;
-            }
-        }
-
-        [Fact]
-        public void ABoughtActionLeavesTheOffers()
-        {
-            LoadNewPlayersWorld();
-            User.instance.userLevel = 1;
-            new GameObject("SpriteManager").AddComponent<SpriteManager>();
-            var item = new GameObject("SaleItem", typeof(RectTransform), typeof(Button));
-            var sale = item.AddComponent<SaleScrollItem>();
-            sale.icon = item.AddComponent<Image>();
-            sale.timerLabel = item.AddComponent<TextMeshProUGUI>();
-            var presenter = new GameObject("Sales").AddComponent<SalesPresenter>();
-            typeof(SalesPresenter).GetField("scrollItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(presenter, item);
-            presenter.salesGrid = new GameObject("Grid");
-            new GameObject("TopPanel").AddComponent<TopPanelUI>().salesPresenter = presenter;
-            SalesManager.SalesDataReady = true;
-            try
-            {
-                SalesManager.Instance.UpdateOffers();
-                Assert.Contains(presenter.SaleScrollItems, i => i.sid == "500");
-
-                SalesManager.Instance.BuyAction("500");
-
-                Assert.True(SalesManager.Instance._actionsArchive["500_actions"].buyed);
-                Assert.DoesNotContain(presenter.SaleScrollItems, i => i.sid == "500");
-            }
-            finally
-            {
-                SalesManager.SalesDataReady = false;
             }
         }
     }

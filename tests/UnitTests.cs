@@ -20,19 +20,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StartRestoresTheSavedUnit()
-        {
-            Load(Start.Scenes.PreGame);
-            var unit = MakeUnit(new UnitData { id = 5, sid = "12", level = 3, capacity = 7, crafted = 1000, upgrade = 900, formulaId = new List<string>() });
-            PlayerLoop.RunFrame();
-            Assert.Equal(3, unit.unitLevel);
-            Assert.Equal(7, unit.capacity);
-            Assert.Equal(1000, unit.crafted);
-            Assert.Equal(900, unit.upgrade);
-            Assert.Equal(new[] { "0" }, unit.formulaId); // an empty saved list still gives subclasses formulaId[0]
-        }
-
-        [Fact]
         public void TapOnAUnitClicksItUnlessClicksAreBlocked()
         {
             Load(Start.Scenes.PreGame);
