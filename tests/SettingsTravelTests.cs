@@ -69,7 +69,8 @@ namespace Game.Tests
             Assert.Equal("Go", Text("canvas/OurGamesWindow(Clone)/Window/Go1"));
             Host.Command("send canvas/OurGamesWindow(Clone) GoToDome");
             Application.logMessageReceived -= log;
-            Assert.Single(links);
+            object url = typeof(OurGamesWindow).GetField("dome_url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Host.Find("canvas/OurGamesWindow(Clone)").GetComponent<OurGamesWindow>());
+            Assert.Equal(new[] { "Application.OpenURL: " + url }, links);
         }
 
         [Fact]
