@@ -29,7 +29,8 @@ public class CameraControl : MonoBehaviour
             dragging = true;
             lastInputWorld = cam.ScreenToWorldPoint(Input.mousePosition);
         }
-        else if (dragging && Input.GetMouseButton(0))
+        // While a unit is moved it follows the finger and the view stays.
+        else if (dragging && Input.GetMouseButton(0) && RaycastThrow.Instance.activeUnitForReplace == null)
         {
             // The point under the finger stays under it.
             Vector3 inputWorld = cam.ScreenToWorldPoint(Input.mousePosition);

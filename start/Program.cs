@@ -1,6 +1,6 @@
 // The host: starts the server stand-in and points the game's hosts at it, loads the first scene, runs
 // frames and reads the user's input from standard input, one command a line:
-//   frames N | click PATH | send PATH METHOD [ARG] | type PATH TEXT | mouse X Y BUTTON | tree | quit
+//   frames N | click PATH | send PATH METHOD [ARG] | type PATH TEXT | mouse X Y BUTTON | drag X1 Y1 X2 Y2 HOLD MOVE | tree | quit
 // An argument names the scene to start on instead of the loader (e.g. MapEditorV2).
 using System;
 using System.Linq;
@@ -80,6 +80,19 @@ namespace Start
                     Input.SetMouse(new Vector3(float.Parse(words[1]), float.Parse(words[2])), true, int.Parse(words[3]));
                     PlayerLoop.RunFrame();
                     Input.SetMouse(Input.mousePosition, false, int.Parse(words[3]));
+                    PlayerLoop.RunFrame();
+                    break;
+                case "drag":
+                    // The left button pressed at X1 Y1 and held HOLD frames, the pointer moved to X2 Y2 over MOVE frames, released there.
+                    float[] at = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(float.Parse).ToArray();
+                    Input.SetMouse(new Vector3(at[0], at[1]), true);
+                    PlayerLoop.RunFrames((int)at[4]);
+                    for (int i = 1; i <= at[5]; i++)
+                    {
+                        Input.SetMouse(Vector3.Lerp(new Vector3(at[0], at[1]), new Vector3(at[2], at[3]), i / at[5]), true);
+                        PlayerLoop.RunFrame();
+                    }
+                    Input.SetMouse(new Vector3(at[2], at[3]), false);
                     PlayerLoop.RunFrame();
                     break;
                 case "tree":
