@@ -89,7 +89,8 @@ public class RaycastThrow : MonoBehaviour
 		if (OnMouseDownUnit != null)
 			OnMouseDownUnit();
 		pressedObject = Pick(screenPosition);
-		if (pressedObject == null)
+		// While a unit is moved a press only puts it down: no other unit is pressed.
+		if (pressedObject == null || (activeUnitForReplace != null && pressedObject != activeUnitForReplace))
 			return;
 		ITutorialUnit tutorialUnit = pressedObject.GetComponent<ITutorialUnit>();
 		Replace replace = pressedObject.GetComponent<Replace>();

@@ -74,5 +74,17 @@ namespace Game.Tests
             Assert.Equal(new[] { new Vector2(0, 3), new Vector2(1, 2) }, Units("82").Select(u => u.replace.positionInGrid).OrderBy(p => p.x));
             Assert.Equal("0", Coins());
         }
+
+        [Fact]
+        public void ABoughtUnitPutDownWithATapOnAnotherUnitLeavesThatUnitUnpressed()
+        {
+            Load("4");
+            Host.Command("frames 30");
+            BuyEnergy(2);
+            Host.Command("click 4_1/60(Clone)");
+            Host.Command("frames 30");
+            Assert.Equal("7", Text("canvas/TopPanel/Gems"));
+            Assert.DoesNotContain(Host.Find("4_1").GetComponentsInChildren<Replace>(), r => r.GetIsUp());
+        }
     }
 }
