@@ -68,6 +68,7 @@ namespace Game.Tests
             Stock.instance.Add(502, 1);
             Stock.instance.Add(503, 2);
             Host.Command("click canvas/TopPanel/CollectionButton");
+            Assert.Equal("Shells", Text("canvas/CollectionWindow(Clone)/Title"));
             Host.Command("send canvas/CollectionWindow(Clone) Next");
             Assert.Equal("Reef", Text("canvas/CollectionWindow(Clone)/Title"));
             var counts = Host.Find("canvas/CollectionWindow(Clone)/Grid").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text);
