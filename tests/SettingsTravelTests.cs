@@ -75,8 +75,12 @@ namespace Game.Tests
         [Fact]
         public void TheRateWindowOpensWithTheRateQuestAndARatingIsRemembered()
         {
-            UseSave(NewPlayersSave.Replace("\"quests\": {}", "\"quests\": {\"1155\": {\"missionAndCount\": {\"1\": 0}, \"finished\": 0}}"));
+            // Quest 501's three stone open the rate quest (1155).
+            UseSave(NewPlayersSave.Replace("\"quests\": {}", "\"quests\": {\"501\": {\"missionAndCount\": {\"1\": 0}, \"finished\": 0}}"));
             LoadNewPlayersWorld();
+            Stock.instance.Add(21, 3);
+            Host.Command("frames 30");
+            Host.Command("send canvas/QuestRewardWindow(Clone) CloseWithSound");
             Assert.False(WindowManager.instance.IsWindowOpen<RateWindow>());
             // Its reminder counts 600 one-second ticks.
             PlayerLoop.RunFrames(30 * 640);
