@@ -137,7 +137,14 @@ namespace Game.Tests
         [Fact]
         public void ThePharmacySellsARemedyToItsFirstCustomer()
         {
-            StartWithStock(", \"355\": 1");
+            // The sawmill's second recipe makes the remedy from two wood in 60 s.
+            StartWithStock(", \"20\": 2");
+            Host.Command("click 4_1/60(Clone)");
+            Host.Command("send canvas/ProductionWindow(Clone)/Content/ProductItem(Clone)[1] Craft");
+            Host.Command("send canvas/ProductionWindow(Clone)/Recipe Create");
+            Host.Command("frames 1850");
+            Host.Command("click 4_1/60(Clone)");
+            Assert.Equal(1, Count(355));
             var pharmacy = Host.Find("4_1/354(Clone)").GetComponent<Pharmacy>();
             Assert.Equal(8, pharmacy.formulaId.Count);
             Host.Command("click 4_1/354(Clone)");
