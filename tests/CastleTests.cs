@@ -28,7 +28,7 @@ namespace Game.Tests
             // The traveller's hut: its reward list, then a trip for twenty coins.
             Host.Command("click 4_1/401(Clone)");
             Host.Command("send canvas/WigwamTravelerWindow(Clone) RewardsListOpen");
-            Assert.Equal(2, Host.Find("canvas/WindowWigwamRewardListUI(Clone)/Window/Grid").transform.childCount);
+            Assert.Equal(4, Host.Find("canvas/WindowWigwamRewardListUI(Clone)/Window/Grid").transform.childCount);
             WindowManager.instance.GetWindow<WindowWigwamRewardListUI>().CloseWindow();
             Host.Command("send canvas/WigwamTravelerWindow(Clone) Product");
             var hut = Host.Find("4_1/401(Clone)").GetComponent<WigwamTraveler>();
@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.True(hut.IsBusy());
             Assert.False(Host.Find("4_1/402(Clone)").activeSelf);
 
-            // Busy, a tap tells so; after its 600 s it is back with two stones and a pearl.
+            // Busy, a tap tells so; after its 600 s it is back with two stones, a pearl, an amulet piece and a starfish.
             Host.Command("click 4_1/401(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<SimpleWindow>());
             Host.Command("frames 18100");
@@ -44,6 +44,12 @@ namespace Game.Tests
             Assert.True(Host.Find("4_1/402(Clone)").activeSelf);
             Assert.Equal(2, Stock.instance.GetMaterialCount(21));
             Assert.Equal(1, Stock.instance.GetMaterialCount(91));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(503));
+            Host.Command("send canvas/SimpleWindow(Clone) Click");
+            Host.Command("send canvas/TopPanel OpenAchivementWindow");
+            Host.Command("send canvas/AchivementWindow(Clone) OpenTotemWindow");
+            Host.Command("send canvas/AchivementWindow(Clone) CloseWithSound");
+            Assert.Equal("1/12", NText("canvas/TotemWindow(Clone)/Count"));
             Assert.Empty(errors);
         }
     
