@@ -48,12 +48,12 @@ namespace Game.Tests
         {
             PrefsManager.SetObj(PrefsTypes.CurrentLanguage, "en");
             Lang.PickLanguage();
-            JsonData data = JsonMapper.ToObject("{\"storage\":{\"7\":{\"title\":\"Энергия\",\"price\":[5]},\"8\":{\"title\":\"t8\"}}}");
+            JsonData data = JsonMapper.ToObject("{\"storage\":{\"7\":{\"title\":\"Энергия\",\"price\":[5]},\"9\":{\"title\":\"t9\"}}}");
 
             Lang.TranslateGameData(data);
 
             Assert.Equal("Energy", data["storage"]["7"]["title"].ToString());
-            Assert.Equal("t8", data["storage"]["8"]["title"].ToString());
+            Assert.Equal("t9", data["storage"]["9"]["title"].ToString());
             Assert.Equal(5, (int)data["storage"]["7"]["price"][0]);
         }
 
