@@ -183,8 +183,7 @@ public class Replace : MonoBehaviour
 			Unit.AfterPurchase();
 			Unit.CheckForDuplicate();
 		}
-		else
-			WorldManager.instance.UpdateUnit(unitIsland.name, Unit);
+		WorldManager.instance.UpdateUnit(unitIsland.name, Unit);
 	}
 
 	/// <summary>

@@ -332,12 +332,10 @@ public class Unit : MonoBehaviour, IEventDrivenUnit
 		return UnitCratedType.Queue;
 	}
 
-	/// <summary>Placed from the shop and paid: the unit is saved as a new one.</summary>
+	/// <summary>Placed from the shop and paid (Replace then saves it as a new unit).</summary>
 	public virtual void AfterPurchase()
 	{
 		unitState = UnitState.Empty;
-		if (replace != null && replace.unitIsland != null)
-			WorldManager.instance.UpdateUnit(replace.unitIsland.name, this);
 	}
 
 	/// <summary>Units that are bought in rows (fields) place a copy next to themselves.</summary>

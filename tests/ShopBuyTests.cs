@@ -43,6 +43,26 @@ namespace Game.Tests
             Assert.Equal("50", Coins());
         }
 
+        [Fact]
+        public void ABoughtFieldIsSavedWhereItIsPutDown()
+        {
+            WorldWithStock("\"2\": 50");
+            // The shop's first section: the field (10 coins). A tap puts it down and pays; a second comes up beside it.
+            Host.Command("send canvas/TopPanel OpenShop");
+            Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)");
+            Unit field = Units("200").Single(u => u.replace.GetIsUp());
+            Host.Command("click 4_1/60(Clone)");
+            Assert.Equal("40", Coins());
+            Vector2 cell = field.replace.positionInGrid;
+
+            Host.Command("quit");
+            PlayerLoop.Reset();
+            Scenes.RegisterAll();
+            Load("4");
+            Host.Command("frames 30");
+            Assert.Contains(Units("200"), u => u.replace.positionInGrid == cell);
+        }
+
         // The shop's energy section, its item N: [1] the energy tree (sid 82, 30 coins), [2] sid 83 (3 gems). It comes up at the cell under the screen's centre, (0, 0).
         static void BuyEnergy(int item)
         {
