@@ -54,9 +54,10 @@ public class QuestTipsFactory
 
     public void CreateQuestWindow()
     {
-        // One-shot: unsubscribes before building the arrow.
+        // One-shot: unsubscribes before building the arrow. The event is static: a factory whose
+        // scene has ended (its TipsController destroyed) only unsubscribes.
         WindowManager.OnCloseLastWindow -= CreateQuestWindow;
-        if (tipController.firstGroupLoaded)
+        if (tipController != null && tipController.firstGroupLoaded)
         {
             createQuestItemArrowNew(e_kost);
         }

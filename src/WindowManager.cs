@@ -79,6 +79,13 @@ public class WindowManager : MonoBehaviour
         helper = new WindowManagerHelper();
     }
 
+    // The events are static: a manager whose scene has ended stops handling the next scene's windows.
+    void OnDestroy()
+    {
+        Window.OnCloseWindow -= OnWindowClose;
+        OnCloseLastWindow -= SetInterfaceFull;
+    }
+
     #region Events
     public static event closeWindow OnCloseWindow = delegate { };
     public delegate void closeWindow();

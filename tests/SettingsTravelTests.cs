@@ -118,6 +118,17 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Zone111"));
             Assert.False(UnitPool.Instance.GetUnit(3).replace.isBlocked);
             Assert.Equal(50, Stock.instance.GetMaterialCount(2));
+
+            // World 4 left with its map open and the quest tips' arrow waiting for the last close leaves no
+            // handler behind: a window closed in world 5 leaves the queue working, and the map opens again.
+            Host.Command("click canvas/TopPanel/MapButton");
+            Host.Command("send canvas/TravelWindow(Clone)/Back/5 Click");
+            Host.Command("frames 30");
+            Host.Command("click canvas/TopPanel/SettingsButton");
+            Host.Command("send canvas/SettingsWindowUI(Clone) CloseWithSound");
+            Host.Command("click canvas/TopPanel/MapButton");
+            Assert.True(WindowManager.instance.IsWindowOpen<TravelWindow>());
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
 
         [Fact]
