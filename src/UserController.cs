@@ -93,6 +93,16 @@ public class UserController : MonoBehaviour
     }
 
     /// <summary>
+    /// The open characters for the save, as OpenCharacters.saveData puts them in userData.
+    /// </summary>
+    public object GetCharactersToSave()
+    {
+        userData.Remove(OpenCharacters.jsonName);
+        Characters.saveData();
+        return userData[OpenCharacters.jsonName];
+    }
+
+    /// <summary>
     /// The heroes busy in the instance with this sid.
     /// </summary>
     public List<int> getSidsFromInstance(int instanceSid)

@@ -120,7 +120,7 @@ namespace Game.Tests
         public void ASavePushedIsTheSavePulledBack()
         {
             Player("saver");
-            foreach (Type manager in new[] { typeof(SaveManager), typeof(SceneGameData), typeof(UserController), typeof(WorldManager), typeof(QuestManager), typeof(DailyQuestManager), typeof(EnergyManager), typeof(NotificationManager), typeof(SyncManager) })
+            foreach (Type manager in new[] { typeof(SaveManager), typeof(SceneGameData), typeof(UserController), typeof(WorldManager), typeof(QuestManager), typeof(DailyQuestManager), typeof(EnergyManager), typeof(NotificationManager), typeof(SyncManager), typeof(InstanceManager) })
                 new GameObject(manager.Name).AddComponent(manager);
             SceneGameData.instance.shipSidAndCount = new ProtectedDictionary();
             SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.SceneName, "{\"4\":{\"units\":{},\"Temped_Workers\":{}}}");

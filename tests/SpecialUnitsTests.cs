@@ -115,6 +115,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDiverStaysOpenAfterASaveAndItsTeamsChestOpensBeforeItsTime()
+        {
+            StartWithStock(", \"20\": 2");
+            // The game saved as the player left, and a new start from that save.
+            SaveManager.instance.SaveUserData();
+            LoadNewPlayersWorld();
+            var errors = CollectErrors();
+            Host.Command("click 4_1/352(Clone)");
+            Host.Command("send canvas/InstanceWindow(Clone)/Heroes/353 OnClick");
+            Host.Command("send canvas/InstanceWindow(Clone) Click");
+            Host.Command("click 4_1/352(Clone)/InstanceSample(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<InstanceWindow>());
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+
+        [Fact]
         public void TheOracleGivesOnePredictionFreeAndThenAsksForAGem()
         {
             StartWithStock("");

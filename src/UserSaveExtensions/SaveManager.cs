@@ -172,6 +172,8 @@ public class SaveManager : MonoBehaviour
 
             case UserSaveType.Floors:
                 return FloorsManager.GetAllFloorsData();
+            case UserSaveType.BuyedCharacters:
+                return UserController.instance.GetCharactersToSave();
             default:
                 CustomLogger.DebugLogger.Log(this, "Need Add Returned Obj in SaveManager - GetObjectForSave", CustomLogger.LogColor.Red);
                 throw new ArgumentOutOfRangeException("type", type, null);
@@ -240,6 +242,8 @@ namespace UserSaveExtensions
                     return "Floors";
                 case UserSaveType.wl:
                     return "wl";
+                case UserSaveType.BuyedCharacters:
+                    return OpenCharacters.jsonName;
                 default:
                     return saveType.ToString();
 

@@ -31,5 +31,6 @@ namespace UserSaveExtensions {
         UID = 21,
         wl = 22,
         Floors = 23,
+        BuyedCharacters = 24,
     }
 }
