@@ -33,10 +33,11 @@ namespace Start
                 plant.transform.SetParent(prefab.transform, false);
                 unit.Set("animator2", Add<Animator>(plant)).Set("sample", Sample<MaterialSample>("PlantSample"));
             }
-            // The fish that brings the catch and the pest, both animated sprites the feeder moves.
+            // The fish that brings the catch and the pest, both animated sprites the feeder moves; the net (575,
+            // what the pest's message's help looks for) takes the pest away.
             if (unit is Feeder)
                 unit.Set("FishPrefabs", new[] { Swimmer("Fish"), Swimmer("Pest") })
-                    .Set("FishClips", Enumerable.Range(0, 8).Select(i => new AnimationClip { name = "Fish" + i }).ToArray());
+                    .Set("FishClips", Enumerable.Range(0, 8).Select(i => new AnimationClip { name = "Fish" + i }).ToArray()).Set("MaterialForPest", 575);
         }
 
         static GameObject Swimmer(string name)

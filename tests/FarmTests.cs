@@ -65,6 +65,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePestBlocksTheFeederItsMessagesHelpFindsTheNetAndTheNetTakesThePestAway()
+        {
+            WorldWithStock("\"1\": 0, \"20\": 5");
+            var errors = CollectErrors();
+            var feeder = Host.Find("4_1/253(Clone)").GetComponent<Feeder>();
+            Host.Command("frames 300");
+            Tap("4_1/253(Clone)");
+            // The third feeding brings the pest: the tap on its catch shows the pest's message.
+            for (int i = 0; i < 3; i++)
+            {
+                Tap("4_1/253(Clone)");
+                Host.Command("click canvas/FeederWindow(Clone)/Scroll/Grid/FeederItem(Clone)");
+                Host.Command("send canvas/FeederWindow(Clone) Click");
+                Host.Command("frames 2150");
+                Tap("4_1/253(Clone)");
+            }
+            Host.Command("frames 5");
+            Assert.Equal("A pest!", Text("canvas/SimpleWindow(Clone)/Title"));
+            Assert.Equal(3, Stock.instance.GetMaterialCount(21));
+            // Its close looks for the net: the sawmill makes it.
+            Host.Command("send canvas/SimpleWindow(Clone) Click");
+            Assert.Equal("60", RaycastThrow.Instance.pickedUnit.GetComponent<Unit>().sid);
+            Host.Command("click 4_1/60(Clone)");
+            Host.Command("send canvas/ProductionWindow(Clone)/Content/ProductItem(Clone)[1] Craft");
+            Host.Command("send canvas/ProductionWindow(Clone)/Recipe Create");
+            Host.Command("frames 1850");
+            Host.Command("click 4_1/60(Clone)");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(575));
+            // The tap with the net takes the pest away, with the catch it kept.
+            Tap("4_1/253(Clone)");
+            Assert.Equal(0, Stock.instance.GetMaterialCount(575));
+            Assert.Equal(4, Stock.instance.GetMaterialCount(21));
+            Assert.Equal(3, feeder.capacity);
+            Host.Command("frames 100");
+            Tap("4_1/253(Clone)");
+            Assert.True(WindowManager.instance.IsWindowOpen<FeederWindow>());
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void FeedingTheFeederWithoutItsBaitShowsTheMissingMaterialMessage()
         {
             WorldWithStock("\"1\": 0, \"2\": 5");
