@@ -12,10 +12,10 @@ namespace Game.Tests
             Load("4");
             Host.Command("frames 30");
 
-            // The sawmill's recipe: three wood for a stone in 120 s.
+            // The sawmill's first recipe: three wood for a stone in 120 s (its second makes the net).
             Host.Command("click 4_1/60(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<ProductionWindow>());
-            Assert.Equal(1, Host.Find("canvas/ProductionWindow(Clone)/Content").transform.childCount);
+            Assert.Equal(2, Host.Find("canvas/ProductionWindow(Clone)/Content").transform.childCount);
             Host.Command("send canvas/ProductionWindow(Clone)/Content/ProductItem(Clone) Craft");
             Assert.True(Host.Find("canvas/ProductionWindow(Clone)/Recipe").activeSelf);
             Host.Command("send canvas/ProductionWindow(Clone)/Recipe Create");
