@@ -121,15 +121,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheMapsUpgradeInWorld4OpensThePickedUnitsConstruction()
+        public void TheMapsUpgradeInWorld4ShowsThePickedUnitsNextStageAndBuildsIt()
         {
-            LoadNewPlayersWorld();
-            RaycastThrow.Instance.pickedUnit = Host.Find("4_1/404(Clone)"); // the tower, last tapped
+            // A watchtower put down from the stock, not built: its data holds its next stage (the built tower's are floors).
+            WorldWithStock("\"406\": 1, \"20\": 2");
+            Host.Command("send canvas/TopPanel OpenStock");
+            Host.Command("send canvas/StockWindow(Clone)/Scroll/Content/Row0/Item0 Click");
+            Host.Command("send canvas/StockBuildWindow(Clone) Confirm");
+            Host.Command("frames 5");
+            Host.Command("click 4_1/406(Clone)");
+            Host.Command("frames 5");
+            Host.Command("click 4_1/406(Clone)");
+            Host.Command("send canvas/ConstructWindow(Clone) CloseWithSound");
             Host.Command("click canvas/TopPanel/MapButton");
+            Host.Command("frames 30");
             Host.Command("send canvas/TravelWindow(Clone) OpenUpgradeWindow");
             Host.Command("frames 5");
-            Assert.True(WindowManager.instance.IsWindowOpen<ConstructWindow>());
             Assert.False(WindowManager.instance.IsWindowOpen<TravelWindow>());
+            Assert.Equal("00:01:00", Text("canvas/ConstructWindow(Clone)/Time"));
+            Assert.Equal("2/2", Text("canvas/ConstructWindow(Clone)/Grid/Material(Clone)/Count"));
+            Host.Command("send canvas/ConstructWindow(Clone) Click");
+            Assert.Equal(0, Stock.instance.GetMaterialCount(20));
+            Assert.True(Host.Find("4_1/406(Clone)").GetComponent<Floors>().cantClick);
         }
 
         [Fact]
