@@ -20,6 +20,8 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             Application.persistentDataPath = DataPath;
+            // The server stand-in keeps its store in the test's own folder too.
+            Environment.SetEnvironmentVariable("GAME_SERVER_DATA_PATH", Path.Combine(DataPath, "Server"));
             Start.Scenes.RegisterAll();
             // The game keeps the stock, the unit pool and the offers in plain singletons, one per process: a new
             // start of the player begins without them.
@@ -150,10 +152,11 @@ namespace Game.Tests
     /// <summary>A start of the player with the game's server stand-in on this machine and the settings pointed at it.</summary>
     public abstract class PlayerWithServer : Player, IDisposable
     {
-        protected readonly GameServer.Server server = new GameServer.Server();
+        protected readonly GameServer.Server server;
 
         protected PlayerWithServer()
         {
+            server = new GameServer.Server();
             server.Start();
             Start.Routes.RegisterAll(server);
             Start.Host.PointSettingsAt(server);

@@ -1,7 +1,9 @@
 // Stand-in for the game's server: an HTTP listener on a free loopback port. The game posts forms with
 // "ctr" and "act" fields (and fetches asset bundles by path); each route the game sends has a handler
 // here that answers the plainest reply the game's own parser accepts, computed from what it was sent
-// and what it stored. A request no handler knows is logged and answered 404.
+// and what it stored. A request no handler knows is logged and answered 404. What it stored is kept in a
+// file (store.json under the setting GAME_SERVER_DATA_PATH, else a folder "ServerData" in the working
+// directory), read at its start and written after each request, so it keeps it across starts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +13,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Web;
+using Newtonsoft.Json;
 
 namespace GameServer
 {
@@ -26,6 +29,8 @@ namespace GameServer
 
         /// <summary>What the server keeps between requests (saves, users...), by key; locked while a handler runs.</summary>
         public readonly Dictionary<string, string> Store = new Dictionary<string, string>();
+        readonly string dataPath = Environment.GetEnvironmentVariable("GAME_SERVER_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "ServerData");
+        string StoreFile { get { return Path.Combine(dataPath, "store.json"); } }
         public int Port { get; private set; }
         public string Authority { get { return "127.0.0.1:" + Port; } }
         public string BaseUrl { get { return "http://" + Authority + "/"; } }
@@ -46,6 +51,8 @@ namespace GameServer
 
         public void Start()
         {
+            if (File.Exists(StoreFile))
+                foreach (var kept in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(StoreFile))) Store[kept.Key] = kept.Value;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -83,7 +90,12 @@ namespace GameServer
                 Handler handler = null;
                 if (ctr == null && act == null) lock (posts) posts.TryGetValue(request.Url.AbsolutePath, out handler);
                 else lock (routes) if (!routes.TryGetValue(ctr + "/" + act, out handler)) routes.TryGetValue("*/" + act, out handler);
-                if (handler != null) lock (Store) body = Encoding.UTF8.GetBytes(handler(form, this) ?? "");
+                if (handler != null) lock (Store)
+                {
+                    body = Encoding.UTF8.GetBytes(handler(form, this) ?? "");
+                    Directory.CreateDirectory(dataPath);
+                    File.WriteAllText(StoreFile, JsonConvert.SerializeObject(Store));
+                }
                 else Console.Error.WriteLine("GameServer: no route for " + request.Url.AbsolutePath + " ctr=" + ctr + " act=" + act);
             }
             else
