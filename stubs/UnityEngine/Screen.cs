@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's Screen and SystemInfo: the device's screen size (set by the host,
-// 1280x720 by default; dpi 0, unknown, as Unity reports it when the device does not) and its unique identifier (a hash of this machine and user, or what the host sets).
+// 1280x720 by default; dpi 0, unknown, as Unity reports it when the device does not) and its unique identifier (each data
+// folder is a device: an id made at the first ask and kept in the folder's file device_id; or what the host sets).
 using System;
-using System.Security.Cryptography;
-using System.Text;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -20,7 +20,10 @@ namespace UnityEngine
         {
             get
             {
-                return deviceId ??= Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
+                if (deviceId != null) return deviceId;
+                string file = Path.Combine(Application.persistentDataPath, "device_id");
+                if (!File.Exists(file)) File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+                return File.ReadAllText(file);
             }
             set { deviceId = value; }
         }
