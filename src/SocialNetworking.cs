@@ -173,6 +173,9 @@ public class SocialNetworking : MonoBehaviour
             SetAtPath(json, type.GetServerPath(), JToken.FromObject(SaveManager.instance.GetObjectForSave(type) ?? string.Empty));
         foreach (PrefsTypes pref in PrefsData.GetSyncList())
             SetAtPath(json, "data/json/user/" + pref, JToken.FromObject(PrefsManager.GetObj(pref)));
+        // The world as it stands: the units changed since the last merge join it first, as a load does.
+        if (!WorldManager.instance.IsFriendWorld)
+            WorldManager.instance.MergeUnitData();
         string world = PrefsManager.GetObj(PrefsTypes.SceneName).ToString();
         if (world != string.Empty)
         {

@@ -116,26 +116,6 @@ namespace Game.Tests
             Assert.DoesNotContain(orderId, checkThenList(orderId, "pack_listed"));
         }
 
-        [Fact]
-        public void ASavePushedIsTheSavePulledBack()
-        {
-            Player("saver");
-            foreach (Type manager in new[] { typeof(SaveManager), typeof(SceneGameData), typeof(UserController), typeof(WorldManager), typeof(QuestManager), typeof(DailyQuestManager), typeof(EnergyManager), typeof(NotificationManager), typeof(SyncManager) })
-                new GameObject(manager.Name).AddComponent(manager);
-            SceneGameData.instance.shipSidAndCount = new ProtectedDictionary();
-            SaveManagerNamespace.PrefsManager.SetObj(SaveManagerNamespace.PrefsTypes.SceneName, "{\"4\":{\"units\":{},\"Temped_Workers\":{}}}");
-            int saved = Stock.instance.GetMaterialCount(3) + 42;
-            Stock.instance.Add(3, 42);
-            SocialNetworking.instance.StartPushUserDataToServer();
-            RunFramesUntil(() => Stored("save/saver"));
-
-            Stock.instance.Take(3, 42, null);
-            SyncManager.instance.LoadAnotherSave("saver");
-            RunFramesUntil(() => SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.NeedSyncSave).ToString() == "1");
-            var user = Newtonsoft.Json.Linq.JObject.Parse(SaveManagerNamespace.PrefsManager.GetObj(SaveManagerNamespace.PrefsTypes.User).ToString());
-            Assert.Equal(saved, (int)user["stock"]["3"]);
-        }
-
         static IapOrderItem Order(string orderId, string productId)
         {
             return new IapOrderItem(new Dictionary<string, object> { { "orderId", orderId }, { "productId", productId } });

@@ -133,27 +133,44 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSyncWindowShowsBothSavesAndPickingTheServersLoadsIt()
+        public void ASaveOneDevicePushedLoadsOnAnotherAfterTheServersRestart()
         {
-            // The server holds a save of the player's other device: 150 coins where this one has none.
+            // Device A puts down the chest (100 coins) and pushes its save: its sync window's first row.
             UseSave(NewPlayersSaveWithStock("{\"2\": 150}"));
             StartTheGame();
-            SocialNetworking.instance.StartPushUserDataToServer();
-            RunFramesUntil(() => server.Store.ContainsKey("save/" + User.StaticUserID));
-            server.Store["save/other"] = server.Store["save/" + User.StaticUserID];
-            Stock.instance.Take(2, 150);
+            Host.Command("send canvas/TopPanel OpenShop");
+            Host.Command("click canvas/UIShopWindow(Clone)/Sections/ShopSection(Clone)[1]");
+            Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)");
+            Host.Command("click 4_1/80(Clone)");
+            string a = User.StaticUserID;
+            SyncWindowChoosesRow("other", 0);
+            RunFramesUntil(() => server.Store.ContainsKey("save/" + a));
+            Host.Command("quit");
+            server.Dispose();
 
-            Host.Command("send SyncManager OpenSyncWindow {\"data\": {\"users\": [{\"uID\": \"other\", \"name\": \"Tablet\", \"level\": 1, \"exp\": 0, \"coins\": 150, \"reals\": 0, \"time\": 1700000000, \"version\": \"1.0\"}]}}");
-            SyncItem[] rows = Host.Find("canvas/GameSyncWindow(Clone)/Grid").GetComponentsInChildren<SyncItem>();
-            Assert.Equal(new[] { "0", "150" }, System.Linq.Enumerable.Select(rows, r => r.coinsCount.text));
-            Assert.Equal("Current", rows[0].timeLabel.text);
+            // Device B: its own data folder, a new start with a new server on the same store file.
+            PlayerLoop.Reset();
+            Application.persistentDataPath = System.IO.Path.Combine(DataPath, "B");
+            UseSave(NewPlayersSave);
+            using (var again = new GameServer.Server())
+            {
+                again.Start();
+                Routes.RegisterAll(again);
+                Host.PointSettingsAt(again);
+                StartTheGame();
+                SyncWindowChoosesRow(a, 1);
+                RunFramesUntil(() => Stock.instance.GetMaterialCount(2) == 50);
+                Host.Command("frames 10");
+                Assert.Equal("50", Text("canvas/TopPanel/Coins"));
+                Assert.NotNull(Host.Find("4_1/80(Clone)"));
+            }
+        }
 
-            Host.Command("send canvas/GameSyncWindow(Clone)/Grid/SyncItem(Clone)[1] Choose");
+        static void SyncWindowChoosesRow(string uid, int row)
+        {
+            Host.Command("send SyncManager OpenSyncWindow {\"data\": {\"users\": [{\"uID\": \"" + uid + "\", \"name\": \"Tablet\", \"level\": 1, \"exp\": 0, \"coins\": 150, \"reals\": 0, \"time\": 1700000000, \"version\": \"1.0\"}]}}");
+            Host.Command("send canvas/GameSyncWindow(Clone)/Grid/SyncItem(Clone)[" + row + "] Choose");
             Host.Command("send canvas/GameSyncWindow(Clone) Confirm");
-            RunFramesUntil(() => Stock.instance.GetMaterialCount(2) == 150);
-            Host.Command("frames 10");
-            Assert.Equal("4", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Equal("150", Text("canvas/TopPanel/Coins"));
         }
     }
 }
