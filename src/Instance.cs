@@ -44,7 +44,10 @@ public class Instance : Unit
 	{
 		InstanceManager.instance.instanceData[room.roomSid] = room;
 		foreach (int heroSid in room.personagesSids)
+		{
 			UserController.instance.freeHero.Remove(heroSid);
+			UserController.instance.SetBusy(heroSid, true, room.roomSid);
+		}
 		StartWork(0, room.endTime, sid);
 		Push(PushTriggers.StartProduct);
 		if (replace != null && replace.unitIsland != null)
@@ -104,6 +107,7 @@ public class Instance : Unit
 		foreach (int heroSid in personages)
 		{
 			Hero hero;
+			UserController.instance.SetBusy(heroSid, false, 0);
 			if (UserController.instance.heros.TryGetValue(heroSid, out hero) && !UserController.instance.freeHero.ContainsKey(heroSid))
 				UserController.instance.freeHero.Add(heroSid, hero);
 		}

@@ -103,6 +103,14 @@ public class UserController : MonoBehaviour
     }
 
     /// <summary>
+    /// Marks the hero busy in the instance with this sid, or free again (false, 0).
+    /// </summary>
+    public void SetBusy(int sid, bool busy, int instanceSid)
+    {
+        Characters.SetBusy(sid, busy, instanceSid);
+    }
+
+    /// <summary>
     /// The heroes busy in the instance with this sid.
     /// </summary>
     public List<int> getSidsFromInstance(int instanceSid)

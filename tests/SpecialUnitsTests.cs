@@ -127,6 +127,8 @@ namespace Game.Tests
             Host.Command("send canvas/InstanceWindow(Clone) Click");
             Host.Command("click 4_1/352(Clone)/InstanceSample(Clone)");
             Assert.True(WindowManager.instance.IsWindowOpen<InstanceWindow>());
+            // It lists the team that is away: the diver.
+            Assert.Equal(1, Host.Find("canvas/InstanceWindow(Clone)").GetComponent<InstanceWindow>().decorHeroesGrid.transform.childCount);
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
 
