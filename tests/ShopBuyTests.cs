@@ -12,38 +12,6 @@ namespace Game.Tests
         static Unit[] Units(string sid) { return Host.Find("4_1").GetComponentsInChildren<Unit>().Where(u => u.sid == sid).ToArray(); }
 
         [Fact]
-        public void ABoughtChestIsPaidWhenPutDownAndStaysAfterASaveAndAStart()
-        {
-            UseSave(NewPlayersSaveWithStock("{\"2\": 150}"));
-            Load("4");
-            Host.Command("frames 30");
-
-            // The chest (sid 80, 100 coins) in the shop's second section: the shop closes and the chest comes up to be placed.
-            Host.Command("send canvas/TopPanel OpenShop");
-            Host.Tap(Host.Find("canvas/UIShopWindow(Clone)/Sections").transform.GetChild(1).gameObject);
-            Host.Command("click canvas/UIShopWindow(Clone)/Grid/ShopItem(Clone)");
-            Replace chest = Assert.Single(Units("80")).replace;
-            Assert.True(chest.GetIsUp());
-            Assert.Equal("150", Coins());
-
-            // A tap puts it down: now it is paid for.
-            Host.Command("click 4_1/80(Clone)");
-            Assert.False(chest.GetIsUp());
-            Assert.Equal("50", Coins());
-            Vector2 cell = chest.positionInGrid;
-
-            // Saved at the quit; on the next start the chest is where it was put, beside the world's own unit (its id is not reused).
-            Host.Command("quit");
-            PlayerLoop.Reset();
-            Scenes.RegisterAll();
-            Load("4");
-            Host.Command("frames 30");
-            Assert.Equal(cell, Assert.Single(Units("80")).replace.positionInGrid);
-            Assert.Single(Units("3"));
-            Assert.Equal("50", Coins());
-        }
-
-        [Fact]
         public void ABoughtFieldIsSavedWhereItIsPutDown()
         {
             WorldWithStock("\"2\": 50");
@@ -60,7 +28,10 @@ namespace Game.Tests
             Scenes.RegisterAll();
             Load("4");
             Host.Command("frames 30");
+            // Where it was put, beside the world's own units (its id is not reused), paid once.
             Assert.Contains(Units("200"), u => u.replace.positionInGrid == cell);
+            Assert.Single(Units("3"));
+            Assert.Equal("40", Coins());
         }
 
         // The shop's energy section, its item N: [1] the energy tree (sid 82, 30 coins), [2] sid 83 (3 gems). It comes up at the cell under the screen's centre, (0, 0).
