@@ -66,7 +66,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLanternMovesAndATapLightsItForItsTreasure()
+        public void TheLanternMovesAndATapLightsItForItsTreasureThenTheIslandHearsTapsAgain()
         {
             StartWithStock(", \"7\": 2");
             Transform lantern = Host.Find("LanternSpawner/Lantern(Clone)").transform;
@@ -78,6 +78,11 @@ namespace Game.Tests
             Assert.Equal(1, Count(7));
             Assert.Equal(10, Count(2));
             Assert.NotNull(lantern.GetComponentInChildren<FallingProduct>());
+
+            // Taps are blocked for half a second only: then the castle pays its ready tribute (30 coins).
+            Host.Command("frames 30");
+            Host.Command("click 4_1/403(Clone)");
+            Assert.Equal(40, Count(2));
         }
 
         [Fact]

@@ -119,15 +119,16 @@ namespace UnityEngine
             }
         }
 
-        internal bool CallMessage(string methodName, object value)
+        internal bool CallMessage(string methodName, object value, bool noParameters = false)
         {
-            CallMessageResult(methodName, value, out bool found);
+            CallMessageResult(methodName, value, out bool found, noParameters);
             return found;
         }
 
-        // Calls the method of that name with the value, or with no argument where it takes none.
+        // Calls the method of that name with the value, or with no argument where it takes none (with
+        // noParameters, as Invoke does, only one that takes none).
         // An exception in the game's code is logged and the caller goes on, as in the engine.
-        internal object CallMessageResult(string methodName, object value, out bool found)
+        internal object CallMessageResult(string methodName, object value, out bool found, bool noParameters = false)
         {
             found = false;
             MethodInfo[] methods = FindMethods(GetType(), methodName);
@@ -135,7 +136,7 @@ namespace UnityEngine
             foreach (MethodInfo m in methods)
             {
                 ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) { pick = m; break; }
+                if (ps.Length == 1 && !noParameters && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) { pick = m; break; }
                 if (ps.Length == 0 && pick == null) pick = m;
             }
             if (pick == null) return null;

@@ -89,7 +89,7 @@ namespace UnityEngine
             {
                 if (e.target.destroyed) { invokes.Remove(e); continue; }
                 if (e.repeat > 0f) e.at += e.repeat; else invokes.Remove(e);
-                if (!e.target.CallMessage(e.method, null))
+                if (!e.target.CallMessage(e.method, null, true))
                     Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
             }
         }
