@@ -51,6 +51,12 @@ namespace Start
         {
             string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
+            // A closed window has no button to press, and a message reaches no inactive object.
+            if ((words[0] == "click" || words[0] == "send") && !Find(words[1]).activeInHierarchy)
+            {
+                Console.WriteLine(words[1] + " is inactive: the " + words[0] + " reaches nothing");
+                return;
+            }
             switch (words[0])
             {
                 case "frames":

@@ -19,7 +19,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SellingTwoWoodFromTheStockTakesThemAndAddsTheirPriceInCoins()
+        public void SellingTwoWoodFromTheStockTakesThemAndAddsTheirPriceInCoinsOnce()
         {
             WorldWithStock("\"2\": 150, \"20\": 4");
             Host.Command("send canvas/TopPanel OpenStock");
@@ -34,6 +34,10 @@ namespace Game.Tests
             Host.Command("frames 30");
             Assert.Equal("160", Text("canvas/TopPanel/Coins"));
             Assert.True(WindowManager.instance.IsWindowOpen<StockWindow>());
+
+            // The sell window is closed (inactive): a message to it reaches nothing.
+            Host.Command("send canvas/StockSellWindow(Clone) SellFromStock");
+            Assert.Equal(160, Stock.instance.GetMaterialCount(2));
         }
     }
 }
