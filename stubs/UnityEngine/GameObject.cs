@@ -121,8 +121,10 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
-            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-                received |= mb.CallMessage(methodName, value);
+            // A message reaches no inactive object.
+            if (activeInHierarchy)
+                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                    received |= mb.CallMessage(methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
