@@ -29,6 +29,7 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            NetworkActivity.Watch();
             Time.Advance(FrameTime);
             SceneManager.Pump();
             // As the player does when the application starts: the first scene's scripts hear that
@@ -49,7 +50,7 @@ namespace UnityEngine
             Call(live, "LateUpdate");
             RunCoroutines(true);
             RunDestroyQueue();
-            NetworkActivity.WaitIdle(1000);
+            NetworkActivity.WaitIdle(60000);
             Input.EndFrame();
         }
 
@@ -137,6 +138,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             Time.Reset();
             QuitRequested = false;
+            NetworkActivity.Watch();
         }
     }
 }
