@@ -52,7 +52,8 @@ namespace Start
             string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
             // A closed window has no button to press, and a message reaches no inactive object.
-            if ((words[0] == "click" || words[0] == "send") && !Find(words[1]).activeInHierarchy)
+            GameObject target = words[0] == "click" || words[0] == "send" ? Find(words[1]) : null;
+            if (target != null && !target.activeInHierarchy)
             {
                 Console.WriteLine(words[1] + " is inactive: the " + words[0] + " reaches nothing");
                 return;
@@ -63,10 +64,10 @@ namespace Start
                     PlayerLoop.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
                     break;
                 case "click":
-                    Tap(Find(words[1]));
+                    Tap(target);
                     break;
                 case "send":
-                    Find(words[1]).SendMessage(words[2], words.Length > 3 ? words[3] : null);
+                    target.SendMessage(words[2], words.Length > 3 ? words[3] : null);
                     PlayerLoop.RunFrame();
                     break;
                 case "type":
