@@ -293,6 +293,7 @@ public class Floors : Unit
 			treasure = data [sid]["tower"][unitLevel - openProductLevel]["t"].ToString ();
 		}
 		unitLevel++;
+		WorldManager.instance.UpdateUnit(replace.unitIsland.name, this);
 		Dictionary<int, int> bonus = new Dictionary<int, int> (Treasures.instance.Generate (treasure, false, Treasures.TreasureType.SIMPLE));
 					
 		var tempMaterialSample = (GameObject)Instantiate (PrefabsManager.instance.materialSample, Vector3.zero, Quaternion.identity);
@@ -358,6 +359,7 @@ public class Floors : Unit
 		// Charges the kicksLeft from the last RefreshKicks, since setting capacity does not
 		// recompute it.
 		capacity = needKicks;
+		WorldManager.instance.UpdateUnit(replace.unitIsland.name, this);
 		StatData stat = new StatData{ StatType = StatisticType.Object, Controller = type, Action = "kick", Sid = sid };
 		Stock.instance.Take (3, kicksLeft, stat);
 	}

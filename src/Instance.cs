@@ -24,7 +24,13 @@ public class Instance : Unit
 	{
 		base.Start();
 		InstanceRoomData room;
-		if (InstanceManager.instance != null && InstanceManager.instance.instanceData.TryGetValue(int.Parse(sid), out room))
+		int roomSid = int.Parse(sid);
+		if (InstanceManager.instance == null)
+			return;
+		// After a start the mission comes back from the save: its end time (crafted) and its team, busy in this room.
+		if (!InstanceManager.instance.instanceData.TryGetValue(roomSid, out room) && crafted > 0)
+			InstanceManager.instance.instanceData[roomSid] = room = new InstanceRoomData(roomSid, crafted, UserController.instance.getSidsFromInstance(roomSid));
+		if (room != null)
 			Run(room);
 	}
 

@@ -122,11 +122,14 @@ public class SocialNetworking : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends the unit's current state (its change of this session, else its loaded state) to the
-    /// server's copy of the world.
+    /// Records the live unit's current state in the world's save and sends it (else its loaded state)
+    /// to the server's copy of the world.
     /// </summary>
     public void SyncUnit(string replaceId)
     {
+        foreach (Unit live in FindObjectsOfType<Unit>())
+            if (live.replace != null && live.replace.unitIsland != null && live.replace.id.ToString() == replaceId)
+                WorldManager.instance.UpdateUnit(live.replace.unitIsland.name, live);
         UnitData unit = FindUnitData(WorldManager.instance.helper.CurrentUnitChanges, replaceId) ?? FindUnitData(WorldManager.instance.unitData, replaceId);
         if (unit == null)
         {

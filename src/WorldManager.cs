@@ -194,8 +194,10 @@ public class WorldManager : MonoBehaviour
 
         UnitData data = unit.unitData;
         data.sid = unit.sid;
+        data.level = unit.unitLevel;
         data.capacity = unit.capacity;
         data.crafted = unit.crafted;
+        data.upgrade = unit.upgrade;
         data.formulaId = unit.formulaId;
         data.x = (int)unit.replace.positionInGrid.x;
         data.z = (int)unit.replace.positionInGrid.y;

@@ -56,11 +56,9 @@ namespace Game.Tests
         static string NText(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
 
         [Fact]
-        public void TheTowerBuysItsMissingKicksForGemsAndBuildsTheNextFloor()
+        public void TheTowerBuysItsMissingKicksForGemsAndBuildsTheNextFloorEachKeptAcrossAStart()
         {
             WorldWithStock("\"3\": 6");
-            var errors = CollectErrors();
-            var tower = Host.Find("4_1/404(Clone)").GetComponent<Floors>();
 
             // The first floor needs five kicks; the new player has none: five gems buy them.
             Host.Command("click 4_1/404(Clone)");
@@ -71,14 +69,22 @@ namespace Game.Tests
             Assert.False(Host.Find("canvas/FloorsWindow(Clone)/BuildButton").activeSelf);
             Host.Command("send canvas/FloorsWindow(Clone) BuyKicks");
             RunFramesUntil(() => Stock.instance.GetMaterialCount(3) == 1);
-            Host.Command("frames 2");
+            QuitAndStartAgain();
+            var errors = CollectErrors();
+            Host.Command("click 4_1/404(Clone)");
+            RunFramesUntil(() => WindowManager.instance.IsWindowOpen<FloorsWindow>());
             Assert.Equal("5/5", NText("canvas/FloorsWindow(Clone)/Kicks"));
             Assert.True(Host.Find("canvas/FloorsWindow(Clone)/BuildButton").activeSelf);
 
             // With its kicks the floor is built: the tower is a floor higher.
             Host.Command("send canvas/FloorsWindow(Clone) Build");
-            RunFramesUntil(() => tower.unitLevel == 2);
+            RunFramesUntil(() => Host.Find("4_1/404(Clone)").GetComponent<Floors>().unitLevel == 2);
             Host.Command("frames 30");
+            QuitAndStartAgain();
+            Host.Command("click 4_1/404(Clone)");
+            RunFramesUntil(() => WindowManager.instance.IsWindowOpen<FloorsWindow>());
+            Assert.Equal("2/3", NText("canvas/FloorsWindow(Clone)/Floor"));
+            Assert.Equal(1, Stock.instance.GetMaterialCount(3));
             Assert.Empty(errors);
         }
     
@@ -147,6 +153,8 @@ namespace Game.Tests
             Host.Command("frames 30");
             Assert.Equal(1, tower.unitLevel);
             Assert.Null(tower.GetComponentInChildren<ConstructConfirm>());
+            // The built stage is kept across a start.
+            QuitAndStartAgain();
             Host.Command("click 4_1/406(Clone)");
             RunFramesUntil(() => WindowManager.instance.IsWindowOpen<FloorsWindow>());
             Assert.Equal("1/2", NText("canvas/FloorsWindow(Clone)/Floor"));

@@ -22,6 +22,13 @@ namespace Game.Tests
             Application.persistentDataPath = DataPath;
             // The server stand-in keeps its store in the test's own folder too.
             Environment.SetEnvironmentVariable("GAME_SERVER_DATA_PATH", Path.Combine(DataPath, "Server"));
+            ForgetTheLastStart();
+            // The player has been through the new player's tutorial (its own test starts without a save).
+            UseSave(NewPlayersSave);
+        }
+
+        static void ForgetTheLastStart()
+        {
             Start.Scenes.RegisterAll();
             // The game keeps the stock, the unit pool and the offers in plain singletons, one per process: a new
             // start of the player begins without them.
@@ -41,8 +48,16 @@ namespace Game.Tests
             // The language the loader picks at its start (the device's), for tests that open the game scene directly.
             Application.systemLanguage = SystemLanguage.English;
             Lang.PickLanguage();
-            // The player has been through the new player's tutorial (its own test starts without a save).
-            UseSave(NewPlayersSave);
+        }
+
+        /// <summary>The player quits, and starts the game again on the same data folder: scene "4" and its first 30 frames.</summary>
+        protected static void QuitAndStartAgain()
+        {
+            Start.Host.Command("quit");
+            PlayerLoop.Reset();
+            ForgetTheLastStart();
+            Load("4");
+            Start.Host.Command("frames 30");
         }
 
         /// <summary>Runs frames until done, for an answer that comes over the network (at most 10 s).</summary>

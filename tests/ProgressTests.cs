@@ -62,6 +62,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDaysQuestsProgressIsKeptAcrossAStart()
+        {
+            World();
+            Host.Command("click 4_1/300(Clone)");
+            Host.Command("frames 150");
+            Assert.Equal(1, DailyQuestManager.instance.GetQuestProgress(1));
+            QuitAndStartAgain();
+            Host.Command("click canvas/TopPanel/DailyQuestsButton");
+            Assert.Equal(1, DailyQuestManager.instance.GetQuestProgress(1));
+            Assert.Contains(Host.Find("canvas/DailyQuestWindow(Clone)/Window/Grid").GetComponentsInChildren<TextMeshProUGUI>(), label => label.text == "1/3");
+        }
+
+        [Fact]
         public void TheCollectionShowsItsItemsWithTheirCountsAndItsButtonExchangesThem()
         {
             World();

@@ -23,11 +23,7 @@ namespace Game.Tests
             Assert.Equal("40", Coins());
             Vector2 cell = field.replace.positionInGrid;
 
-            Host.Command("quit");
-            PlayerLoop.Reset();
-            Scenes.RegisterAll();
-            Load("4");
-            Host.Command("frames 30");
+            QuitAndStartAgain();
             // Where it was put, beside the world's own units (its id is not reused), paid once.
             Assert.Contains(Units("200"), u => u.replace.positionInGrid == cell);
             Assert.Single(Units("3"));
@@ -57,11 +53,7 @@ namespace Game.Tests
 
             // The first, held 30 frames (0.8 s picks it up), goes to cell (1, 2); it is saved there.
             Host.Command("drag 640 360 624 334 30 10");
-            Host.Command("quit");
-            PlayerLoop.Reset();
-            Scenes.RegisterAll();
-            Load("4");
-            Host.Command("frames 30");
+            QuitAndStartAgain();
             Assert.Equal(new[] { new Vector2(0, 3), new Vector2(1, 2) }, Units("82").Select(u => u.replace.positionInGrid).OrderBy(p => p.x));
             Assert.Equal("0", Coins());
         }

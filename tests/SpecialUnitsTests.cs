@@ -138,6 +138,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMissionUnderWayComesBackAfterAStartAndItsChestPaysWhenItsTimeIsUp()
+        {
+            StartWithStock(", \"20\": 2");
+            Host.Command("click 4_1/352(Clone)");
+            Host.Command("send canvas/InstanceWindow(Clone)/Heroes/353 OnClick");
+            Host.Command("send canvas/InstanceWindow(Clone) Click");
+            QuitAndStartAgain();
+
+            // The team is still away, and after the mission's minute a tap on the house's chest pays and frees it.
+            Assert.Equal(new[] { 353 }, UserController.instance.getSidsFromInstance(352));
+            Host.Command("frames 1850");
+            Host.Command("click 4_1/352(Clone)/InstanceSample(Clone)");
+            Assert.Equal(3, Count(21));
+            Assert.Empty(UserController.instance.getSidsFromInstance(352));
+        }
+
+        [Fact]
         public void TheOracleGivesOnePredictionFreeAndThenAsksForAGem()
         {
             StartWithStock("");

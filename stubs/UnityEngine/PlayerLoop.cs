@@ -116,6 +116,9 @@ namespace UnityEngine
         internal static void Quit()
         {
             if (QuitRequested) return;
+            // As the player does when the application is left: focus goes, it is paused, then it quits.
+            BroadcastAll("OnApplicationFocus", false);
+            BroadcastAll("OnApplicationPause", true);
             BroadcastAll("OnApplicationQuit");
             PlayerPrefs.Save();
             QuitRequested = true;
