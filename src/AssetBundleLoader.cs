@@ -82,10 +82,17 @@ public class AssetBundleLoader : MonoBehaviour
         WWW www = new WWW(URL + DEPENDENCIES_FILE_NAME);
         yield return (www);
 
-        ParseManifest(www.text);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            ParseManifest(www.text);
 
-        // Saved right after parsing, so bumped versions carry over to the next start.
-        SaveToPlayerPrefs();
+            // Saved right after parsing, so bumped versions carry over to the next start.
+            SaveToPlayerPrefs();
+        }
+        else
+        {
+            Debug.LogError(www.error);
+        }
 
         StartCoroutine(CheckAssetBundlesAvailability());
     }
@@ -315,10 +322,12 @@ public class AssetBundleLoader : MonoBehaviour
             else
             {
                 Debug.LogError(www.error);
+                www.Dispose();
+                loadedBundles.Remove(assetBundleName);
             }
         }
 
-        while (!loadedBundles[assetBundleName])
+        while (loadedBundles.ContainsKey(assetBundleName) && !loadedBundles[assetBundleName])
         {
             yield return null;
         }
@@ -473,6 +482,8 @@ public class AssetBundleLoader : MonoBehaviour
             else
             {
                 Debug.LogError(www.error);
+                www.Dispose();
+                loadedBundles.Remove(assetBundleName);
             }
         }
         else
@@ -480,7 +491,7 @@ public class AssetBundleLoader : MonoBehaviour
             DebugLogger.Log(this, " No bundle = "+ assetBundleName, LogColor.gray);
         }
 
-        while (!loadedBundles[assetBundleName])
+        while (loadedBundles.ContainsKey(assetBundleName) && !loadedBundles[assetBundleName])
         {
             yield return null;
         }
