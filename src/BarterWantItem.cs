@@ -42,8 +42,9 @@ public class BarterWantItem : MonoBehaviour {
 
 	public void BuyItem(){
 		SoundManager.Instance.PlaySingle("Click");
-		// Subscribed before buying so stock changes refresh the label. The handler is removed only
-		// in ConfirmedBuy.
+		// Subscribed before buying so stock changes refresh the label. The handler is removed in
+		// ConfirmedBuy and when this item is destroyed.
+		Stock.OnStockUpdate -= CheckButtonState;
 		Stock.OnStockUpdate += CheckButtonState;
 		// When stock of material 3 is below buyAllPrice, the purchase window opens instead of the
 		// confirm dialog.
@@ -69,5 +70,9 @@ public class BarterWantItem : MonoBehaviour {
 
 		BarterWindow barterWindow = WindowManager.instance.GetWindow<BarterWindow>();
 		barterWindow.CheckButtonState();
+	}
+
+	private void OnDestroy(){
+		Stock.OnStockUpdate -= CheckButtonState;
 	}
 }
