@@ -260,18 +260,15 @@ public class CalendarWindowController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Previous from January wraps to December. Otherwise it stops more than maximumBackMoveMonth
-    /// before the current month, e.g. month 5 allows down to 4.
+    /// Previous from January wraps to December. It stops more than maximumBackMoveMonth
+    /// before the current month, counted across the year end, e.g. month 5 allows down to 4.
     /// </summary>
     public void ClickPrew() {
-        if (_currentMonth - 1 == 0) {
-            InitializeContent(12);
+        int prevMonth = _currentMonth - 1 == 0 ? 12 : _currentMonth - 1;
+        if ((currDate.Month - prevMonth + 12) % 12 > maximumBackMoveMonth) {
             return;
         }
-        if (_currentMonth-1 < currDate.Month - maximumBackMoveMonth) {
-            return;
-        }
-        InitializeContent(_currentMonth - 1);
+        InitializeContent(prevMonth);
     }
 
     /// <summary>
