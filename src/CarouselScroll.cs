@@ -202,7 +202,7 @@ public class CarouselScroll : MonoBehaviour
             if (!isRightSide) {
                 saveOffsetY = offset.y - saveOffsetY;
                 clickPosition.y = Input.mousePosition.y;
-                offset = (Input.mousePosition - clickPosition) / scrollCoef;
+                offset = (Input.mousePosition - clickPosition) / (float)Screen.height * scrollCoef;
                 offset.y *= offsetYmultCoef;
                 isRightSide = !isRightSide;
             }
@@ -215,7 +215,7 @@ public class CarouselScroll : MonoBehaviour
             if (isRightSide) {
                 saveOffsetY = offset.y - saveOffsetY;
                 clickPosition.y = Input.mousePosition.y;
-                offset = (Input.mousePosition - clickPosition) / scrollCoef;
+                offset = (Input.mousePosition - clickPosition) / (float)Screen.height * scrollCoef;
                 offset.y *= offsetYmultCoef;
                 isRightSide = !isRightSide;
             }
