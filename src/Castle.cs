@@ -99,7 +99,7 @@ public class Castle : Unit
 						if (capacity < itemLevelReq)
 						{
 							string fId = UserController.instance.friendID;
-							if (FriendsManager.instance.fIdAndGiftData[fId].CheckAction(FriendGiftData.friendActions.CASTLE))
+							if (FriendsManager.instance.fIdAndGiftData.ContainsKey(fId) && FriendsManager.instance.fIdAndGiftData[fId].CheckAction(FriendGiftData.friendActions.CASTLE))
 							{
 								
 								CreateNotification("castle", string.Empty, false);
