@@ -41,6 +41,7 @@ public class CharWorking : MonoBehaviour
 
     private Walk charWalk;
 	private IEnumerator workCor;
+	private ResourceWorkAction currentAction;
 
     public bool slave = false;
     private bool isStartWork = false;
@@ -89,6 +90,15 @@ public class CharWorking : MonoBehaviour
         }
         workQueue.Clear();
         StopAllCoroutines();
+        if (workCor != null)
+        {
+            replace.isStatic = false;
+            workCor = null;
+        }
+        if (currentAction != null)
+        {
+            currentAction.Release();
+        }
     }
 
 	public bool IsResAppropriate(Resource resource){
@@ -322,6 +332,7 @@ public class CharWorking : MonoBehaviour
 			resource_replace = resource.GetComponent<Replace>();
 			resource.IsHandling = true;
             resource.CollectCharSid = character.heroSID;
+			character.currentAction = this;
 
 			CheckTransitionToWork();
 
@@ -388,6 +399,12 @@ public class CharWorking : MonoBehaviour
 
         public override void Release()
         {
+			if (character.currentAction == this) {
+				character.currentAction = null;
+			}
+			if (character.charWalk != null) {
+				character.charWalk.WalkedChangeState -= CharWalk_WalkedChangeState;
+			}
 			resource.IsHandling = false;
 
             resource.ResetCollectCharSid();

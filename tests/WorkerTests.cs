@@ -48,5 +48,20 @@ namespace Game.Tests
             Assert.Equal(1, Stock.instance.GetMaterialCount(20));
             Assert.Equal(4, Host.Find(Tree).GetComponent<Resource>().capacity);
         }
+
+        [Fact]
+        public void StoppingTheWorkOnTheWayLeavesTheTreeToTheNextTap()
+        {
+            var errors = CollectErrors();
+            Load("4");
+            Host.Command("frames 30");
+            Host.Command("click " + Tree);
+            Host.Command("frames 20");
+            Host.Command("send canvas/TopPanel StopWorkClick");
+            Host.Command("click " + Tree);
+            Host.Command("frames 150");
+            Assert.Equal(1, Stock.instance.GetMaterialCount(20));
+            Assert.Empty(errors);
+        }
     }
 }
