@@ -26,9 +26,9 @@ public class Finger : MonoBehaviour
     TweenScale roundScale;
 
     /// <summary>
-    /// Static, so it is shared by every Finger: one MoveHand call sets it for all live hands.
+    /// Per hand, so one MoveHand call sets it only for this Finger.
     /// </summary>
-    private static bool fadeIn;
+    private bool fadeIn;
     
     private bool fadeOut;
 
