@@ -42,7 +42,7 @@ public class Floors : Unit
 			if(WorldManager.instance.worldState == WorldState.FRIEND_WORLD){
 				// Only floor levels are checked here. With 3 stages, level 5 reads tower entry 5 -
 				// 3 = 2.
-				if(unitLevel < (openProductLevel + data[sid]["tower"].Count+1) && (unitLevel >= openProductLevel)){
+				if(unitLevel < (openProductLevel + data[sid]["tower"].Count) && (unitLevel >= openProductLevel)){
 					var temp = data[sid];
 					int temp1 = unitLevel - temp["devel"]["obj"].Count;
 					needKicks = int.Parse (temp["tower"][temp1]["c"].ToString ());
@@ -152,7 +152,7 @@ public class Floors : Unit
 			capacity = (capacity > newcapacity) ? capacity : newcapacity;
 			
 			int temp1 = unitLevel - data[sid]["devel"]["obj"].Count;
-			int required = int.Parse (data[sid]["tower"][temp1]["c"].ToString ());
+			int required = (temp1 < data[sid]["tower"].Count) ? int.Parse (data[sid]["tower"][temp1]["c"].ToString ()) : 0;
 			
 			if(capacity >= required){
 				createFilledWindow();
@@ -452,6 +452,8 @@ public class FloorsNetworkHelper{
 		} else {
 			Debug.LogError (www.error);
 			Debug.LogError ("No internet connection");
+			WaitToLoadWindow.instance.CloseWindow (false);
+			WindowManager.instance.helper.OpenSimpleWindow (0, WindowPriority.OverOtherWindows, null, SimpleWindowType.NoInternet);
 			yield break;
 		}
 		
