@@ -156,7 +156,6 @@ public static class FloorsManager
             if (!Stock.instance.CheckGuestAction())
                 return false;
 
-            Stock.instance.MakeGuestAction();
             return true;
         }
 
@@ -327,7 +326,7 @@ public static class FloorsManager
         }
         WebRequestResult requestObject = WebRequestPost.StartSocketWebRequest(requestData, WebRequestPost.RouteType.NULL);
 
-        SocialNetworking.instance.StartCoroutine(RequestCourutine(requestObject, adminWorldID, callback));
+        SocialNetworking.instance.StartCoroutine(RequestCourutine(requestObject, requestData["wID"], callback));
     }
 
 
