@@ -95,20 +95,15 @@ public class GiftWindowUI : Window
 					// gift ID.
 					if(obj["data"]["json"]["gifts"][key].IsObject)
 					{
-						mgid.Add(key);
-						if(obj["data"]["json"]["gifts"][key].Keys.Contains("from"))
+						JsonData gift = obj["data"]["json"]["gifts"][key];
+						if(gift.Keys.Contains("from") && gift.Keys.Contains("sID") && gift.Keys.Contains("count"))
 						{
-							mfrom_id.Add(obj["data"]["json"]["gifts"][key]["from"].ToString());
-						}
-
-						if(obj["data"]["json"]["gifts"][key].Keys.Contains("sID"))
-						{
-							msid.Add(int.Parse(obj["data"]["json"]["gifts"][key]["sID"].ToString()));
-						}
-
-						if(obj["data"]["json"]["gifts"][key].Keys.Contains("count"))
-						{
-							mcount.Add(int.Parse(obj["data"]["json"]["gifts"][key]["count"].ToString()));
+							int sid = int.Parse(gift["sID"].ToString());
+							int count = int.Parse(gift["count"].ToString());
+							mgid.Add(key);
+							mfrom_id.Add(gift["from"].ToString());
+							msid.Add(sid);
+							mcount.Add(count);
 						}
 					}
 				}
