@@ -4,7 +4,13 @@ public class GuestBonusButton : RewardItem {
 
     void Awake()
     {
-        // Subscribes once in Awake and unsubscribes in OnDisable.
+        // Subscribes in Awake and OnEnable and unsubscribes in OnDisable.
+        GuestBonusManager.instance.OnButtonViewUpdate += UpdateView;
+    }
+
+    void OnEnable()
+    {
+        GuestBonusManager.instance.OnButtonViewUpdate -= UpdateView;
         GuestBonusManager.instance.OnButtonViewUpdate += UpdateView;
     }
 
