@@ -178,8 +178,12 @@ public class GuestBonusManager : MonoBehaviour
         else
         {
             madeText = madeActions + "/" + nearestCount;
-            // nearestCount must be a key of needActsAndSid here.
-            sid = StorageManager.storagelist.GetGuest(needActsAndSid[nearestCount])._rewardSid[0];
+            // nearestCount is a key of needActsAndSid unless every threshold has been passed.
+            int guestSid;
+            if (needActsAndSid.TryGetValue(nearestCount, out guestSid))
+            {
+                sid = StorageManager.storagelist.GetGuest(guestSid)._rewardSid[0];
+            }
         }
 
         ButtonUpdateParametr param = new ButtonUpdateParametr()
