@@ -377,7 +377,7 @@ public static class Helper
 					if (WorldManager.instance.worldState == WorldState.TREASURE_WORLD && !helped)
 					{
 						int  producerSid = matSid;
-						if(DataUtility.materials.Contain(matSid))
+						if(DataUtility.materials.Contain(matSid) && prods.Count > 0)
 						{
 							producerSid = DataUtility.materials.FindBySid(matSid).productors[0];
 						}
