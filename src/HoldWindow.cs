@@ -198,6 +198,7 @@ public class HoldWindow : Window
 	{
 		// Calls the base close directly, which skips this class's CloseWindow override, so no
 		// extra CANCEL notification follows the chosen button.
+		DestroyButtons();
 		base.CloseWindow(false);
 
         EventHandler<SimpleArgs> CloseHandler = CloseSimpleEvent;
@@ -266,8 +267,18 @@ public class HoldWindow : Window
         }
 	}
 
+	private void DestroyButtons()
+	{
+		for (int i = 0; i < buttonsGO.Count; ++i)
+		{
+			Destroy(buttonsGO[i]);
+		}
+		buttonsGO.Clear();
+	}
+
 	public void HoldClick()
 	{
+		DestroyButtons();
 		base.CloseWindow(false);
 
         EventHandler<SimpleArgs> CloseHandler = CloseSimpleEvent;
@@ -288,6 +299,7 @@ public class HoldWindow : Window
 
 	public void OKClick()
 	{
+		DestroyButtons();
 		base.CloseWindow(false);
         EventHandler<SimpleArgs> CloseHandler = CloseSimpleEvent;
         
