@@ -15,9 +15,14 @@ namespace IAPSystem
             add
             {
                 _stockLoadFinish += value;
+                UnitPool.OnAllUnitsLoad -= UnitPoolOnOnAllUnitsLoad;
                 UnitPool.OnAllUnitsLoad += UnitPoolOnOnAllUnitsLoad;
             }
-            remove { _stockLoadFinish -= value; }
+            remove
+            {
+                _stockLoadFinish -= value;
+                if (_stockLoadFinish == null) UnitPool.OnAllUnitsLoad -= UnitPoolOnOnAllUnitsLoad;
+            }
         }
 
         private static void UnitPoolOnOnAllUnitsLoad()
