@@ -254,8 +254,11 @@ public class InstanceSample : Cloud
 		iTween.MoveTo(gameObject, iTween.Hash("y", 3f, "islocal", true, "time", 0.5f, "easetype", iTween.EaseType.easeOutElastic));
 
 		StartCoroutine(StartTween());
-		InstanceManager.instance.HideInstanceButton(transform.parent.GetComponent<Instance>().sid);
+		InstanceManager.instance.HideInstanceButton(curInstance.sid);
+		// The chest stays for its flight, but is not tapped again.
+		GetComponent<Collider>().enabled = false;
 
-		Destroy(gameObject);
+		// Removed once the half-second wait and the two-second flight have finished.
+		Destroy(gameObject, 2.5f);
 	}
 }
