@@ -127,6 +127,10 @@ public class InstanceWindow : Window
 			{
 				NGUITools.SetActive(heroStands[i].transform.parent.gameObject, false);
 			}
+			else
+			{
+				NGUITools.SetActive(heroStands[i].transform.parent.gameObject, true);
+			}
 		}
 
 		JsonData requireJS = jsData["require"];
@@ -313,6 +317,8 @@ public class InstanceWindow : Window
 			{
 				go.GetComponent<InstanceItem>().RefreshChance(personages);
 			}
+
+			CheckGoButton();
 		}
 	}
 
@@ -502,8 +508,8 @@ public class InstanceWindow : Window
 		leftTime = (int)RaycastThrow.Instance.pickedUnit.GetComponent<Instance>().leftTime;
 		if (leftTime <= 0)
 		{
-			// The window is hidden directly when the mission has already ended.
-			NGUITools.SetActive(gameObject, false);
+			// The window is closed directly when the mission has already ended.
+			CloseWindow();
 			App.instance.EnableDisableCamera(false);
 		}
 		else
