@@ -59,6 +59,11 @@ public class JohnyCreator : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        Stock.OnStockUpdate -= CreateJohny;
+    }
+
     private void CreateUnitEffects()
     {
         if (!NeedStart)
