@@ -81,12 +81,14 @@ namespace MapEditorV2
             o1["mapWidth"] = WidthGrid;
             o1["mapHeight"] = HeightGrid;
             int number = 0;
-            JsonData arrr = o1["mapArray"];
+            JsonData arrr = new JsonData();
+            arrr.SetJsonType(JsonType.Array);
+            o1["mapArray"] = arrr;
             for(int i = 0; i< WidthGrid; i++)
             {
                 for(int j = 0; j < HeightGrid; j++)
                 {
-                    arrr[number] = _grid[i, j].zoneId;
+                    arrr.Add(_grid[i, j].zoneId);
                     number++;
                 }
             }
@@ -378,10 +380,10 @@ namespace MapEditorV2
             Vector3 upRight = new Vector3(x + XforVerts, -y + YforVerts, 00);
             Vector3 downLeft = new Vector3(-x + XforVerts, y + YforVerts, 00);
             Vector3 downRight = new Vector3(x + XforVerts, y + YforVerts, 00);
-            vertices[ArrayFirstIndex][ArraySecondIndex] = ConvertToUnityDimention(upLeft);
-            vertices[ArrayFirstIndex][ArraySecondIndex + 1] = ConvertToUnityDimention(upRight);
-            vertices[ArrayFirstIndex][ArraySecondIndex + 2] = ConvertToUnityDimention(downLeft);
-            vertices[ArrayFirstIndex][ArraySecondIndex + 3] = ConvertToUnityDimention(downRight);
+            vertices[ArrayFirstIndex][ArraySecondIndex] = ConvertToUnityDimention(upLeft + new Vector3(x, y, 0));
+            vertices[ArrayFirstIndex][ArraySecondIndex + 1] = ConvertToUnityDimention(upRight + new Vector3(x, y, 0));
+            vertices[ArrayFirstIndex][ArraySecondIndex + 2] = ConvertToUnityDimention(downLeft + new Vector3(x, y, 0));
+            vertices[ArrayFirstIndex][ArraySecondIndex + 3] = ConvertToUnityDimention(downRight + new Vector3(x, y, 0));
         }
 
         private void CreateTriangles(int number)
