@@ -92,8 +92,6 @@ public class MiraWindow : Window
 
     public override void CloseWindow(bool CascadeClose = false)
     {
-        base.CloseWindow(CascadeClose);
-
         // The reference is dropped before UnloadAsset so the widget no longer points at the
         // unloaded sprite.
         miraSprite.sprite2D = null;
