@@ -89,7 +89,7 @@ public class MovieController : MonoBehaviour
     public void SoundOff()
     {
         soundEnable = !soundEnable;
-        GetComponent<AudioSource>().mute = soundEnable;
+        GetComponent<AudioSource>().mute = !soundEnable;
         // The toggled state is stored as 1 or 0 in both the effects and music prefs.
         PrefsManager.SetObj(PrefsTypes.PlaySoundEfx, soundEnable ? 1 : 0);
         PrefsManager.SetObj(PrefsTypes.PlaySoundMusic, soundEnable ? 1 : 0);
