@@ -53,6 +53,8 @@ public class QuestDialogWindow : Window
 
     private Coroutine _coroutine;
 
+    private int _ignoredFinishes;
+
     private List<string> Replics = new List<string>();
     private List<GameObject> DialogPart = new List<GameObject>();
     private string[] stringSeparators = new string[32];
@@ -204,6 +206,7 @@ public class QuestDialogWindow : Window
         _okButton.gameObject.SetActive(false);
         _skipDialog = false;
         _currentPhrase = 0;
+        _ignoredFinishes = 0;
         _endDialog = false;
         if(_phrase!=null)
         {
@@ -295,6 +298,8 @@ public class QuestDialogWindow : Window
                 UiTweenAlpha tweenAlpha1 = _dialogCase[0].gameObject.GetComponent<UiTweenAlpha>();
                 tweenAlpha1.Init(1, 0, _durationAlpha, true, LoopType.Non);
                 tweenAlpha1.Play();
+                // The earlier cases replay their position tweens; their finish callbacks must not advance the dialog.
+                _ignoredFinishes = _currentPhrase;
                 for (int i = 0; i < _currentPhrase; i++)
                 {
                     TweenPositionUI tweenPos1 = _dialogCase[i].gameObject.GetComponent<TweenPositionUI>();
@@ -352,6 +357,11 @@ public class QuestDialogWindow : Window
 
     private void DelayInPhraseRun()
     {
+        if (_ignoredFinishes > 0)
+        {
+            _ignoredFinishes--;
+            return;
+        }
         _coroutine = StartCoroutine(DelayInPhrase());
     }
 
