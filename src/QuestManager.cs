@@ -301,7 +301,7 @@ public class QuestManager : MonoBehaviour
     /// </summary>
     public IEnumerator CheckQuestComplete(List<int> changedQuests, float delay = 0.5f)
     {
-        foreach (int qId in changedQuests)
+        foreach (int qId in changedQuests.Distinct())
         {
             Dictionary<int, int> questMissionAndCount = openQuests[qId.ToString()].missionAndCount;
             QuestsData.quest_data quest = questsObj.GetQuest(qId);
