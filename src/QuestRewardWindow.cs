@@ -79,6 +79,8 @@ public class QuestRewardWindow : Window
             loadedSprite = Resources.Load<Sprite>("BigSprites/Quest/boy");
         }
 
+        characterSprite.sprite2D = loadedSprite;
+
         // Добавление наград на окно
         levelUps = new List<LevelUpItem>(bonuses.Count);
         int i = 0;

@@ -58,7 +58,8 @@ namespace Start
             Add<TweenScale>(box.gameObject);
             reward.GetComponent<QuestRewardWindow>().Set("rewardItem", RewardItemPrefab()).Set("rewardGrid", Ui("Rewards", box).gameObject)
                 .Set("questWindow", box.gameObject).Set("windowGO", box.gameObject).Set("thanksLabel", Ui("Thanks", box).gameObject)
-                .Set("titleLabel", Label(box, "Title")).Set("questNameLabel", Label(box, "QuestName")).Set("goodLabel", Label(box, "Good"));
+                .Set("titleLabel", Label(box, "Title")).Set("questNameLabel", Label(box, "QuestName")).Set("goodLabel", Label(box, "Good"))
+                .Set("characterSprite", Add<UI2DSprite>(Ui("Character", box).gameObject));
         }
 
         static GameObject RewardItemPrefab()
