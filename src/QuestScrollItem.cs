@@ -36,6 +36,8 @@ public class QuestScrollItem : MonoBehaviour {
 			} else {
 				missiondata = null;
 			}
+		} else {
+			missiondata = null;
 		}
 
         int _sid = 0;
