@@ -56,11 +56,15 @@ public class QuestWindow : Window, IButtonTip
     [SerializeField]  private int _character;
 
 
+	private void Awake()
+	{
+		// The layout position, taken once: SetWindowDimension offsets the background from it and
+		// the window is reused, so a later open must not take the offset position as its start.
+		_backgroundStartPosition = background.anchoredPosition;
+	}
+
 	public void InitDialogQuest(string questId)
     {
-        // Only this dialog path captures the start position. SetWindowDimension offsets the
-        // background from it, so it must be set before ShowQuest.
-        _backgroundStartPosition = background.anchoredPosition;
         okButtonLabel.text = (string)Lang.localeDictionary["flash:1382952380298"];
         init_questID = questId;
         int intQuest;
@@ -83,8 +87,9 @@ public class QuestWindow : Window, IButtonTip
 		{
 			// Finished quests (finish > 0) are left out of the paging list.
 			if(item.Value.finish > 0) continue;
-			if(locQuestType == QuestsData.Questtype.Other) continue;
-			if(locQuestType == QuestsData.Questtype.Dialog) continue;
+			var itemType = _questsData.GetQuest(int.Parse(item.Key)).questtype;
+			if(itemType == QuestsData.Questtype.Other) continue;
+			if(itemType == QuestsData.Questtype.Dialog) continue;
 			questsId.Add(int.Parse(item.Key));
 		}
 
@@ -118,7 +123,7 @@ public class QuestWindow : Window, IButtonTip
             var locMissionItem = 0;
 			while(locMissionItem<locMissions.Count && locMissions[locMissionItem].IsMissionComplete())
 				locMissionItem++;
-			locMissions[locMissionItem].HelpArrowTip();
+			if(locMissionItem < locMissions.Count) locMissions[locMissionItem].HelpArrowTip();
         }
 	}
 
@@ -208,16 +213,16 @@ public class QuestWindow : Window, IButtonTip
 	{
 		if(questsId.Count <= 1) return;
 		
-		// The previous quest's items are removed first, because ShowQuest only adds to the grids.
-		ClearMissions();
+		// The previous quest's items are removed just before the next is shown, because ShowQuest
+		// only adds to the grids. With no quest to page to, the shown one stays.
         DestroyImmediate(GetComponent<iTween>());
         ParticleManager.instance.StopVisualEffects();
 		switch(direction)
 		{
 				case 1:
-					// This walks the list with wraparound. It stops only when an entry is shown in
-					// this world, is not Secret, and is not from other updates.
-					while(true) 
+					// This walks the list with wraparound. It stops when an entry is shown in
+					// this world, is not Secret, and is not from other updates, or after one full pass.
+					for(int n = 0; n < questsId.Count; n++)
 					{
 						iterator++;
 						if(iterator > questsId.Count-1) iterator = 0;
@@ -227,13 +232,14 @@ public class QuestWindow : Window, IButtonTip
                             && !DataUtility.updateData.IsQuestFromOtherUpdates(questsId[iterator])
 								)
 						{
+							ClearMissions();
 							ShowQuest(questsId[iterator]);
 						   break;
 						}
 					}
 				break;
 				default:
-					while(true) 
+					for(int n = 0; n < questsId.Count; n++)
 					{
 				        iterator--;
 						if(iterator < 0) iterator = questsId.Count-1;
@@ -243,6 +249,7 @@ public class QuestWindow : Window, IButtonTip
                             && !DataUtility.updateData.IsQuestFromOtherUpdates(questsId[iterator])
 						)
 						{
+							ClearMissions();
 							ShowQuest(questsId[iterator]);
 						   break;
 						}
