@@ -93,16 +93,18 @@ public class QuestWindow1 : Window, IButtonTip
             // Finished quests (finish > 0) are left out of the paging list.
             if (quest.Value.finish > 0) continue;
 
-            if (questType == QuestsData.Questtype.Other) continue;
+            QuestsData.Questtype loopType = _questsData.GetQuest(int.Parse(quest.Key)).questtype;
 
-            if (questType == QuestsData.Questtype.Dialog) continue;
+            if (loopType == QuestsData.Questtype.Other) continue;
+
+            if (loopType == QuestsData.Questtype.Dialog) continue;
 
             questsId.Add(int.Parse(quest.Key));
         }
 
         iterator = 0;
         int indexOf = questsId.IndexOf(int.Parse(questId));
-        ShowQuest(questsId[indexOf]);
+        ShowQuest(indexOf >= 0 ? questsId[indexOf] : int.Parse(questId));
 
 		// When the quest has missions, okButton becomes the first mission's help button, so
 		// GetButtonForTip points at that button instead.
@@ -122,7 +124,10 @@ public class QuestWindow1 : Window, IButtonTip
             {
                 
             }
-            locMissions[firstCompleteMission].HelpArrowTip();
+            if (firstCompleteMission < locMissions.Count)
+            {
+                locMissions[firstCompleteMission].HelpArrowTip();
+            }
         }
     }
 
