@@ -240,6 +240,7 @@ public class QuestWindowChapter : Window
 				ChapterStart();
 				break;
 			case "finish":
+				ChapterFinish();
 				break;
 			case "story":
 				ChapterStory();
