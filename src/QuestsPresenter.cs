@@ -79,7 +79,7 @@ public class QuestsPresenter : MonoBehaviour
             if(WorldManager.instance.worldState == WorldState.FRIEND_WORLD)
                 return;
 
-            if (tempArray.Count > 0)
+            if (tempArray.Count > 0 || openquests.Count > 0)
             {
                 foreach (var item in tempArray)
                 {

@@ -50,5 +50,17 @@ namespace Game.Tests
             Host.Command("send " + Icon + " Click");
             Assert.Equal("2/5", Text(Mission + "Count"));
         }
+
+        [Fact]
+        public void TheLastOpenQuestsIconGoesWhenItEnds()
+        {
+            WorldWithSave("\"2\": 10", "\"2\": {\"finish\": 5}, \"3\": {\"finish\": 0, \"1\": 0, \"2\": 0}");
+            Stock.instance.Add(20, 5);
+            Stock.instance.Add(21, 3);
+            Host.Command("frames 30");
+            Assert.True(QuestManager.instance.IsQuestPassed(3));
+            Assert.Empty(QuestManager.instance.openQuests);
+            Assert.Empty(TopPanelUI.instance.questPresenter._questScrollStories);
+        }
     }
 }
