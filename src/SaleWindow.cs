@@ -34,6 +34,11 @@ public class SaleWindow : Window
     {
         _iap = new PromoWindowIAP();
         SalesData.saledata _sale = DataUtility.saledata.GetActions(saleId);
+        if (_sale == null)
+        {
+            Debug.LogError(saleId + " sale = null");
+            return;
+        }
         // Only the first social price is used. The price and id are both passed as strings.
         _iap.UpdateData(_sale.socialprice[0].ToString(), saleId.ToString());
 
