@@ -123,11 +123,12 @@ public class SalesPresenter : MonoBehaviour
             // because the item takes leftTimeToEndBankAction as it stands.
             RefreshTime();
             AddBankActionInScroll();
-            StartCoroutine(UpdateTimer());
+            StopCoroutine("UpdateTimer");
+            StartCoroutine("UpdateTimer");
         }
         else
         {
-            DeleteSaleScrollItem(bankActionItemInScroll);
+            DeleteSaleBankItem(salesGrid.gameObject.GetComponentInChildren<SaleBankItem>());
         }
     }
 
@@ -174,7 +175,7 @@ public class SalesPresenter : MonoBehaviour
             leftTimeToEndBankAction--;
             yield return new WaitForSeconds(1f);
         }
-        DeleteSaleScrollItem(bankActionItemInScroll);
+        DeleteSaleBankItem(salesGrid.gameObject.GetComponentInChildren<SaleBankItem>());
     }
 
     private void OnDestroy()
