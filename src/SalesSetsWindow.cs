@@ -77,8 +77,8 @@ public class SalesSetsWindow : Window
 			int itemId = 0;
 			
 			
-			// One container is built per full group of four offers, so 8 offers make 2 pages.
-			for (int i = 0; i < simpleSets/4; i++)
+			// One container is built per group of up to four offers, so 9 offers make 3 pages.
+			for (int i = 0; i < (simpleSets + 3)/4; i++)
 			{
 				GameObject newContainer = NGUITools.AddChild(grid, salesSetsContainer);
 				containersTransform.Add(newContainer.transform);
@@ -134,7 +134,7 @@ public class SalesSetsWindow : Window
 			int itemId = 0;
 			
 			
-			for (int i = 0; i < decorSets/4; i++)
+			for (int i = 0; i < (decorSets + 3)/4; i++)
 			{
 				GameObject newContainer = NGUITools.AddChild(grid, salesSetsContainer);
 				containersTransform.Add(newContainer.transform);
