@@ -113,6 +113,7 @@ public class SceneBonusWindow : Window
         DeleteItweensOnObject(container);
 
         container.transform.localScale = Vector3.one;
+        container.transform.localRotation = Quaternion.identity;
 
         mainItem.transform.rotation = Quaternion.identity;
         // These start at zero so that ScaleTo grows them to one.
