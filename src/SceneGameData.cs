@@ -78,7 +78,7 @@ public class SceneGameData : MonoBehaviour
     // Магазин пользователя
     public void LoadShop()
     {
-        JsonData shopItems = userJsonFile["shop"];
+        JsonData shopItems = userJsonFile.Keys.Contains("shop") ? userJsonFile["shop"] : null;
 
         _shopItemsData = new List<int>();
         // A missing shop entry leaves an empty list; every entry must parse as an int.

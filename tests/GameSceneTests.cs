@@ -29,5 +29,14 @@ namespace Game.Tests
             Assert.Equal("1/25", Text("canvas/TopPanel/Energy"));
             Assert.Empty(errors);
         }
+
+        [Fact]
+        public void ASaveWithoutAShopEntryLoadsWithAnEmptyShop()
+        {
+            UseSave(NewPlayersSave.Replace("\"shop\": [],", ""));
+            Load("4");
+            Host.Command("frames 30");
+            Assert.Empty(SceneGameData.instance.ShopItemsData);
+        }
     }
 }
