@@ -631,10 +631,10 @@ public class ScrollView : MonoBehaviour
     IEnumerator TranslateGroup(bool momental = false)
     {
         // Horizontal targets step by the group size minus the spacing: group 2 with 844 and 10
-        // gives x = -1668. Vertical targets step by the full group size in positive y.
+        // gives x = -1668. Vertical targets use the same step in positive y.
         var _nextPosition = _scrollDirection == ScrollDirection.Horisontal ?
             new Vector2(-(_currentGroupIndex * (_scrollGroupSize - _scrollSpaseBetwenItem)), _scrollContentField.anchoredPosition.y) :
-            new Vector2(_scrollContentField.anchoredPosition.x, _currentGroupIndex * _scrollGroupSize);
+            new Vector2(_scrollContentField.anchoredPosition.x, _currentGroupIndex * (_scrollGroupSize - _scrollSpaseBetwenItem));
 
         var _nextPositionChange = _scrollDirection == ScrollDirection.Horisontal ? _nextPosition.x : _nextPosition.y;
 
