@@ -228,6 +228,7 @@ public class ScroollItem : MonoBehaviour, IDragHandler,IBeginDragHandler, IEndDr
         {
             productItemUI.Craft();
         }
+        ReturnElement();
     }
 
 	/// <summary>
@@ -295,7 +296,10 @@ public class ScroollItem : MonoBehaviour, IDragHandler,IBeginDragHandler, IEndDr
 		//исполнение перетаскивания в скроле
 		scrollRect.OnEndDrag(eventData);
 
-		StartCoroutine(returnToOrigin());		
+		if (!(IsInTarget(eventData.position) && CanDropToTarget))
+		{
+			StartCoroutine(returnToOrigin());
+		}
 	}
 
 	/// <summary>
