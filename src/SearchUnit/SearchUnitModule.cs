@@ -654,7 +654,7 @@ namespace SearchUnit
             if (closestUnit != null && closestUnit is Resource)
             {
                 Resource res = closestUnit.GetComponent<Resource>();
-                if (res == null)
+                if (res != null)
                 {
                     res.UnderAll();
                 }
