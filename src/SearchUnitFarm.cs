@@ -36,8 +36,7 @@ public class SearchUnitFarm : MonoBehaviour {
             case SearchStage.FindType.Locales:
                 return OpenSimpleWindowWithLocales(helpStage.additional);
             case SearchStage.FindType.Shop:
-                GoToShop(helpStage.findsid);
-                return true;
+                return GoToShop(helpStage.findsid);
             case SearchStage.FindType.Collection:
                 // Uses only the first sid; an empty findsid throws here.
                 return HelpInCollection(helpStage.findsid[0]);
