@@ -37,9 +37,12 @@ public class ShopListData : ScriptableObject
     public bool IsSelled(int sid)
     {
         ShopItemType[] gtypes = SceneConfigManager.CurrentSceneConfig.ShopItemTypes;
+        ShopWorldData world = GetWorld();
+        if (world == null)
+            return false;
         foreach (ShopItemType gt in gtypes)
         {
-            if (GetWorld().shopchapt[(int)gt].ShopsidBase.Contains(sid))
+            if (world.shopchapt[(int)gt].ShopsidBase.Contains(sid))
                 return true;
         }
 
