@@ -156,9 +156,9 @@ public class Stock
 
         public bool ContainsKey(int key)
         {
-            // && binds tighter than ||. In TREASURE_WORLD only localStock counts, otherwise only
-            // globalStock, and currencies always count as present even with no entry.
-            return localStock.ContainsKey(key) && WorldManager.instance.worldState == WorldState.TREASURE_WORLD || (globalStock.ContainsKey(key) && WorldManager.instance.worldState != WorldState.TREASURE_WORLD) ||  Stock.IsCurrency(key);
+            // Only globalStock counts, in every world state, and currencies always count as
+            // present even with no entry.
+            return globalStock.ContainsKey(key) ||  Stock.IsCurrency(key);
         }
 
         public void Clear()
