@@ -122,9 +122,9 @@ public class testFiles : MonoBehaviour
             if (!item.Contains(".meta"))
             {
                 string s = item;
-                // Drops as many leading characters as the literal has, then turns backslashes into
+                // Drops the project folder prefix, then turns backslashes into
                 // forward slashes so entries can match lines of the used log.
-                s = s.Substring("D:.pr-t_3.".Length);
+                s = s.Substring(new DirectoryInfo(_path).Parent.FullName.Length + 1);
                 s = s.Replace("\\", "/");
                 newList.Add(s);
             }
