@@ -75,7 +75,7 @@ public class UINewPool : MonoBehaviour
 		MonoBehaviour[] array = new MonoBehaviour[this.Count];
 		for (int i = 0; i < array.Length; i++)
 		{
-			array[i] = this._pooledObjects.First((MonoBehaviour c) => c.name.Contains(i.ToString()));
+			array[i] = this._pooledObjects.First((MonoBehaviour c) => c.name.EndsWith("_" + i));
 			array[i].transform.SetSiblingIndex(i);
 		}
 		this._pooledObjects = array;
