@@ -50,6 +50,8 @@ public class UiTweenAlpha : UiTween
         // 0.5 alpha per second.
         if (_duration > 0)
             _speed = (_To - _From) / _duration;
+        else
+            _speed = (_To - _From) / 0.35f;
 
         // Colors are cached so only alpha moves and RGB stays as captured here.
         if (_thisImage != null)
@@ -159,16 +161,19 @@ public class UiTweenAlpha : UiTween
     {
         OnStartRun();
 
-        // Ends when alpha leaves 0..1 or moves more than 1 from the target. Final then sets the
-        // exact end value.
+        // Ends when alpha reaches the target, leaves 0..1 or moves more than 1 from the target.
+        // Final then sets the exact end value.
         while (Math.Abs(_currentAlpha - _nextPosition) >= 0 && Math.Abs(_currentAlpha - _nextPosition) <= 1)
         {
             if (_play)
             {
                 // One frame's step. At speed 2 and a 0.016s frame this is 0.032. While paused no
                 // alpha changes.
-                ChangeAlpha(_speed * Time.deltaTime * _speedFactor);
+                float step = _speed * Time.deltaTime * _speedFactor;
+                ChangeAlpha(step);
                 if (_currentAlpha > 1 || _currentAlpha < 0)
+                    break;
+                if ((step > 0 && _currentAlpha >= _nextPosition) || (step < 0 && _currentAlpha <= _nextPosition))
                     break;
             }
             yield return null;
