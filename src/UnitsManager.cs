@@ -222,9 +222,17 @@ public class UnitsManager : MonoBehaviour
     /// </summary>
     public Unit FindById(int replaceID)
     {
-        var findUnit =
+        var foundUnits =
         sidsAndUnits.FirstOrDefault(sidPair => sidPair.Value.Any(replaceIDPair => replaceIDPair.Key == replaceID))
-        .Value
+        .Value;
+
+        if (foundUnits == null)
+        {
+            return null;
+        }
+
+        var findUnit =
+        foundUnits
         .FirstOrDefault(replaceIDPair => replaceIDPair.Key == replaceID)
         .Value;
 
