@@ -226,6 +226,7 @@ public class ViralFriendsGift : MonoBehaviour
     public void Grab()
     {
         // CollectGift runs when GiftManager raises OnGrab. OnDisable unsubscribes it.
+        GiftManager.OnGrab -= CollectGift;
         GiftManager.OnGrab += CollectGift;
         GiftManager.instance.GrabGifts();
     }
