@@ -402,8 +402,11 @@ public class Walk : MonoBehaviour {
     if (y < 0) {
       y = 0;
     }
-    if (x > unitIsland.cells) {
-      x = unitIsland.cells;
+    if (x >= unitIsland.cells) {
+      x = unitIsland.cells - 1;
+    }
+    if (y >= unitIsland.rows) {
+      y = unitIsland.rows - 1;
     }
 
     Vector2 beginPosition = new Vector2(x, y);
@@ -422,7 +425,7 @@ public class Walk : MonoBehaviour {
     if (!up) {
       for (int i = (int)beginPos.x; i <= endPos.x; i++) {
         for (int j = (int)beginPos.y; j <= endPos.y; j++) {
-          if (unitIsland != null && !unitIsland.grid[i, j].isWall) {
+          if (unitIsland != null && unitIsland.grid[i, j] != null && !unitIsland.grid[i, j].isWall) {
             return new Vector2(i, j);
           }
         }
@@ -431,7 +434,7 @@ public class Walk : MonoBehaviour {
     else {
       for (int i = (int)endPos.x; i >= beginPos.x; i--) {
         for (int j = (int)endPos.y; j >= beginPos.y; j--) {
-          if (unitIsland != null && !unitIsland.grid[i, j].isWall) {
+          if (unitIsland != null && unitIsland.grid[i, j] != null && !unitIsland.grid[i, j].isWall) {
             return new Vector2(i, j);
           }
         }
