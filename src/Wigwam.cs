@@ -368,7 +368,7 @@ public class Wigwam : Unit{
         {
             if (newstatus == TechnoStatus.Busy)
             {
-                WriteFormulaID(-unitData.craftformula);
+                WriteFormulaID(-Mathf.Abs(unitData.craftformula));
                 ThisTechno.SendOffMap();
             }
             else

@@ -30,9 +30,13 @@ namespace Game.Tests
             Host.Command("send canvas/WigwamTravelerWindow(Clone) RewardsListOpen");
             Assert.Equal(4, Host.Find("canvas/WindowWigwamRewardListUI(Clone)/Window/Grid").transform.childCount);
             WindowManager.instance.GetWindow<WindowWigwamRewardListUI>().CloseWindow();
-            Host.Command("send canvas/WigwamTravelerWindow(Clone) Product");
-            var hut = Host.Find("4_1/401(Clone)").GetComponent<WigwamTraveler>();
+            Host.Command("send canvas/WigwamTravelerWindow(Clone) ProductPress");
             Assert.Equal(0, Stock.instance.GetMaterialCount(2));
+
+            // The trip is kept across two starts.
+            QuitAndStartAgain();
+            QuitAndStartAgain();
+            var hut = Host.Find("4_1/401(Clone)").GetComponent<WigwamTraveler>();
             Assert.True(hut.IsBusy());
             Assert.False(Host.Find("4_1/402(Clone)").activeSelf);
 
