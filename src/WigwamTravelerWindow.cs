@@ -162,7 +162,7 @@ public class WigwamTravelerWindow : Window
 
     public void ProductPress()
     {
-        Product(craftingKeys[CurrentPage]);
+        Product(sIdWigwam);
         CloseWindow();
     }
 
