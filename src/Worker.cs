@@ -22,7 +22,7 @@ public class Worker : Hero
         // Only workers created within 2 s of level load are put into freeHero.
         if (Time.timeSinceLevelLoad < 2.0f)
         {
-            UserController.instance.freeHero.Add(curMaxID, GetComponent<Hero>());
+            UserController.instance.freeHero.Add(heroSID, GetComponent<Hero>());
         }
         int baseID = int.Parse(sid);
     }
