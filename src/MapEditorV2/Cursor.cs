@@ -45,10 +45,10 @@ namespace MapEditorV2
             Vector3 downRight = new Vector3(x + n_i, y  + n_j, 00);
             
 
-            vertices[0] = DrawGridCell.ConvertToUnityDimention(upLeft);
-            vertices[1] = DrawGridCell.ConvertToUnityDimention(upRight);
-            vertices[2] = DrawGridCell.ConvertToUnityDimention(downLeft);
-            vertices[3] = DrawGridCell.ConvertToUnityDimention(downRight);
+            vertices[0] = DrawGridCell.ConvertToUnityDimention(upLeft + new Vector3(0.5f, 0.5f, 0));
+            vertices[1] = DrawGridCell.ConvertToUnityDimention(upRight + new Vector3(0.5f, 0.5f, 0));
+            vertices[2] = DrawGridCell.ConvertToUnityDimention(downLeft + new Vector3(0.5f, 0.5f, 0));
+            vertices[3] = DrawGridCell.ConvertToUnityDimention(downRight + new Vector3(0.5f, 0.5f, 0));
 
             triangeles[0] = 0;
             triangeles[1] = 1;
