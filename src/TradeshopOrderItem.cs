@@ -63,17 +63,17 @@ public class TradeshopOrderItem : MonoBehaviour
 		// Stock changes re-run RefreshItem. The handler is removed in OnDisable.
 		Stock.OnStockUpdate += new Stock.stockDelegate(this.RefreshItem);
 		this.orderData = orderData;
-		UILabel[] array = this.buyedLabel;
-		for (int i = 0; i < array.Length; i++)
+		UILabel[] buyedLabels = this.buyedLabel;
+		for (int i = 0; i < buyedLabels.Length; i++)
 		{
-			UILabel uILabel = array[i];
-			uILabel.text = Lang.localeDictionary["flash:1396612413334"];
+			UILabel label = buyedLabels[i];
+			label.text = Lang.localeDictionary["flash:1396612413334"];
 		}
-		UILabel[] array2 = this.emptyLabel;
-		for (int j = 0; j < array2.Length; j++)
+		UILabel[] emptyLabels = this.emptyLabel;
+		for (int j = 0; j < emptyLabels.Length; j++)
 		{
-			UILabel uILabel2 = array2[j];
-			uILabel2.text = Lang.localeDictionary["flash:1407829337190"];
+			UILabel label = emptyLabels[j];
+			label.text = Lang.localeDictionary["flash:1407829337190"];
 		}
 		this.userId = userId;
 		this.photoLink = orderData["photo"].ToString();
@@ -110,10 +110,10 @@ public class TradeshopOrderItem : MonoBehaviour
 				this.cost[k] = int.Parse(orderData["items"][k]["cost"].ToString());
 				// Any nonzero "sold" value counts as sold. A sold slot keeps its sell button
 				// hidden.
-				bool flag = int.Parse(orderData["items"][k]["sold"].ToString()) != 0;
+				bool isSold = int.Parse(orderData["items"][k]["sold"].ToString()) != 0;
 				NGUITools.SetActive(this.buyedLabel[k].gameObject, false);
 				NGUITools.SetActive(this.itemObject[k], true);
-				if (!flag)
+				if (!isSold)
 				{
 					NGUITools.SetActive(this.sellButton[k], true);
 					this.sellButton[k].GetComponentInChildren<UILabel>().text = Lang.localeDictionary["flash:1382952380277"];
@@ -265,17 +265,17 @@ public class TradeshopOrderItem : MonoBehaviour
 	{
 		LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(answerString);
 		jsonData = jsonData["data"]["slot"];
-		int num = int.Parse(jsonData["sid"].ToString());
+		int soldSid = int.Parse(jsonData["sid"].ToString());
 		int count = int.Parse(jsonData["count"].ToString());
-		int num2 = int.Parse(jsonData["cost"].ToString());
+		int soldCost = int.Parse(jsonData["cost"].ToString());
 		StatData data = new StatData
 		{
 			StatType = StatisticType.Action,
 			Controller = RaycastThrow.Instance.pickedUnit.GetComponent<Unit>().type,
 			Action = "sell"
 		};
-		Stock.instance.Take(num, count, data);
-		Stock.instance.Add(2, num2);
+		Stock.instance.Take(soldSid, count, data);
+		Stock.instance.Add(2, soldCost);
 		NGUITools.SetActive(this.sellButton[number], false);
 		NGUITools.SetActive(this.buyedLabel[number].gameObject, true);
 		WaitToLoadWindow.instance.CloseWindow(false);
