@@ -60,8 +60,8 @@ public class GameData {
 
 	private void AddBigSaleRubbyFromStartGame() {
 		// int.Parse throws on empty or non-numeric admin values.
-		int temp1 = int.Parse(_bigSaleAdminData.DateStart);
-		int temp2 = int.Parse(_bigSaleAdminData.DateEnd);
+		int beginTime = int.Parse(_bigSaleAdminData.DateStart);
+		int endTime = int.Parse(_bigSaleAdminData.DateEnd);
 		int duration = int.Parse(_bigSaleAdminData.Duration);
 		// The unboxing cast throws unless the stored preference is a boxed int.
 		int timeStart = (int)PrefsManager.GetObj(PrefsTypes.BigSaleRubbyStarted);
@@ -69,8 +69,8 @@ public class GameData {
 
 		// The end is the later of date_to and the stored level start plus Duration hours. For
 		// example, start 1000 and duration 2 give 8200; a DateEnd of 5000 becomes 8200.
-		temp2 = possibleEndTime > temp2 ? possibleEndTime : temp2;
-		Advertising.AdvertisingEvents.Instance.AddEvent(new Advertising.EventModel() {DataBegin = temp1, DataEnded = temp2, IsStarted = false}, Advertising.AdvertisingType.BIGSALE);
+		endTime = possibleEndTime > endTime ? possibleEndTime : endTime;
+		Advertising.AdvertisingEvents.Instance.AddEvent(new Advertising.EventModel() {DataBegin = beginTime, DataEnded = endTime, IsStarted = false}, Advertising.AdvertisingType.BIGSALE);
 	}
 
 	private void InstanceOnUserLvlUp(string lvl) {
