@@ -43,9 +43,9 @@ public class Floors : Unit
 				// Only floor levels are checked here. With 3 stages, level 5 reads tower entry 5 -
 				// 3 = 2.
 				if(unitLevel < (openProductLevel + data[sid]["tower"].Count) && (unitLevel >= openProductLevel)){
-					var temp = data[sid];
-					int temp1 = unitLevel - temp["devel"]["obj"].Count;
-					needKicks = int.Parse (temp["tower"][temp1]["c"].ToString ());
+					var storageEntry = data[sid];
+					int floorIndex = unitLevel - storageEntry["devel"]["obj"].Count;
+					needKicks = int.Parse (storageEntry["tower"][floorIndex]["c"].ToString ());
 					// Kicks come from the friend's saved unit. Without the key, capacity keeps its
 					// current value.
 					if(UserController.instance.friendJsonFile["data"]["json"]["worlds"][Application.loadedLevelName]["units"][this.GetComponent<Replace>().id.ToString()].Keys.Contains("kicks")){
@@ -109,12 +109,12 @@ public class Floors : Unit
 			GuestClicked();
 			return;
 		}
-		var temp = data[sid];
+		var storageEntry = data[sid];
 		// A finished stage waits for the cloud click before any window can open.
 		if(needCollect){
 			GetComponentInChildren<Cloud>().MouseUp();
 		}
-		else if(unitLevel < openProductLevel + temp["tower"].Count + 1) {
+		else if(unitLevel < openProductLevel + storageEntry["tower"].Count + 1) {
 			base.Clicked ();
 		}
 	}
@@ -145,14 +145,14 @@ public class Floors : Unit
 			int newcapacity = 0;
 			// Capacity only grows here too, taking the larger of the local count and the friend's
 			// saved count.
-			var temp = UserController.instance.friendJsonFile["data"]["json"]["worlds"][Application.loadedLevelName]["units"][this.GetComponent<Replace>().id.ToString()];
-			if(temp.Keys.Contains("kicks")){
-				newcapacity = int.Parse (temp["kicks"].ToString ());
+			var friendUnit = UserController.instance.friendJsonFile["data"]["json"]["worlds"][Application.loadedLevelName]["units"][this.GetComponent<Replace>().id.ToString()];
+			if(friendUnit.Keys.Contains("kicks")){
+				newcapacity = int.Parse (friendUnit["kicks"].ToString ());
 			}
 			capacity = (capacity > newcapacity) ? capacity : newcapacity;
 			
-			int temp1 = unitLevel - data[sid]["devel"]["obj"].Count;
-			int required = (temp1 < data[sid]["tower"].Count) ? int.Parse (data[sid]["tower"][temp1]["c"].ToString ()) : 0;
+			int floorIndex = unitLevel - data[sid]["devel"]["obj"].Count;
+			int required = (floorIndex < data[sid]["tower"].Count) ? int.Parse (data[sid]["tower"][floorIndex]["c"].ToString ()) : 0;
 			
 			if(capacity >= required){
 				createFilledWindow();
