@@ -314,15 +314,15 @@ public class Island : MonoBehaviour
         JsonData jsonData = JsonMapper.ToObject(text);
         this.cells = int.Parse(jsonData["mapWidth"].ToString());
         this.rows = int.Parse(jsonData["mapHeight"].ToString());
-        JsonData jsonData2 = jsonData["mapArray"];
+        JsonData mapArray = jsonData["mapArray"];
         this.islandMap = new int[this.cells, this.rows];
-        int num = 0;
+        int index = 0;
         for (int i = 0; i < this.cells; i++)
         {
             for (int j = 0; j < this.rows; j++)
             {
-                this.islandMap[i, j] = int.Parse(jsonData2[num].ToString());
-                num++;
+                this.islandMap[i, j] = int.Parse(mapArray[index].ToString());
+                index++;
             }
         }
         Resources.UnloadAsset(textAsset);
