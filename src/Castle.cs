@@ -132,10 +132,10 @@ public class Castle : Unit
 		
 		// stage needs a sprite for every reachable unitLevel, including 0.
 		spriteRenderer.sprite = stage[unitLevel];
-        LitJson.JsonData json1 = data[sid]["devel"]["obj"];
+        LitJson.JsonData develLevels = data[sid]["devel"]["obj"];
 		// maxLevel ends up as the last key enumerated, so this relies on devel.obj keys being
 		// listed in ascending order.
-		foreach(object key in json1.Keys)
+		foreach(object key in develLevels.Keys)
 		{
 			maxLevel = int.Parse(key.ToString());
 		}
