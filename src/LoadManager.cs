@@ -86,9 +86,9 @@ public class LoadManager : MonoBehaviour {
 			UserController.instance.isTutorial = true;
 			WorldManager.instance.worldState = WorldState.TUTORIAL;
 
-			var obj1 = new GameObject();
-			obj1.name = "DialogManager";
-			var tutDialog = obj1.AddComponent<TalkDialogManager>();
+			var dialogManagerObject = new GameObject();
+			dialogManagerObject.name = "DialogManager";
+			var tutDialog = dialogManagerObject.AddComponent<TalkDialogManager>();
 		}
 	}
 
