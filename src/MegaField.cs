@@ -274,10 +274,10 @@ public class MegaField : Unit,IProduct
         var data = GameData.instance.jsonData["storage"][fId];
         var outs = data["outs"];
         outSidAndCount = new Dictionary<int, int>();
-        var enumerator = outs.Keys;
+        var outKeys = outs.Keys;
         outSid = 0; //id produced out
         // Every output key gets capacity units. The first key becomes outSid and fId.
-        foreach (string outS in enumerator)
+        foreach (string outS in outKeys)
         {
             //add produce
             outSidAndCount.Add(int.Parse(outS), capacity);
@@ -445,8 +445,8 @@ public class MegaField : Unit,IProduct
         // Formula "0" means an empty plot. Here the last output key ends up in outSid.
         if (int.Parse(formulaID) != 0)
         {
-            var enumerator = GameData.instance.jsonData["storage"][formulaID]["outs"].Keys;
-            foreach (string outS in enumerator)
+            var outKeys = GameData.instance.jsonData["storage"][formulaID]["outs"].Keys;
+            foreach (string outS in outKeys)
             {
                 plantSid = int.Parse(outS);
                 outSid = plantSid;
