@@ -369,10 +369,10 @@ public class StatisticsCollector : MonoBehaviour
 		while (!res.finish) {
 			yield return new WaitForSeconds (WebRequestPost.WAIT);
 		}
-		WebRequestPost_RequestComplete1 (null, res);
+		WebRequestPost_RequestComplete (null, res);
 	}
 
-	void WebRequestPost_RequestComplete1 (object sender, WebRequestResult e)
+	void WebRequestPost_RequestComplete (object sender, WebRequestResult e)
 	{
 		// Any finished request ends the cycle. Both stored keys and the in-memory log are cleared,
 		// and a new record for today is started.
