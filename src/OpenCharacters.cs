@@ -39,10 +39,8 @@ public class OpenCharacters {
     public OpenCharacters(){
         openCharacters = new List<OpenCharacter>();
        // A new instance always starts with SIDs 15 and 3 unlocked and not busy.
-       int s = int.Parse("15");
-       AddOpenCharacter(s);
-           int s2 = int.Parse("3");
-        AddOpenCharacter(s2);
+       AddOpenCharacter(15);
+        AddOpenCharacter(3);
     }
     /// <summary>
     /// These overloads append without checking CheckKey, so a caller adding an existing SID creates
