@@ -35,14 +35,11 @@ namespace MapEditorV2
             float x = Marker.markerSize - 0.5f;
             float y = Marker.markerSize - 0.5f;
 
-            int n_i = (int)(i);
-            int n_j = (int)(j);
-
             
-            Vector3 upLeft = new Vector3(-x + n_i, -y  + n_j, 00);
-            Vector3 upRight = new Vector3(x + n_i, -y  + n_j, 00);
-            Vector3 downLeft = new Vector3(-x + n_i, y  + n_j, 00);
-            Vector3 downRight = new Vector3(x + n_i, y  + n_j, 00);
+            Vector3 upLeft = new Vector3(-x + i, -y  + j, 00);
+            Vector3 upRight = new Vector3(x + i, -y  + j, 00);
+            Vector3 downLeft = new Vector3(-x + i, y  + j, 00);
+            Vector3 downRight = new Vector3(x + i, y  + j, 00);
             
 
             vertices[0] = DrawGridCell.ConvertToUnityDimention(upLeft + new Vector3(0.5f, 0.5f, 0));
