@@ -43,10 +43,9 @@ public class StockBuildWindow : Window
       	    // Spawns the unit at level 1 at the grid cell under the raycast. It is flagged as from
       	    // the shop and handed to replace mode so the player can move it.
       	    Vector2Int position = RaycastSingle.GetPositionInGrid();
-      	    int productsid = (int)_itemSid;
                 int level = 1;
 
-                GameObject un = DuplicateController.instance.DuplicateUnit(position, true, _itemSid.ToString(), productsid, level);
+                GameObject un = DuplicateController.instance.DuplicateUnit(position, true, _itemSid.ToString(), _itemSid, level);
                 var replace = un.GetComponentInChildren<Replace>();
                 replace.fromShop = true;
                 replace.isStart = true;
