@@ -467,9 +467,7 @@ public class Walk : MonoBehaviour {
 
       unitIsland.grid[x, y].isWall = false;
       if (save) {
-        var tempPosition = sourcePosition;
-        replace.positionInGrid = targetPosition;
-        replace.positionInGrid = tempPosition;
+        replace.positionInGrid = sourcePosition;
       }
 
     } else {
