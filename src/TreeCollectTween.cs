@@ -89,11 +89,10 @@ public class TreeCollectTween
 		// stretches it.
 		float scaleY = UnityEngine.Random.Range(MIN_SCALE, MAX_SCALE);
 		curTime = UnityEngine.Random.Range(ROTATE_TIME_MIN, ROTATE_TIME_MAX);
-		float time = curTime;
 
 		args.Add("y", scaleY);
 		args.Add("islocal", true);
-		args.Add("time", time);
+		args.Add("time", curTime);
 		args.Add("easetype", iTween.EaseType.easeInOutBounce);
 
 		iTween.PunchScale(go, args);
