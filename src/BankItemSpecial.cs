@@ -182,7 +182,7 @@ public class BankItemSpecial : MonoBehaviour, IIapItem {
     IEnumerator EffectStarCor(Vector3 position, GameObject starVariant) {
         while (true) {
             while (play) {
-                GameObject star = Instantiate(starVariant, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject star = Instantiate(starVariant, Vector3.zero, Quaternion.identity);
                 star.transform.parent = sprite.transform;
                 star.transform.localPosition = position;
 

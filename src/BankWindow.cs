@@ -42,7 +42,7 @@ public class BankWindow : Window
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject item = Instantiate(bankItemPrefab, parent.transform) as GameObject;
+            GameObject item = Instantiate(bankItemPrefab, parent.transform);
             item.transform.localScale = Vector3.one;
             item.GetComponent<BankItem>().Initialize(i, isgems);
             objectsToClear.Add(item);

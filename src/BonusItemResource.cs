@@ -189,7 +189,7 @@ public class BonusItemResource : Cloud {
 			SoundManager.Instance.PlaySingle("MaterialFly");
 		}
 
-		GameObject magicPuff = Instantiate( ParticleManager.instance.GetParticle(ParticleType.Misc), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject magicPuff = Instantiate( ParticleManager.instance.GetParticle(ParticleType.Misc), Vector3.zero, Quaternion.identity);
 		
 		magicPuff.transform.parent = this.transform;
 		magicPuff.transform.localPosition = Vector3.zero;

@@ -337,7 +337,7 @@ public class Castle : Unit
 			
 			if (this.upgrade != 0)
 			{
-				GameObject confirm = Instantiate(PrefabsManager.instance.constructConfirm, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject confirm = Instantiate(PrefabsManager.instance.constructConfirm, Vector3.zero, Quaternion.identity);
 				confirm.transform.parent = transform;
 				// Sprite height in pixels times 0.01 times 0.9 places the marker near the top,
 				// e.g. 200 px gives 1.8.
@@ -446,7 +446,7 @@ public class Castle : Unit
 			
 			Dictionary <int, int> _items = new Dictionary <int, int> (Treasures.instance.Generate(treasure, false, Treasures.TreasureType.SIMPLE));
 			
-			GameObject sample = Instantiate(PrefabsManager.instance.materialSample, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject sample = Instantiate(PrefabsManager.instance.materialSample, Vector3.zero, Quaternion.identity);
 			sample.transform.parent = transform;
 			float offset = GetComponent<SpriteRenderer>().sprite.rect.height * 0.01f * 0.9f;
 			sample.transform.localPosition = new Vector3(0, offset, 0);

@@ -253,7 +253,7 @@ public class DailyQuestManager : MonoBehaviour {
 			return;
 		}
 
-		GameObject sender = GameObject.Instantiate (PrefabsManager.instance.GetUnit (DAILY_SENDER), Vector2.zero, Quaternion.identity)as GameObject;
+		GameObject sender = GameObject.Instantiate (PrefabsManager.instance.GetUnit (DAILY_SENDER), Vector2.zero, Quaternion.identity);
 
 		Replace ourSenderReplace = parent.GetComponent<Replace> ();
 

@@ -33,7 +33,7 @@ public class DailyQuestWindow : Window
                 int questId = manager.GetQuestIdByNumber(i);
                 DaylicsData.missiondata quest = manager.GetQuestItem(questId);
                 int target = quest.target[0];
-                GameObject row = Instantiate(questItemPrefab, grid.transform) as GameObject;
+                GameObject row = Instantiate(questItemPrefab, grid.transform);
                 row.transform.localScale = Vector3.one;
                 row.GetComponentInChildren<Image>().sprite = SpriteManager.instance.GetSprite(target);
                 TextMeshProUGUI[] labels = row.GetComponentsInChildren<TextMeshProUGUI>();
@@ -43,7 +43,7 @@ public class DailyQuestWindow : Window
             }
             foreach (KeyValuePair<int, int> bonus in manager.StageBonus)
             {
-                GameObject item = Instantiate(bonusItemPrefab, bonusGrid.transform) as GameObject;
+                GameObject item = Instantiate(bonusItemPrefab, bonusGrid.transform);
                 item.transform.localScale = Vector3.one;
                 item.GetComponent<RewardItem>().SetData(SpriteManager.instance.GetSprite(bonus.Key), "x" + bonus.Value);
                 objectsToClear.Add(item);

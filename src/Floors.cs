@@ -224,7 +224,7 @@ public class Floors : Unit
 		constructTime = time;
 			
 		if (this.upgrade != 0) {
-			var tempConstruct = (GameObject)Instantiate (PrefabsManager.instance.constructConfirm, Vector3.zero, Quaternion.identity);
+			var tempConstruct = Instantiate (PrefabsManager.instance.constructConfirm, Vector3.zero, Quaternion.identity);
 			tempConstruct.transform.parent = this.transform;
 			// A 200 px tall sprite puts the marker at 200 * 0.01 * 0.9 = 1.8 units.
 			float yOffsetForCurrent = GetComponent<SpriteRenderer> ().sprite.rect.height * 0.01f * (1- 0.1f);
@@ -296,7 +296,7 @@ public class Floors : Unit
 		WorldManager.instance.UpdateUnit(replace.unitIsland.name, this);
 		Dictionary<int, int> bonus = new Dictionary<int, int> (Treasures.instance.Generate (treasure, false, Treasures.TreasureType.SIMPLE));
 					
-		var tempMaterialSample = (GameObject)Instantiate (PrefabsManager.instance.materialSample, Vector3.zero, Quaternion.identity);
+		var tempMaterialSample = Instantiate (PrefabsManager.instance.materialSample, Vector3.zero, Quaternion.identity);
 		tempMaterialSample.transform.parent = this.transform;
 		float yOffsetForCurrent = GetComponent<SpriteRenderer> ().sprite.rect.height * 0.01f;
 		// Short sprites get the offset doubled so the item clears the building.

@@ -57,7 +57,7 @@ public class GameSyncWindow : Window
 
     private void AddItem(int level, int exp, int gems, int coins, string name, int time, string deviceId, bool validVersion)
     {
-        GameObject item = Instantiate(syncItemPrefab, grid.transform) as GameObject;
+        GameObject item = Instantiate(syncItemPrefab, grid.transform);
         item.transform.localScale = Vector3.one;
         item.GetComponent<SyncItem>().Initialization(level, exp, gems, coins, name, time, deviceId, validVersion);
         objectsToClear.Add(item);

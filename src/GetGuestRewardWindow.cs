@@ -24,7 +24,7 @@ public class GetGuestRewardWindow : Window
         reward = (Dictionary<int, int>)contentParams["rewardSidCount"];
         foreach (KeyValuePair<int, int> pair in reward)
         {
-            GameObject item = Instantiate(rewardItemPrefab, grid.transform) as GameObject;
+            GameObject item = Instantiate(rewardItemPrefab, grid.transform);
             item.transform.localScale = Vector3.one;
             item.GetComponent<RewardItem>().SetData(SpriteManager.instance.GetSprite(pair.Key), "x" + pair.Value);
             objectsToClear.Add(item);

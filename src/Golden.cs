@@ -135,7 +135,7 @@ public class Golden : Unit, EventDrivenCore.IProduct {
 		string treasure = StorageManager.GetSid (int.Parse (sid)).treasure;
 		bonus = new Dictionary<int, int> (Treasures.instance.Generate (treasure, needAdditional, Treasures.TreasureType.SIMPLE));
 		
-		var tempBonusItem = (GameObject)Instantiate (PrefabsManager.instance.bonusItem, Vector3.zero, Quaternion.identity);
+		var tempBonusItem = Instantiate (PrefabsManager.instance.bonusItem, Vector3.zero, Quaternion.identity);
 		tempBonusItem.transform.parent = this.transform;
 		// A 150 px sprite gives 1.5 units. An 80 px sprite gives 0.8, which is doubled to 1.6.
 		float yOffsetForCurrent = GetComponent<SpriteRenderer> ().sprite.rect.height * 0.01f;

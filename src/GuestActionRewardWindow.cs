@@ -23,7 +23,7 @@ public class GuestActionRewardWindow : Window
         foreach (KeyValuePair<int, int> pair in orderAndSid)
         {
             StorageList.GuestData guest = StorageManager.storagelist.GetGuest(pair.Value);
-            GameObject item = Instantiate(rewardItemPrefab, grid.transform) as GameObject;
+            GameObject item = Instantiate(rewardItemPrefab, grid.transform);
             item.transform.localScale = Vector3.one;
             string progress = Mathf.Min(madeActions, guest._actionsCount) + "/" + guest._actionsCount;
             item.GetComponent<RewardItem>().SetData(SpriteManager.instance.GetSprite(guest._rewardSid[0]),

@@ -50,7 +50,7 @@ public class HUDText
 
     public static GameObject HeroReplics(string text, int sortingOrder, Vector3 localOffset, Transform parent = null, bool moveUp = true, float timeup = 1.5f)
     {
-        GameObject ReplicaContainer = GameObject.Instantiate(PrefabsManager.instance.UIReplicaBackground) as GameObject;
+        GameObject ReplicaContainer = GameObject.Instantiate(PrefabsManager.instance.UIReplicaBackground);
         ReplicaContainer.GetComponent<RepicaContainer>().Reparent(parent, localOffset, text, timeup);
 
         return ReplicaContainer;

@@ -387,7 +387,7 @@ public class Island : MonoBehaviour
 
         if (prefabunit != null)
         {
-            GameObject go = (GameObject)Instantiate(prefabunit, Vector3.zero, Quaternion.identity);
+            GameObject go = Instantiate(prefabunit, Vector3.zero, Quaternion.identity);
             PlaceOnIsland(go, data);
         }
         else

@@ -43,7 +43,7 @@ public class ItemTypeButtonsContainer : MonoBehaviour
     
     private void CreateButton(ShopItemType itemType, ShopItemSubCategory_PopUp subCategoryPopUp)
     {
-        GameObject button = GameObject.Instantiate(ButtonTemplate.gameObject) as GameObject;
+        GameObject button = GameObject.Instantiate(ButtonTemplate.gameObject);
         button.transform.parent = transform;
         button.transform.localScale = ButtonTemplate.transform.localScale;
         ChooseItemTypeButton buttonScript = button.GetComponent<ChooseItemTypeButton>();

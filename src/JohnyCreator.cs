@@ -75,7 +75,7 @@ public class JohnyCreator : MonoBehaviour {
             Replace r = gameObject.GetComponent<Replace>();
             if (r != null && r.unitIsland != null)
             {
-                go = Instantiate(BubleParticles, new Vector3(), transform.rotation, r.unitIsland.gameObject.transform) as GameObject;
+                go = Instantiate(BubleParticles, new Vector3(), transform.rotation, r.unitIsland.gameObject.transform);
                 go.transform.position = transform.position;
                 go.transform.localPosition = Island.ConvertToUnityDimention(JohnyPosition);
             }
@@ -105,7 +105,7 @@ public class JohnyCreator : MonoBehaviour {
             else
             {
                 r.SetToPosition(JohnyPosition, r.unitIsland);
-                go = Instantiate(BubleParticles, new Vector3(), transform.rotation, r.unitIsland.gameObject.transform) as GameObject;
+                go = Instantiate(BubleParticles, new Vector3(), transform.rotation, r.unitIsland.gameObject.transform);
                 go.transform.position = transform.position;
                 go.transform.localPosition = Island.ConvertToUnityDimention(r.positionInGrid);
             }

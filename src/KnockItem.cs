@@ -191,7 +191,7 @@ public class KnockItem: MonoBehaviour
 			}
 		}
 		// The bonus effect is parented to the picked unit, half a unit above its origin.
-		GameObject ffsDID = Instantiate(App.instance.friendBonusPrefab,Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject ffsDID = Instantiate(App.instance.friendBonusPrefab,Vector3.zero, Quaternion.identity);
 		ffsDID.transform.parent = RaycastThrow.Instance.pickedUnit.transform;
 		ffsDID.transform.localPosition = new Vector3(0f,0.5f,0f);
 		ffsDID.transform.localEulerAngles = Vector3.zero;

@@ -50,7 +50,7 @@ public class LanternSpawner : MonoBehaviour {
 		for (int i = 0; i < poolSize; i++) {
 			// The upper bound is exclusive, so any prefab can be picked. An empty list throws.
 			int _r = Random.Range(0, prefabs.Count);
-			GameObject _obj = (GameObject)Instantiate(prefabs[_r], Vector3.zero, Quaternion.identity, transform);
+			GameObject _obj = Instantiate(prefabs[_r], Vector3.zero, Quaternion.identity, transform);
 			_obj.transform.localPosition = new Vector3(0, 0, lanternZPos);
 			// The entry is null if the prefab has no Lantern. FindLanternHelp skips nulls.
 			Lantern lant = _obj.GetComponentInChildren<Lantern>();

@@ -177,7 +177,7 @@ public class MaterialSample : Cloud
         CameraScale.OnCamera -= new CameraScale.cameraDelegate(Resize);
         SubscribeOnInterface();
 
-        GameObject magicPuff = (GameObject)Instantiate(ParticleManager.instance.GetParticle(ParticleType.Misc), Vector3.zero, Quaternion.identity);
+        GameObject magicPuff = Instantiate(ParticleManager.instance.GetParticle(ParticleType.Misc), Vector3.zero, Quaternion.identity);
 
         magicPuff.transform.parent = transform;
         magicPuff.transform.localPosition = Vector3.zero;
@@ -222,7 +222,7 @@ public class MaterialSample : Cloud
         // camera-local coordinates. The path is local because the icon is parented to the camera
         // too.
         GameObject go = new GameObject();
-        go = Instantiate(go, point, Quaternion.identity) as GameObject;
+        go = Instantiate(go, point, Quaternion.identity);
 
         cam = Camera.main.transform;
 

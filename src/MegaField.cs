@@ -474,7 +474,7 @@ public class MegaField : Unit,IProduct
         // The sample is created once and reused on later cycles.
         if (activePlantSample == null)
         {
-            GameObject gamObject = (GameObject)Instantiate(sample, Vector3.zero, Quaternion.identity);
+            GameObject gamObject = Instantiate(sample, Vector3.zero, Quaternion.identity);
             gamObject.transform.parent = transform;
             // Sprite height minus 10 px at 100 px per unit, times 0.85: 200 px gives 1.615.
             // Results below 0.9 are raised to 0.9, so 100 px gives 0.9.

@@ -42,7 +42,7 @@ public class ParticleManager : MonoBehaviour
     {
         if (IsParticleLoaded(type))
         {
-            GameObject particle = Instantiate(GetParticle(type)) as GameObject;
+            GameObject particle = Instantiate(GetParticle(type));
             particle.transform.localEulerAngles = rotate;
             // Parents the particle to the sprite's parent rather than the sprite, so offset and
             // rotation are relative to that parent.
@@ -75,7 +75,7 @@ public class ParticleManager : MonoBehaviour
     {
         if(IsParticleLoaded(ParticleType.Stars))
         {
-            GameObject particle = GameObject.Instantiate(GetParticle(ParticleType.Stars), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject particle = GameObject.Instantiate(GetParticle(ParticleType.Stars), Vector3.zero, Quaternion.identity);
             particle.transform.parent = particleParent.parent;
             particle.transform.localPosition = new Vector3(0, -0.78f, 0);
             particle.transform.localEulerAngles = new Vector3(-60, 180, 180);
@@ -97,7 +97,7 @@ public class ParticleManager : MonoBehaviour
     {
         if (IsParticleLoaded(type))
         {
-            GameObject particle = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject particle = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity);
             particle.transform.SetParent(parentSprite.transform, false);
             particle.transform.localPosition = offset;
             particle.GetComponent<Renderer>().sortingLayerName = sortingLayerName;
@@ -175,7 +175,7 @@ public class ParticleManager : MonoBehaviour
         {
             ParticleType type = particles[Random.Range(0, particles.Count)];
 
-            GameObject shine = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject shine = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity);
             shine.transform.parent = parentSprite.transform;
 
             switch (type)
@@ -202,7 +202,7 @@ public class ParticleManager : MonoBehaviour
         float width = parentSprite.width;
         float height = parentSprite.height;
 
-        GameObject cribe_smoke = GameObject.Instantiate(GetParticle(ParticleType.ProfessorSmoke), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject cribe_smoke = GameObject.Instantiate(GetParticle(ParticleType.ProfessorSmoke), Vector3.zero, Quaternion.identity);
         cribe_smoke.transform.SetParent(parentSprite.transform, false);
         cribe_smoke.transform.localPosition = new Vector2(PercentToDistance(width, -47.8f), PercentToDistance(height, 68.7f));
         cribe_smoke.GetComponent<Renderer>().sortingLayerName = "OverUILayer";
@@ -218,7 +218,7 @@ public class ParticleManager : MonoBehaviour
         {
             ParticleType type = particles[Random.Range(0, particles.Count)];
 
-            GameObject shine = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject shine = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity);
             shine.transform.parent = parentSprite.transform;
 
             switch (type)
@@ -247,7 +247,7 @@ public class ParticleManager : MonoBehaviour
         {
             ParticleType type = particles[Random.Range(0, particles.Count)];
 
-            GameObject shine = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject shine = GameObject.Instantiate(GetParticle(type), Vector3.zero, Quaternion.identity);
             shine.transform.parent = parentSprite.transform;
 
             switch (type)
@@ -284,7 +284,7 @@ public class ParticleManager : MonoBehaviour
                 path.Add(new Vector2(PercentToDistance(width, point.x), PercentToDistance(height, point.y)));
             }
 
-            GameObject fire_1 = GameObject.Instantiate(GetParticle(ParticleType.SpiritFire), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject fire_1 = GameObject.Instantiate(GetParticle(ParticleType.SpiritFire), Vector3.zero, Quaternion.identity);
             fire_1.GetComponent<Renderer>().sortingLayerName = "OverUILayer";
             fire_1.transform.SetParent(parentSprite.transform, false);
             _usedPaticles.Add(fire_1);
@@ -294,14 +294,14 @@ public class ParticleManager : MonoBehaviour
 
 
 
-            GameObject fire_2 = GameObject.Instantiate(GetParticle(ParticleType.SpiritFire), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject fire_2 = GameObject.Instantiate(GetParticle(ParticleType.SpiritFire), Vector3.zero, Quaternion.identity);
             fire_2.GetComponent<Renderer>().sortingLayerName = "OverUILayer";
             fire_2.transform.SetParent(parentSprite.transform, false);
             _usedPaticles.Add(fire_2);
             iTween.MoveTo(fire_2, iTween.Hash("islocal", true, "looptype", iTween.LoopType.loop, "path", path.ToArray(), "easetype", iTween.EaseType.linear, "movetopath", false, "time", 8));
 
 
-            GameObject blue_lights = GameObject.Instantiate(GetParticle(ParticleType.BlueLights), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject blue_lights = GameObject.Instantiate(GetParticle(ParticleType.BlueLights), Vector3.zero, Quaternion.identity);
             blue_lights.transform.SetParent(parentSprite.transform, false);
             blue_lights.transform.localPosition = new Vector2(PercentToDistance(width, 4.7f), PercentToDistance(height, -51f));
             _usedPaticles.Add(blue_lights);
@@ -309,7 +309,7 @@ public class ParticleManager : MonoBehaviour
         }
         while (_needEffect)
         {
-            GameObject shine = GameObject.Instantiate(GetParticle(ParticleType.StarBlue), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject shine = GameObject.Instantiate(GetParticle(ParticleType.StarBlue), Vector3.zero, Quaternion.identity);
             shine.transform.parent = parentSprite.transform;
             shine.transform.localPosition = new Vector2(PercentToDistance(width, -7.6f), PercentToDistance(height, 59f));
             shine.GetComponent<Renderer>().sortingLayerName = "OverUILayer";

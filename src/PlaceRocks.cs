@@ -29,7 +29,7 @@ public class PlaceRocks : MonoBehaviour {
 			                      Random.Range(first.position.z, second.position.z));
 			
 			// creating rock
-			GameObject r = (GameObject)Instantiate(roc, vec, Quaternion.identity);
+			GameObject r = Instantiate(roc, vec, Quaternion.identity);
 			// Tilts every rock 30 degrees about X.
 			r.transform.Rotate(new Vector3(-30, 0, 0));
 			// changing sorting rules

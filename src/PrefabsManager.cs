@@ -86,7 +86,7 @@ public class PrefabsManager : MonoBehaviour
 
     public GameObject InstantiateUnitMarkArrow()
     {
-        return Instantiate(this.UnitHelpArrow) as GameObject;
+        return Instantiate(this.UnitHelpArrow);
     }
 
     public delegate void GetUnitDelegate();

@@ -86,7 +86,7 @@ public class QuestRewardWindow : Window
         int i = 0;
         foreach (var item in bonuses)
         {
-            GameObject go = (GameObject)Instantiate(rewardItem, rewardGrid.transform);
+            GameObject go = Instantiate(rewardItem, rewardGrid.transform);
             go.GetComponent<RectTransform>().localScale = Vector2.one;
             go.GetComponent<RewardItem>().SetData(SpriteManager.instance.GetSprite(item.Key.ToString()), item.Value.ToString());
             go.GetComponent<TipCollider>().message = Locale.__e("storage:" + item.Key + ":description", null);

@@ -84,7 +84,7 @@ public class SalesPresenter : MonoBehaviour
             {
                 // A new item is added to the list and initialised before subscribers are told
                 // about it.
-                GameObject scrollItemobj = Instantiate(scrollItemPrefab, salesGrid.gameObject.transform) as GameObject;
+                GameObject scrollItemobj = Instantiate(scrollItemPrefab, salesGrid.gameObject.transform);
                 scrollItemobj.transform.localScale = Vector2.one;
                 SaleScrollItem scrollItem = scrollItemobj.GetComponent<SaleScrollItem>();
                 SaleScrollItems.Add(scrollItem);
@@ -151,7 +151,7 @@ public class SalesPresenter : MonoBehaviour
         else
         {
             PaiLogger.AddLog("AddBankActionInScroll--false "+ leftTimeToEndBankAction);
-            GameObject item = Instantiate(bankItemPrefab, salesGrid.gameObject.transform) as GameObject;
+            GameObject item = Instantiate(bankItemPrefab, salesGrid.gameObject.transform);
             item.transform.localScale = Vector2.one;
             saleBankItem = item.GetComponent<SaleBankItem>();
             saleBankItem.timeForBank = leftTimeToEndBankAction;

@@ -165,7 +165,7 @@ public class ScrollView : MonoBehaviour
                 //инициализация элементов, контроллеров страниц
                 for (int i = 0; i < _scrollPageItems.Length; i++)
                 {
-                    _scrollPageItems[i] = Instantiate(_scrollPageItem, _scrollPagesGrid) as GameObject;
+                    _scrollPageItems[i] = Instantiate(_scrollPageItem, _scrollPagesGrid);
                     _scrollPageItems[i].transform.localScale = Vector3.one;
                     _scrollPageItems[i].name = string.Format("{0}_{1}", _scrollPageItem.name, i + 1);
                     IScrollPage controleller = _scrollPageItems[i].GetComponent<IScrollPage>();

@@ -26,7 +26,7 @@ public class TroupsSpawner : MonoBehaviour
 		troupsPool.Clear();
 		for (int i = 0; i < poolSize && prefabs.Count > 0; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(prefabs[Random.Range(0, prefabs.Count)], Vector3.zero, Quaternion.identity, transform);
+			GameObject obj = Instantiate(prefabs[Random.Range(0, prefabs.Count)], Vector3.zero, Quaternion.identity, transform);
 			Troup troup = obj.GetComponentInChildren<Troup>() ?? obj.AddComponent<Troup>();
 			troup.transform.position = RandomPoint(Random.Range(0, 2) == 0 ? LeftSide : RightSide, troup.transform.position.z);
 			troup.Init(this);

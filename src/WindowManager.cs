@@ -410,7 +410,7 @@ public class WindowManager : MonoBehaviour
             return null;
         }
 
-        GameObject instantiatedWindow = (GameObject)Instantiate(wndPrefab);
+        GameObject instantiatedWindow = Instantiate(wndPrefab);
         if (UIroot == null)
         {
             // Falls back to the scene object named "canvas" when no root is assigned.

@@ -25,7 +25,7 @@ public class WindowWigwamRewardListUI : Window
         {
             foreach (int sid in rewards.sid)
             {
-                GameObject item = Instantiate(rewardItemPrefab, grid.transform) as GameObject;
+                GameObject item = Instantiate(rewardItemPrefab, grid.transform);
                 item.transform.localScale = Vector3.one;
                 item.GetComponent<Image>().sprite = SpriteManager.instance.GetSprite(sid);
                 item.GetComponent<Image>().preserveAspect = true;

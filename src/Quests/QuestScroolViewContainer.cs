@@ -58,7 +58,7 @@ public class QuestScroolViewContainer : MonoBehaviour
 
         for (int j = 0; j < sortedQuests.Count; j++)
         {
-            GameObject qso = Instantiate(questScrollItemPrefab, ContentObject.transform) as GameObject;
+            GameObject qso = Instantiate(questScrollItemPrefab, ContentObject.transform);
             qso.transform.localScale = new Vector2(0.7f, 0.7f);
             questsObjects.Add(qso);
         }

@@ -87,7 +87,7 @@ public class QuestsCharapter : MonoBehaviour
     {
         if (QuestsScroolview == null)
         {
-            QuestsScroolview = Instantiate(QuestsScroolviewPrefab, new Vector3(1000, 1000, 0), Quaternion.identity, transform) as GameObject;
+            QuestsScroolview = Instantiate(QuestsScroolviewPrefab, new Vector3(1000, 1000, 0), Quaternion.identity, transform);
         }
 
         if (QuestsScroolview != null)
