@@ -179,7 +179,7 @@ public class HoldWindow : Window
 		GameObject tmpButton = NGUITools.AddChild(gameObject, buttonGO);
 		tmpButton.transform.localPosition = pos;
 		buttonsGO.Add(tmpButton);
-		UIButton b = tmpButton.GetComponent<UIButton>() as UIButton;
+		UIButton b = tmpButton.GetComponent<UIButton>();
 		if (b == null)
 		{
 			UnityEngine.Debug.LogError("BUTTON_NULL");
@@ -187,7 +187,7 @@ public class HoldWindow : Window
 		// The lambda captures this btn, so each clone reports its own handlerArg.
 		EventDelegate.Add(b.onClick, () => {Click(btn.handlerArg);});
 		b.gameObject.SetActive(true);
-		UILabel title = b.GetComponentInChildren<UILabel>() as UILabel;
+		UILabel title = b.GetComponentInChildren<UILabel>();
 		if (title != null)
 		{
 			title.text = btn.Title;
