@@ -65,7 +65,7 @@ public class QuestWindow : Window, IButtonTip
 
 	public void InitDialogQuest(string questId)
     {
-        okButtonLabel.text = (string)Lang.localeDictionary["flash:1382952380298"];
+        okButtonLabel.text = Lang.localeDictionary["flash:1382952380298"];
         init_questID = questId;
         int intQuest;
         bool stringToInt = int.TryParse(questId, out intQuest);
@@ -77,8 +77,8 @@ public class QuestWindow : Window, IButtonTip
 
     private void Initialization(string questId)
 	{
-        okButtonLabel.text  = (string)Lang.localeDictionary["flash:1382952380298"];
-        rewardLabel.text = (string)Lang.localeDictionary["flash:1382952380000"];
+        okButtonLabel.text  = Lang.localeDictionary["flash:1382952380298"];
+        rewardLabel.text = Lang.localeDictionary["flash:1382952380000"];
         init_questID = questId;
 		var locQuestType = _questsData.GetQuest(int.Parse(questId)).questtype;
 		questsId.Clear();
@@ -167,7 +167,7 @@ public class QuestWindow : Window, IButtonTip
 			GameObject locRewardItem = NGUITools.AddChild(rewardGrid, rewardItem);
 
 			locRewardItem.GetComponent<RewardItem>().SetData(SpriteManager.instance.GetSprite(_questsData.GetQuest(id).bonussid[i]), bonusCount.ToString());
-			locRewardItem.GetComponent<TipCollider>().message = (string)Locale.__e("storage:"+_questsData.GetQuest(id).bonussid[i]+":description");
+			locRewardItem.GetComponent<TipCollider>().message = Locale.__e("storage:"+_questsData.GetQuest(id).bonussid[i]+":description");
 			refreshMissions.Add(locRewardItem);
             objectsToClear.Add(locRewardItem);
         }

@@ -107,7 +107,7 @@ public class QuestWindowChapter : Window
 
 		Debug.LogError (locTargetSID);
 
-		storyButtonLabel.text = (string)Lang.localeDictionary ["flash:1424770409895"];
+		storyButtonLabel.text = Lang.localeDictionary ["flash:1424770409895"];
 		titleLabel.text = questData ["title"].ToString();
 		descriptionLabel.text = questData ["description"].ToString();
 		SetWindowSize();
