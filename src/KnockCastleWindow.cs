@@ -22,7 +22,7 @@ public class KnockCastleWindow : Window
     public void Initialization(string sid, int level)
     {
         Unit unit = RaycastThrow.Instance.pickedUnit.GetComponent<Unit>();
-        LitJson.JsonData jsonKicks = (LitJson.JsonData)null;
+        LitJson.JsonData jsonKicks = null;
         if (GameData.instance.jsonData["storage"][sid]["form"].Keys.Contains("view"))
         {
             jsonKicks = GameData.instance.jsonData["storage"][sid]["form"]["view"][level];
@@ -60,7 +60,7 @@ public class KnockCastleWindow : Window
 
     public override void OpenWindow(int id, Hashtable contentParams)
     {
-        base.OpenWindow(id, (Hashtable) null);
+        base.OpenWindow(id, null);
         // contentParams must hold a string "sid" and an int "level"; the unboxing cast throws on
         // any other type.
         this.Initialization(contentParams["sid"] as string, (int) contentParams["level"]);

@@ -16,7 +16,7 @@ public class KnockWindow : Window
     public void Initialization(string sid, int level)
     {
         Unit unit = RaycastThrow.Instance.pickedUnit.GetComponent<Unit>();
-        LitJson.JsonData jsonKicks = (LitJson.JsonData)null;
+        LitJson.JsonData jsonKicks = null;
         // Floors units keep one kicks table per sid; other units keep one table per level under
         // form.
         if (unit.type == "floors")
@@ -58,7 +58,7 @@ public class KnockWindow : Window
 
     public override void OpenWindow(int id, Hashtable contentParams)
     {
-        base.OpenWindow(id, (Hashtable) null);
+        base.OpenWindow(id, null);
         // contentParams must carry a string "sid" and an int "level".
         this.Initialization(contentParams["sid"] as string, (int) contentParams["level"]);
     }

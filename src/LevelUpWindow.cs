@@ -46,7 +46,7 @@ public class LevelUpWindow : Window
             // Sid 2 uses the coin shop sprite; other sids look up the sprite named after the sid.
             Sprite sprite = bonus.Key == 2 ? SpriteManager.instance.GetShopSpriteByName("__coins") : SpriteManager.instance.GetSprite(bonus.Key.ToString());
             instance.GetComponent<RewardItem>().SetData(sprite, bonus.Value.ToString());
-            instance.GetComponent<TipCollider>().message = Locale.__e("storage:" + bonus.Key.ToString() + ":description", (string[])null);
+            instance.GetComponent<TipCollider>().message = Locale.__e("storage:" + bonus.Key.ToString() + ":description", null);
             this.objectsToClear.Add(instance);
         }
     }
@@ -55,7 +55,7 @@ public class LevelUpWindow : Window
     {
         SoundManager.Instance.PlaySingle("LevelUp");
         this.octoImage.sprite = Resources.Load<Sprite>("BigSprites/Deep/Quest/octopus_jonhy");
-        base.OpenWindow(id, (Hashtable)null);
+        base.OpenWindow(id, null);
         // bonuses must be a Dictionary<int, int>, because "as" yields null otherwise and the
         // foreach throws.
         this.Initialization(contentParams["bonuses"] as Dictionary<int, int>);
@@ -75,9 +75,9 @@ public class LevelUpWindow : Window
                 if (money.levels[index] == User.instance.userLevel)
                 {
                     int nowTime = UnixTime.instance.GetNowTime();
-                    PrefsManager.SetObj(PrefsTypes.TimeWhenBonusLevelTake, (object)nowTime);
+                    PrefsManager.SetObj(PrefsTypes.TimeWhenBonusLevelTake, nowTime);
                     TopPanelUI.instance.salesPresenter.CheckBonuseLevels();
-                    WindowManager.instance.helper.OpenPurchaseWindow(3, WindowPriority.Normal, (Hashtable)null);
+                    WindowManager.instance.helper.OpenPurchaseWindow(3, WindowPriority.Normal, null);
                 }
             }
         }

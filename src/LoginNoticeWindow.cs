@@ -77,7 +77,7 @@ public class LoginNoticeWindow : Window
     public void LoginChecked()
     {
         // The connect flag is saved before the connectivity check, so it is set even when offline.
-        PrefsManager.SetObj(PrefsTypes.NeedConnectFb, (object)1);
+        PrefsManager.SetObj(PrefsTypes.NeedConnectFb, 1);
         SoundManager.Instance.PlaySingle("Click");
         if (NetworkManager.checkInternetQuick())
         {
@@ -89,7 +89,7 @@ public class LoginNoticeWindow : Window
         {
             // Closes first so the no-internet window opens without this one behind it.
             this.CloseWindow(false);
-            WindowManager.instance.helper.OpenSimpleWindow(0, WindowPriority.OverOtherWindows, (Hashtable)null, SimpleWindowType.NoInternet);
+            WindowManager.instance.helper.OpenSimpleWindow(0, WindowPriority.OverOtherWindows, null, SimpleWindowType.NoInternet);
         }
     }
 
@@ -102,7 +102,7 @@ public class LoginNoticeWindow : Window
     {
         // Parameters are read here only; missing keys default to false, and present values must be
         // bools.
-        base.OpenWindow(id, (Hashtable)null);
+        base.OpenWindow(id, null);
         bool needParticles = false;
         bool needCheckBox = false;
         if (contentParams != null)
@@ -115,7 +115,7 @@ public class LoginNoticeWindow : Window
         this.Initialization(needCheckBox, needParticles);
         
         // Grows from zero to the current scale over 0.3 seconds.
-        iTween.ScaleFrom(gameObject, iTween.Hash((object) "scale", (object) (Vector3.zero), (object) "time", (object) 0.3f));
+        iTween.ScaleFrom(gameObject, iTween.Hash("scale", Vector3.zero, "time", 0.3f));
     }
 
     public override void CloseWindow(bool CascadeClose = false)

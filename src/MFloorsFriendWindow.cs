@@ -19,7 +19,7 @@ public class MFloorsFriendWindow : Window
     public void Initialization(string sid, int level)
     {
         Unit unit = RaycastThrow.Instance.pickedUnit.GetComponent<Unit>();
-        LitJson.JsonData jsonKicks = (LitJson.JsonData)null;
+        LitJson.JsonData jsonKicks = null;
         // Floors units keep one kicks table per sid; other units keep one per level under form.
         if (unit.type == "floors")
         {
@@ -58,7 +58,7 @@ public class MFloorsFriendWindow : Window
 
     public override void OpenWindow(int id, Hashtable contentParams)
     {
-        base.OpenWindow(id, (Hashtable) null);
+        base.OpenWindow(id, null);
     }
 
     public override void CloseWindow(bool CascadeClose = false)
