@@ -71,7 +71,7 @@ public class ButtonManager : MonoBehaviour {
             char[] temp = Lang.localeDictionary["flash:1382952379831"].ToCharArray(0, Lang.localeDictionary["flash:1382952379831"].Length - 1);
             temp[temp.Length - 1] = '\n';
 
-            System.DateTime expTime = UnixTime.instance.DateTimeFromUnixTime((long)EnergyManager.instance.leftTime);
+            System.DateTime expTime = UnixTime.instance.DateTimeFromUnixTime(EnergyManager.instance.leftTime);
 
             // "##" adds no leading zero, so 2 minutes 5 seconds prints as 2:5.
             tip.SetEnergyHintDescription(new string(temp), string.Format("{0:##}:{1:##}", expTime.Minute, expTime.Second));

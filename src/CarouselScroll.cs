@@ -188,7 +188,7 @@ public class CarouselScroll : MonoBehaviour
     {
         // The drag is in screen heights times scrollCoef, so the same swipe moves the grid equally
         // on any resolution.
-        offset = (Input.mousePosition - clickPosition) / (float)Screen.height * scrollCoef;
+        offset = (Input.mousePosition - clickPosition) / Screen.height * scrollCoef;
         if (!calculateXOffset) {
             offset.x = 0f;
         }
@@ -202,7 +202,7 @@ public class CarouselScroll : MonoBehaviour
             if (!isRightSide) {
                 saveOffsetY = offset.y - saveOffsetY;
                 clickPosition.y = Input.mousePosition.y;
-                offset = (Input.mousePosition - clickPosition) / (float)Screen.height * scrollCoef;
+                offset = (Input.mousePosition - clickPosition) / Screen.height * scrollCoef;
                 offset.y *= offsetYmultCoef;
                 isRightSide = !isRightSide;
             }
@@ -215,7 +215,7 @@ public class CarouselScroll : MonoBehaviour
             if (isRightSide) {
                 saveOffsetY = offset.y - saveOffsetY;
                 clickPosition.y = Input.mousePosition.y;
-                offset = (Input.mousePosition - clickPosition) / (float)Screen.height * scrollCoef;
+                offset = (Input.mousePosition - clickPosition) / Screen.height * scrollCoef;
                 offset.y *= offsetYmultCoef;
                 isRightSide = !isRightSide;
             }

@@ -115,7 +115,7 @@ public class InstanceSample : Cloud
 			leftTime--;
 			
 			// Example: allTime 600 and leftTime 150 give progress 1 - 150/600 = 0.75.
-			float prog = 1f - ((float)leftTime / allTime);
+			float prog = 1f - (leftTime / allTime);
 			
 			progressBar.SetProgress(prog);
 		}
@@ -155,7 +155,7 @@ public class InstanceSample : Cloud
 		int curTime = UnixTime.instance.GetNowTime();
 		leftTime = finishTime - curTime;
 		
-		float prog = 1f - ((float)leftTime / allTime);
+		float prog = 1f - (leftTime / allTime);
 		
 		progressBar.SetProgress(prog);
 	}

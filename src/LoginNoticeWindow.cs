@@ -123,7 +123,7 @@ public class LoginNoticeWindow : Window
         base.CloseWindow(CascadeClose);
         // A close during the open tween leaves the scale below 1. Restoring it keeps the next
         // ScaleFrom ending at full size.
-        if ((double)this.transform.localScale.x < 1.0)
+        if (this.transform.localScale.x < 1.0)
             this.transform.localScale = Vector3.one;
         // Every close writes showFB from the checkbox state.
         if (this.dontShowAgain)

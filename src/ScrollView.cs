@@ -131,7 +131,7 @@ public class ScrollView : MonoBehaviour
         _scrollCountItemInGroup = Mathf.Max(1, _scrollCountItemInGroup);
 
         // For example, 10 items with 4 per group give ceil(2.5) = 3 groups.
-        _groupCount = Mathf.CeilToInt((float)_itemCount / (float)_scrollCountItemInGroup);
+        _groupCount = Mathf.CeilToInt((float)_itemCount / _scrollCountItemInGroup);
 
 
         // Old markers are destroyed first so that repeated Inits calls don't stack new markers

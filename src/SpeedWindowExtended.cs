@@ -114,7 +114,7 @@ public class SpeedWindowExtended : Window
 				break;
 			}
 
-			allTime = (float)(finishTime - startTime);
+			allTime = finishTime - startTime;
 			leftTime = finishTime - UnixTime.instance.GetNowTime();
 
 			leftTimeLabel.text = TimeConverter.timeToString(leftTime);
@@ -373,7 +373,7 @@ public class SpeedWindowExtended : Window
 		
 		public override void RefreshTime()
 		{
-			allTime = (float)(finishTime - startTime);
+			allTime = finishTime - startTime;
 
 			leftTime = finishTime - UnixTime.instance.GetNowTime();
 			// leftTime is kept at 1 or more so Tick still counts down to 0 and closes the window.

@@ -102,7 +102,7 @@ public class StockSellWindow : Window
         // Any failure reading the item's cost closes the window without filling the labels.
         try
         {
-            OneCost = (int) StorageManager.GetSid(sid).cost;        
+            OneCost = StorageManager.GetSid(sid).cost;        
         }
         catch (Exception)
         {

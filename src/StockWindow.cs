@@ -108,7 +108,7 @@ public class StockWindow : Window
 	{
 		// The number of groups is the item count divided by the group size, rounded up, so 7 items
 		// make 3 groups with 1 item in the last. An empty list makes no groups.
-		int groupCount = Mathf.CeilToInt( (float)_sids.Count / (float)_itemsInGroup);
+		int groupCount = Mathf.CeilToInt( (float)_sids.Count / _itemsInGroup);
 		_itemGroups = new List<StockGroupData>();
 
 		int itemSidListIndex = 0;

@@ -40,7 +40,7 @@ public class WorldManagerHelper
                         WorldManager.instance.unitData[island].Add(unit.Key, unit.Value);
                         // The last unit added sets the id, in dictionary enumeration order, not by
                         // largest value.
-                        UnitsManager.instance.id = (int) unit.Value.id;
+                        UnitsManager.instance.id = unit.Value.id;
                     }
                     else
                     {

@@ -63,7 +63,7 @@ namespace IAPSystem
             // read as UTC seconds.
             System.DateTime origin = new System.DateTime(1970, 1, 1);
             // local dt
-            System.DateTime localTime = origin.AddSeconds((double) timeStart)
+            System.DateTime localTime = origin.AddSeconds(timeStart)
                 .ToLocalTime();
             int hours = localTime.Hour;
             // Only hour 23 goes back a day. Example: 23:10 gives 22:00 the day before, 22:40 gives
@@ -88,7 +88,7 @@ namespace IAPSystem
         {
             System.DateTime origin = new System.DateTime(1970, 1, 1);
             // local dt
-            System.DateTime localTime = origin.AddSeconds((double) timeStart)
+            System.DateTime localTime = origin.AddSeconds(timeStart)
                 .ToLocalTime();
             int hours = localTime.Hour;
             int minutes = localTime.Minute;
@@ -111,7 +111,7 @@ namespace IAPSystem
         {
             System.DateTime origin = new System.DateTime(1970, 1, 1);
             // local dt
-            System.DateTime localTime = origin.AddSeconds((double) timeEnded)
+            System.DateTime localTime = origin.AddSeconds(timeEnded)
                 .ToLocalTime();
             int hours = localTime.Hour;
             // Any hour before 22 goes back a day. Example: 10:00 gives 22:00 the day before, 23:00
