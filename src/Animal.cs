@@ -187,7 +187,7 @@ public class Animal : Unit, IHandCaller, EventDrivenCore.IProduct, IHandCallerV2
             }
             else {
                 StartCoroutine("WaitToClick");
-                Hand.instance.CreateHand((IHandCallerV2)this, string.Empty);
+                Hand.instance.CreateHand(this, string.Empty);
             }
         }
     }

@@ -313,7 +313,7 @@ public class Feeder : Unit, IProduct {
     private void Pest_Remove()
     {
         QuestManager.instance.CheckAction("table", "pest", sid, 0.0f, 1);
-        Dictionary<int, int> dictionary = new Dictionary<int, int>((IDictionary<int, int>)Treasures.instance.Generate("fishprick", false, Treasures.TreasureType.SIMPLE));
+        Dictionary<int, int> dictionary = new Dictionary<int, int>(Treasures.instance.Generate("fishprick", false, Treasures.TreasureType.SIMPLE));
         Treasures.instance.StartCoroutine(Treasures.instance.InstantiateBonus(dictionary, transform.position, true, 1f));
         Stock.instance.AddAll(dictionary);
 

@@ -755,7 +755,7 @@ public class QuestManager : MonoBehaviour
         }
         else
         {
-            foreach (KeyValuePair<string, JsonData> pair in ((IEnumerable)questInfo).Cast<KeyValuePair<string, JsonData>>())
+            foreach (KeyValuePair<string, JsonData> pair in questInfo.Cast<KeyValuePair<string, JsonData>>())
             {
                 int missionId;
                 if (!int.TryParse(pair.Key, out missionId))
