@@ -22,7 +22,7 @@ namespace Start
                 "LockObject", Ui("Lock", tile.transform).gameObject, "LevelNumber", Label(tile.transform, "Level"), "CountLabel", Label(tile.transform, "Count"));
 
             GameObject slot = PlayerLoop.CreatePrefab("RecipeItem");
-            ((RectTransform)slot.AddComponent<RectTransform>()).sizeDelta = new Vector2(120f, 120f);
+            slot.AddComponent<RectTransform>().sizeDelta = new Vector2(120f, 120f);
             Add<ConstructionItem>(slot, "icon", Add<Image>(Ui("Icon", slot.transform).gameObject), "countLabel", Label(slot.transform, "Count"),
                 "findButton", Ui("Find", slot.transform).gameObject, "_plusButton", Ui("Plus", slot.transform).gameObject, "_equalyButton", Ui("Equals", slot.transform).gameObject);
 

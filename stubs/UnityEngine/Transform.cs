@@ -69,8 +69,8 @@ namespace UnityEngine
         public int GetSiblingIndex() { return parentRef != null ? parentRef.children.IndexOf(this) : Siblings().IndexOf(gameObject); }
         public void SetSiblingIndex(int index)
         {
-            IList list = parentRef != null ? (IList)parentRef.children : Siblings();
-            object self = parentRef != null ? (object)this : gameObject;
+            IList list = parentRef != null ? parentRef.children : Siblings();
+            object self = parentRef != null ? this : gameObject;
             list.Remove(self);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), self);
         }
