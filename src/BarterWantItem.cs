@@ -48,7 +48,7 @@ public class BarterWantItem : MonoBehaviour {
 		Stock.OnStockUpdate += CheckButtonState;
 		// When stock of material 3 is below buyAllPrice, the purchase window opens instead of the
 		// confirm dialog.
-		if(Stock.instance.GetMaterialCount(3)<buyAllPrice){
+		if(Stock.instance.GetMaterialCount(Sid.Gem)<buyAllPrice){
             WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
 		}else{
             WindowManager.instance.helper.OpenConfirmWindow(3, buyAllPrice, ConfirmedBuy);
@@ -63,7 +63,7 @@ public class BarterWantItem : MonoBehaviour {
 			Action = "exchange",
 			Sid = unit.sid
 		};
-		Stock.instance.Take(3, buyAllPrice, data);
+		Stock.instance.Take(Sid.Gem, buyAllPrice, data);
 		// The amount is recomputed from current stock, so stock is topped up exactly to count.
 		Stock.instance.Add(int.Parse(sid), int.Parse(count) - Stock.instance.GetMaterialCount(int.Parse(sid)));
 		Stock.OnStockUpdate -= CheckButtonState;

@@ -107,13 +107,13 @@ public class BigsaleWindow : Window
 	{
 		switch (materialSid)
 		{
-			case 2:
+			case Sid.Coin:
 				return SpriteManager.instance.GetShopSpriteByName("gold_0" + Mathf.Max(1, (6 - itemNumber)));
-			case 3:
+			case Sid.Gem:
 				return SpriteManager.instance.GetShopSpriteByName("crystal_0" + Mathf.Max(1, (6 - itemNumber)));
-			case 7:
+			case Sid.Energy:
 				return SpriteManager.instance.GetShopSpriteByName("energy" + Mathf.Max(1, (3 - itemNumber)));
-			case 150:
+			case Sid.WorkerEnergy:
 				return SpriteManager.instance.GetShopSpriteByName("cookie" + Mathf.Max(1, (3 - itemNumber)));
 			default:
 				return SpriteManager.instance.GetSprite(materialSid.ToString());

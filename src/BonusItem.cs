@@ -60,7 +60,7 @@ public class BonusItem : Cloud {
 
 	public void SetTreasure(int sid) {
 		// sid 2 hides the particles. sid 0 keeps the current sprite.
-		if (sid == 2) {
+		if (sid == Sid.Coin) {
 			partycles.gameObject.SetActive(false);
 		} else {
 			partycles.gameObject.SetActive(true);

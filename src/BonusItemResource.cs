@@ -176,11 +176,11 @@ public class BonusItemResource : Cloud {
 
 	IEnumerator StartTween() {
 		SubscribeOnInterface();
-		if(sid == 2)
+		if(sid == Sid.Coin)
 		{
 			SoundManager.Instance.PlaySingle("CoinsFly");
 		}
-		else if(sid == 1)
+		else if(sid == Sid.Exp)
 		{
 			SoundManager.Instance.PlaySingle("ExperienceFly");
 		}

@@ -35,7 +35,7 @@ public class ButtonManager : MonoBehaviour {
         if (!UserController.instance.isTutorial)
         {
             SoundManager.Instance.PlaySingle("Click");
-            WindowManager.instance.helper.OpenPurchaseWindow(2, WindowPriority.Normal, null);
+            WindowManager.instance.helper.OpenPurchaseWindow(Sid.Coin, WindowPriority.Normal, null);
         }
     }
 
@@ -44,7 +44,7 @@ public class ButtonManager : MonoBehaviour {
         if (!UserController.instance.isTutorial)
         {
             SoundManager.Instance.PlaySingle("Click");
-            WindowManager.instance.helper.OpenPurchaseWindow(3, WindowPriority.Normal, null);
+            WindowManager.instance.helper.OpenPurchaseWindow(Sid.Gem, WindowPriority.Normal, null);
         }
     }
 
@@ -60,7 +60,7 @@ public class ButtonManager : MonoBehaviour {
     public void OpenEnergyHint(EnergyHintWindow tip)
     {
         // The hint appears only while the energy-to-limit ratio is below energy_border.
-        if (Stock.instance.GetMaterialCount(7) / Stock.instance.energyLimit < TopPanelUI.instance.energy_border)
+        if (Stock.instance.GetMaterialCount(Sid.Energy) / Stock.instance.energyLimit < TopPanelUI.instance.energy_border)
         {
             tip.gameObject.SetActive(true);
             tip.Initialization();

@@ -194,7 +194,7 @@ public class CalendarWindowController : MonoBehaviour {
             Action = "buy"
         };
 
-        Stock.instance.Take(3, 1, statData);
+        Stock.instance.Take(Sid.Gem, 1, statData);
         CheckRewardAvailable();
     }
 

@@ -50,13 +50,13 @@ public class EnergyManager : MonoBehaviour {
 			// The grant is capped at energyLimit minus current energy (material 7). When energy is
 			// already full nothing is added, but the clock still moves forward, so that time is
 			// lost.
-			var areEnegryForAdd = Stock.instance.energyLimit - Stock.instance.GetMaterialCount(7);
+			var areEnegryForAdd = Stock.instance.energyLimit - Stock.instance.GetMaterialCount(Sid.Energy);
 			if (areEnegryForAdd > 0) {
 				if (count > areEnegryForAdd) {
 					count = areEnegryForAdd;
 				}
 
-				Stock.instance.Add(7, count);
+				Stock.instance.Add(Sid.Energy, count);
 			}
 
 			_lastGetTime = time - countMinute;

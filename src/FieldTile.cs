@@ -149,7 +149,7 @@ public class FieldTile : Unit, IHandCaller, IDuplicated, EventDrivenCore.IProduc
 			return;
 		}
 
-		if (inSid == 384 && unitState == UnitState.Product)
+		if (inSid == Sid.Manure && unitState == UnitState.Product)
 		{
 			Action(inSid.ToString());
 		}
@@ -283,9 +283,9 @@ public class FieldTile : Unit, IHandCaller, IDuplicated, EventDrivenCore.IProduc
 			bool flag = false;
 			foreach (var data in requiredResources)
 			{
-				if (data.Key == 2 && !stock.CheckMaterial(data.Key, data.Value))
+				if (data.Key == Sid.Coin && !stock.CheckMaterial(data.Key, data.Value))
 				{
-					WindowManager.instance.helper.OpenPurchaseWindow(2, WindowPriority.Normal, null);
+					WindowManager.instance.helper.OpenPurchaseWindow(Sid.Coin, WindowPriority.Normal, null);
 					flag = true;
 					break;
 				}
@@ -293,7 +293,7 @@ public class FieldTile : Unit, IHandCaller, IDuplicated, EventDrivenCore.IProduc
 			if (!flag)
 			foreach (var data in requiredResources)
 			{
-				if (data.Key != 2 && !stock.CheckMaterial(data.Key, data.Value))
+				if (data.Key != Sid.Coin && !stock.CheckMaterial(data.Key, data.Value))
 				{
 					WindowManager.instance.helper.OpenPurchaseWindow(data.Key, WindowPriority.Normal, null);
 					break;
@@ -705,7 +705,7 @@ public class FieldTile : Unit, IHandCaller, IDuplicated, EventDrivenCore.IProduc
     public override bool UseForHelp(int helpsid, HelpParam Questshelpparam = null)
     {
 
-        if (helpsid == 384)
+        if (helpsid == Sid.Manure)
         {
             return IsFieldGrown();
         }

@@ -24,7 +24,7 @@ public class GameSyncWindow : Window
         ClearObjects();
 
         // This device's save: time 0 shows as "Current".
-        AddItem(User.instance.userLevel, User.instance.currentExp, Stock.instance.GetMaterialCount(3), Stock.instance.GetMaterialCount(2),
+        AddItem(User.instance.userLevel, User.instance.currentExp, Stock.instance.GetMaterialCount(Sid.Gem), Stock.instance.GetMaterialCount(Sid.Coin),
             User.instance.aka, 0, User.StaticUserID, true);
 
         JsonData users = (JsonData)contentParams["data"];

@@ -437,7 +437,7 @@ public class InstanceWindow : Window
 		SoundManager.Instance.PlaySingle("Click");
 		// Material 3 is the currency. When there is too little, the purchase window opens instead
 		// of a confirmation.
-		if (Stock.instance.GetMaterialCount(3) < materialsBuyPrice)
+		if (Stock.instance.GetMaterialCount(Sid.Gem) < materialsBuyPrice)
 		{
 			WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
 		}
@@ -455,7 +455,7 @@ public class InstanceWindow : Window
 			Controller = "stock",
 			Action = "buy"
 		};
-		Stock.instance.Take(3, materialsBuyPrice, statData);
+		Stock.instance.Take(Sid.Gem, materialsBuyPrice, statData);
 
 		foreach (GameObject go in requireItems)
 		{
@@ -520,7 +520,7 @@ public class InstanceWindow : Window
 
 	public void Speed()
 	{
-		if (Stock.instance.GetMaterialCount(3) < _speedPrice)
+		if (Stock.instance.GetMaterialCount(Sid.Gem) < _speedPrice)
 		{
             WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
 		}
@@ -538,7 +538,7 @@ public class InstanceWindow : Window
 			Controller = RaycastThrow.Instance.pickedUnit.GetComponent<Unit>().type,
 			Action = "speedUp"
 		};
-		Stock.instance.Take(3, _speedPrice, statData);
+		Stock.instance.Take(Sid.Gem, _speedPrice, statData);
 		// The window closes before the unit finishes its work and the instance button is shown.
 		CloseWindow();
 		RaycastThrow.Instance.pickedUnit.GetComponent<Unit>().FinishWork();

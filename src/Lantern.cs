@@ -60,7 +60,7 @@ public class Lantern : Unit
         Invoke("Unblock", 0.5f);
 
         // Lighting costs one of item 7; without it, the purchase window opens instead.
-        if (Stock.instance.CheckMaterial(7, 1))
+        if (Stock.instance.CheckMaterial(Sid.Energy, 1))
             Collect(false);
         else {
             WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(7, WindowPriority.Count);
@@ -81,10 +81,10 @@ public class Lantern : Unit
         data.Action = "light";
         data.Sid = sid;
 
-        Stock.instance.Take(7, 1, data);
+        Stock.instance.Take(Sid.Energy, 1, data);
 
         Dictionary<int, int> forFalling = new Dictionary<int, int>();
-        forFalling.Add(7, 1);
+        forFalling.Add(Sid.Energy, 1);
         GameObject poof = new GameObject();
         poof.AddComponent<FallingProduct>();
         poof.GetComponent<FallingProduct>().WriteSoloMessage(forFalling, parent);

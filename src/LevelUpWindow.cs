@@ -77,7 +77,7 @@ public class LevelUpWindow : Window
                     int nowTime = UnixTime.instance.GetNowTime();
                     PrefsManager.SetObj(PrefsTypes.TimeWhenBonusLevelTake, nowTime);
                     TopPanelUI.instance.salesPresenter.CheckBonuseLevels();
-                    WindowManager.instance.helper.OpenPurchaseWindow(3, WindowPriority.Normal, null);
+                    WindowManager.instance.helper.OpenPurchaseWindow(Sid.Gem, WindowPriority.Normal, null);
                 }
             }
         }

@@ -134,7 +134,7 @@ public class MaterialSample : Cloud
     /// </summary>
     protected override void Resize(float scale)
     {
-        if (sid == 7)
+        if (sid == Sid.Energy)
         {
             SelfResize(scale * 0.9f);
             return;
@@ -272,7 +272,7 @@ public class MaterialSample : Cloud
     /// </summary>
     public override void SetVisible(bool isVisible)
     {
-        if (sid == 7)
+        if (sid == Sid.Energy)
         {
             if (turnOn)
                 base.SetVisible(isVisible);

@@ -196,17 +196,17 @@ public class MegaField : Unit,IProduct
         // anything is taken.
         foreach (KeyValuePair<int, int> keyvalue in _price)
         {
-            if (keyvalue.Key == 2)
+            if (keyvalue.Key == Sid.Coin)
             {
-                if (Stock.instance.GetMaterialCount(2) < keyvalue.Value)
+                if (Stock.instance.GetMaterialCount(Sid.Coin) < keyvalue.Value)
                 {
                     CreateHoldWindowForBank();
                     return;
                 }
             }
-            else if (keyvalue.Key == 7)
+            else if (keyvalue.Key == Sid.Energy)
             {
-                if (Stock.instance.GetMaterialCount(7) < keyvalue.Value)
+                if (Stock.instance.GetMaterialCount(Sid.Energy) < keyvalue.Value)
                 {
                     CreateHoldWindowForPurchase();
                     return;

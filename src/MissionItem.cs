@@ -337,7 +337,7 @@ public class MissionItem : MonoBehaviour, IMissionItem
 
         // Skipping costs skipPrice of material 3. Too little opens the purchase flow; otherwise a
         // confirm window calls ConfirmedSkip.
-        if (Stock.instance.GetMaterialCount(3) < skipPrice)
+        if (Stock.instance.GetMaterialCount(Stock.GEMS) < skipPrice)
         {
             WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
         }
@@ -364,7 +364,7 @@ public class MissionItem : MonoBehaviour, IMissionItem
     public void ConfirmedSkip()
     {
         StatData stat = new StatData { StatType = StatisticType.Action, Controller = "quests", Action = "skip" };
-        Stock.instance.Take(3, skipPrice, stat);
+        Stock.instance.Take(Stock.GEMS, skipPrice, stat);
 
         if (!QuestManager.instance.openQuests.ContainsKey(questId.ToString()))
         {

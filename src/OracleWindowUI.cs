@@ -114,7 +114,7 @@ public class OracleWindowUI : Window
     public void BuyTreasure()
     {
         // With less than one unit the purchase windows open and nothing is spent.
-        if(Stock.instance.GetMaterialCount(3) < 1)
+        if(Stock.instance.GetMaterialCount(Sid.Gem) < 1)
         {
             WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
             
@@ -133,7 +133,7 @@ public class OracleWindowUI : Window
                     Sid = _core.sid
                 };
                 
-                Stock.instance.Take(3, 1, statData);
+                Stock.instance.Take(Sid.Gem, 1, statData);
                 
                 GiveTreasure();
             });

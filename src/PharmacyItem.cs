@@ -98,7 +98,7 @@ public class PharmacyItem : MonoBehaviour
             UITreasure item = UITreasure.CreateSpawner(Fish.transform.position);
             item.GenerateTreasure<UIDropItem>(2, price);
 
-            Stock.instance.Add(2, price);
+            Stock.instance.Add(Sid.Coin, price);
 
             EndOfAnimation();
         }

@@ -19,9 +19,9 @@ public class PlantItemUI : ProductItem
 		// leveltime, and producing the plant itself.
 		craft = new CraftingData.CraftData();
 		craft.time = plant.leveltime;
-		craft.itemsids = new System.Collections.Generic.List<int>{2};
+		craft.itemsids = new System.Collections.Generic.List<int>{Sid.Coin};
 		craft.itemcount = new System.Collections.Generic.List<int>{StorageManager.GetSid(_plant.sid).price};
-		craft.itemsids.Add(7);
+		craft.itemsids.Add(Sid.Energy);
 		craft.itemcount.Add(1);
 		craft.outsid = plant.sid;
 	}

@@ -23,7 +23,7 @@ public class PowderController : MonoBehaviour
 		get
 		{
 			// Any one of materials 645, 651 or 652 counts. The label sums the same three ids.
-			return Stock.instance.CheckMaterial(645, 1) || Stock.instance.CheckMaterial(651, 1)
+			return Stock.instance.CheckMaterial(Sid.Dynamite, 1) || Stock.instance.CheckMaterial(651, 1)
 			       || Stock.instance.CheckMaterial(652, 1);
 		}
 	}
@@ -72,7 +72,7 @@ public class PowderController : MonoBehaviour
 	{
 		// Counts 2, 0 and 1 give "x3".
 		countLabel.text = string.Concat("x",
-			Stock.instance.GetMaterialCount(645) + Stock.instance.GetMaterialCount(651)
+			Stock.instance.GetMaterialCount(Sid.Dynamite) + Stock.instance.GetMaterialCount(651)
 			                                     + Stock.instance.GetMaterialCount(652));
 	}
 

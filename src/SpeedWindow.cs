@@ -206,7 +206,7 @@ public class SpeedWindow : Window
 	private void SpeedUp()
 	{
 
-		int haveResource = Stock.instance.GetMaterialCount(3);
+		int haveResource = Stock.instance.GetMaterialCount(Sid.Gem);
 
 		// Without enough resource 3, this window closes and the purchase window opens.
 		if (haveResource>=speedPriceCount)
@@ -233,7 +233,7 @@ public class SpeedWindow : Window
         };
 		
 		// The price is taken before the unit finishes its work.
-		Stock.instance.Take(3, speedPriceCount, data);
+		Stock.instance.Take(Sid.Gem, speedPriceCount, data);
 	
 		pickedUnit.FinishWork();
 	}

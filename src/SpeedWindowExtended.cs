@@ -202,7 +202,7 @@ public class SpeedWindowExtended : Window
 		    foreach (KeyValuePair<int, int> item in td)
 			{	  
 				_toSid = item.Key;
-				if(_toSid == 3)
+				if(_toSid == Sid.Gem)
 				{
 					_diamondPresence = true;
 				}
@@ -347,7 +347,7 @@ public class SpeedWindowExtended : Window
 			statData.Sid = pickedUnit.sid;
 			
 			
-			Stock.instance.Take(3, speedPriceCount,statData);
+			Stock.instance.Take(Sid.Gem, speedPriceCount,statData);
 			AchivementManager.instance.CheckAction("boost","boost",0,1);
 			pickedUnit.GetComponent<Unit>().FinishWork();
 			CloseWindow();
@@ -356,7 +356,7 @@ public class SpeedWindowExtended : Window
 		private void CheckGems()
 		{
 			// Too few gems opens the purchase windows. Otherwise the confirm window calls SpeedUp.
-			if (Stock.instance.GetMaterialCount(3) < speedPriceCount)
+			if (Stock.instance.GetMaterialCount(Sid.Gem) < speedPriceCount)
 			{
 				WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
 				return;

@@ -236,7 +236,7 @@ public class StockSellWindow : Window
 		// At most 5 coin visuals fly, whatever the price. The amount itself is added on the next
 		// line.
 		treasureCreator.GenerateTreasure<UIDropItem>(2, Mathf.Min(sellPrice, 5));
-        Stock.instance.Add(2, sellPrice);
+        Stock.instance.Add(Sid.Coin, sellPrice);
 
         Stock.instance.Take(sid,SellCount);
 

@@ -275,7 +275,7 @@ public class TradeshopOrderItem : MonoBehaviour
 			Action = "sell"
 		};
 		Stock.instance.Take(soldSid, count, data);
-		Stock.instance.Add(2, soldCost);
+		Stock.instance.Add(Sid.Coin, soldCost);
 		NGUITools.SetActive(this.sellButton[number], false);
 		NGUITools.SetActive(this.buyedLabel[number].gameObject, true);
 		WaitToLoadWindow.instance.CloseWindow(false);

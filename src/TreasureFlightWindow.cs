@@ -98,7 +98,7 @@ public class TreasureFlightWindow : Window
         {
             // If the resources cannot all be taken, the purchase window opens above the others and
             // this one closes.
-            WindowManager.instance.helper.OpenPurchaseWindow(3, WindowPriority.OverOtherWindows);
+            WindowManager.instance.helper.OpenPurchaseWindow(Sid.Gem, WindowPriority.OverOtherWindows);
             CloseWindow();
         }
     }

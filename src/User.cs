@@ -99,7 +99,7 @@ public class User : MonoBehaviour
         userLevel = int.Parse(SceneGameData.instance.userJsonFile["levels"].ToString());
 
         // Experience is kept as the stock material with sid 1.
-        currentExp = Stock.instance.GetMaterialCount(1);
+        currentExp = Stock.instance.GetMaterialCount(Sid.Exp);
 
         if (PlayerPrefs.HasKey("aka"))
         {

@@ -319,9 +319,9 @@ public class ViralFriendsGift : MonoBehaviour
         // 30 energy per gift, for example 4 gifts give 120. The same amount is added to stock item
         // 7 and shown as a bonus spawning 2 units above the camera at z 0.
         int energyForGift = GiftManager.instance.gifts.Count * 30;
-        Stock.instance.Add(7, energyForGift);
+        Stock.instance.Add(Sid.Energy, energyForGift);
         Dictionary<int, int> bonus = new Dictionary<int, int>();
-        bonus.Add(7, energyForGift);
+        bonus.Add(Sid.Energy, energyForGift);
 
         Vector3 pos = Camera.main.gameObject.transform.position + new Vector3(0, 2, 0);
         pos.z = 0;

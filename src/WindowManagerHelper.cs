@@ -31,27 +31,27 @@ public class WindowManagerHelper
             // from StorageManager.GetSid's result, every sid reaching it must be known to storage.
             switch (sid)
             {
-                case 177:
+                case Sid.Worker:
                     Debug.LogError("purchase WORKER_CONST");
                     table.Add("view", "Worker");
                     table.Add("title", Lang.localeDictionary["flash:1382952379828"]);
                     break;
-                case 150:
+                case Sid.WorkerEnergy:
                     Debug.LogError("purchase WORKER_CONST");
                     table.Add("view", "cookie");
                     table.Add("title", Lang.localeDictionary["flash:1382952379828"]);
                     break;
-                case 7:
+                case Sid.Energy:
                     table.Add("view", "Energy");
                     table.Add("title", Lang.localeDictionary["storage:28:title"]);
                     table.Add("sourceSid", sid.ToString());
                     break;
-                case 349:
+                case Sid.GuestAction:
                     table.Add("view", "guestActionGold");
                     table.Add("title", Lang.localeDictionary["flash:1396252152417"]);
-                    table.Add("sourceSid", 349.ToString());
+                    table.Add("sourceSid", Sid.GuestAction.ToString());
                     break;
-                case 34:
+                case Sid.Water:
                     table.Add("view", "water");
                     table.Add("title", Lang.localeDictionary["storage:34:title"]);
                     break;
@@ -65,8 +65,8 @@ public class WindowManagerHelper
 
         switch (sid)
         {
-            case 2:
-            case 3:
+            case Sid.Coin:
+            case Sid.Gem:
                 {
                     // Hashtable.Add throws if a caller-supplied table already has "currency". The
                     // value is an int here, while OpenBankWindowFull stores a string, so
@@ -75,7 +75,7 @@ public class WindowManagerHelper
                     WindowManager.instance.AddWindowToQueue<BankWindow>(priority, table);
                 }
                 break;
-            case 7:
+            case Sid.Energy:
                 List<int> energy_packs = DataUtility.energy.GetPacksWithThisSid(7);
                 SearchUnitFarm.GoToShop(energy_packs);
                 break;
@@ -129,24 +129,24 @@ public class WindowManagerHelper
             // windowType is consulted only for sids other than 7, 2, 3, 349 and 34.
             switch (sid)
             {
-                case 7:
-                    table.Add("need", 7.ToString());
+                case Sid.Energy:
+                    table.Add("need", Sid.Energy.ToString());
                     table.Add("message", Lang.localeDictionary["storage:7:description"]);
                     break;
-                case 2:
-                    table.Add("need", 2.ToString());
+                case Sid.Coin:
+                    table.Add("need", Sid.Coin.ToString());
                     table.Add("message", Lang.localeDictionary["flash:1382952379746"]);
                     break;
-                case 3:
-                    table.Add("need", 3.ToString());
+                case Sid.Gem:
+                    table.Add("need", Sid.Gem.ToString());
                     table.Add("message", Lang.localeDictionary["flash:1382952379749"]);
                     break;
-                case 349:
-                    table.Add("need", 349.ToString());
+                case Sid.GuestAction:
+                    table.Add("need", Sid.GuestAction.ToString());
                     table.Add("message", Lang.localeDictionary["flash:1382952379907"]);
                     break;
                 // Unlike the other currency cases, sid 34 sets no "need" key.
-                case 34:
+                case Sid.Water:
                     table.Add("message", Lang.localeDictionary["flash:1477932332732"]);
                     break;
                 default:
@@ -257,7 +257,7 @@ public class WindowManagerHelper
             {
                 simplePriority = WindowPriority.Normal;
             }
-            else if (sid == 2 || sid == 3)
+            else if (sid == Sid.Coin || sid == Sid.Gem)
             {
                 simplePriority = WindowPriority.OverOtherWindows;
             }
