@@ -3,7 +3,7 @@ using System.Collections;
 
 public class JohnyCreator : MonoBehaviour {
 
-    const int JOHNYSID = 717;
+    const int JOHNYSID = Stock.JONNY;
 
     [SerializeField]
     Vector2 JohnyPosition;

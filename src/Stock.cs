@@ -37,8 +37,8 @@ public class Stock
     public const int EXP = Sid.Exp;
 
     // Рабочие.
-    public const int WORKER_CONST = 177;
-    public const int WORKER_ENERGY_CONST = 150;
+    public const int WORKER_CONST = Sid.Worker;
+    public const int WORKER_ENERGY_CONST = Sid.WorkerEnergy;
 
     // Гостевые экшны.
     public const int GUEST_ACTIONS = Sid.GuestAction;

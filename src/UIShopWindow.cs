@@ -11,8 +11,8 @@ using UnityEngine.UI;
 /// </summary>
 public class UIShopWindow : Window
 {
-    public const int COINS = 2;
-    public const int GEMS = 3;
+    public const int COINS = Sid.Coin;
+    public const int GEMS = Sid.Gem;
 
     public ToggleGroup sectionsRoot;
     /// <summary>A section tab, with a UIShopTypeButton.</summary>
