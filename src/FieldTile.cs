@@ -217,14 +217,11 @@ public class FieldTile : Unit, IHandCaller, IDuplicated, EventDrivenCore.IProduc
 	}
 
 	public override void Action(string paramsString){
-        int DIAMONDSID = 384;
         // Boosting works only while growing and uses one 384 from stock. Both outcomes return, so
         // "384" never reaches the planting path.
-        if (paramsString == DIAMONDSID.ToString() && unitState == UnitState.Product) {
-			int idMaterial2 = int.Parse(paramsString);
-			int numberMaterial2 = 1;
-			if(!Stock.instance.Take(idMaterial2, numberMaterial2)){
-				WindowManager.instance.helper.OpenPurchaseWindow(DIAMONDSID, WindowPriority.Normal, null);
+        if (paramsString == Sid.Manure.ToString() && unitState == UnitState.Product) {
+			if(!Stock.instance.Take(Sid.Manure, 1)){
+				WindowManager.instance.helper.OpenPurchaseWindow(Sid.Manure, WindowPriority.Normal, null);
 			} else {
 				ParticleManager.instance.GenerateParticle(ParticleType.LightAir, transform, Vector3.zero, 5, Vector3.zero);
 				QuestManager.instance.CheckAction(type, "boost", paramsString, 0.5f);
