@@ -49,9 +49,9 @@ public class BarterWantItem : MonoBehaviour {
 		// When stock of material 3 is below buyAllPrice, the purchase window opens instead of the
 		// confirm dialog.
 		if(Stock.instance.GetMaterialCount(Sid.Gem)<buyAllPrice){
-            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
 		}else{
-            WindowManager.instance.helper.OpenConfirmWindow(3, buyAllPrice, ConfirmedBuy);
+            WindowManager.instance.helper.OpenConfirmWindow(Sid.Gem, buyAllPrice, ConfirmedBuy);
         }
 	}
 

@@ -430,7 +430,7 @@ public class FloorsNetworkHelper{
 			unit.BuyKicksSuccessful();
 			WaitToLoadWindow.instance.CloseWindow(false);
 		} else {
-			WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+			WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
 		}
 	}
 	

@@ -439,11 +439,11 @@ public class InstanceWindow : Window
 		// of a confirmation.
 		if (Stock.instance.GetMaterialCount(Sid.Gem) < materialsBuyPrice)
 		{
-			WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+			WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
 		}
 		else
 		{
-			WindowManager.instance.helper.OpenConfirmWindow(3, materialsBuyPrice, ConfirmedBuy);
+			WindowManager.instance.helper.OpenConfirmWindow(Sid.Gem, materialsBuyPrice, ConfirmedBuy);
 		}
 	}
 
@@ -522,11 +522,11 @@ public class InstanceWindow : Window
 	{
 		if (Stock.instance.GetMaterialCount(Sid.Gem) < _speedPrice)
 		{
-            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
 		}
 		else
 		{
-			WindowManager.instance.helper.OpenConfirmWindow(3, _speedPrice, ConfirmedSpeed);
+			WindowManager.instance.helper.OpenConfirmWindow(Sid.Gem, _speedPrice, ConfirmedSpeed);
 		}
 	}
 

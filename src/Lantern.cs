@@ -63,7 +63,7 @@ public class Lantern : Unit
         if (Stock.instance.CheckMaterial(Sid.Energy, 1))
             Collect(false);
         else {
-            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(7, WindowPriority.Count);
+            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Energy, WindowPriority.Count);
         }
     }
 

@@ -217,9 +217,9 @@ public class MegaField : Unit,IProduct
         List<string> StatParams = new List<string>();
         StatParams.Add("Field");
         StatParams.Add("crafting");
-        StatParams.Add(2.ToString());
+        StatParams.Add(Sid.Coin.ToString());
         // The price must contain id 2, or this indexer throws after the stock was already charged.
-        StatisticsCollector.instance.AddToStat(StatisticType.Action, _price[2], StatParams);
+        StatisticsCollector.instance.AddToStat(StatisticType.Action, _price[Sid.Coin], StatParams);
 
         int nowTime = UnixTime.instance.GetNowTime();
         // Finish time is now plus the recipe duration: now 1000, duration 300 gives 1300.

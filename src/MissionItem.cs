@@ -339,11 +339,11 @@ public class MissionItem : MonoBehaviour, IMissionItem
         // confirm window calls ConfirmedSkip.
         if (Stock.instance.GetMaterialCount(Stock.GEMS) < skipPrice)
         {
-            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Stock.GEMS, WindowPriority.Count);
         }
         else
         {
-            WindowManager.instance.helper.OpenConfirmWindow(3, skipPrice, ConfirmedSkip);
+            WindowManager.instance.helper.OpenConfirmWindow(Stock.GEMS, skipPrice, ConfirmedSkip);
         }
     }
 

@@ -116,14 +116,14 @@ public class OracleWindowUI : Window
         // With less than one unit the purchase windows open and nothing is spent.
         if(Stock.instance.GetMaterialCount(Sid.Gem) < 1)
         {
-            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+            WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
             
             return;
         }
         else
         {
             // The charge and the reward happen only inside the confirm callback.
-            WindowManager.instance.helper.OpenConfirmWindow(3, 1, () =>
+            WindowManager.instance.helper.OpenConfirmWindow(Sid.Gem, 1, () =>
             {
                 StatData statData = new StatData
                 {

@@ -96,7 +96,7 @@ public class PharmacyItem : MonoBehaviour
             Stock.instance.RemoveFromStock(DrugSid, 1);
             QuestManager.instance.CheckAction("pharmacy", "sell", pharmacySid, 0f, 1);
             UITreasure item = UITreasure.CreateSpawner(Fish.transform.position);
-            item.GenerateTreasure<UIDropItem>(2, price);
+            item.GenerateTreasure<UIDropItem>(Sid.Coin, price);
 
             Stock.instance.Add(Sid.Coin, price);
 

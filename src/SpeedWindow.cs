@@ -211,12 +211,12 @@ public class SpeedWindow : Window
 		// Without enough resource 3, this window closes and the purchase window opens.
 		if (haveResource>=speedPriceCount)
 		{
-			WindowManager.instance.helper.OpenConfirmWindow(3, speedPriceCount, ConfirmedSpeedUp);
+			WindowManager.instance.helper.OpenConfirmWindow(Sid.Gem, speedPriceCount, ConfirmedSpeedUp);
 		}
 		else
 		{
 		    CloseWindow();
-		    WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+		    WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
 		}
 	}
 	

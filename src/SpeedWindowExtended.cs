@@ -358,17 +358,17 @@ public class SpeedWindowExtended : Window
 			// Too few gems opens the purchase windows. Otherwise the confirm window calls SpeedUp.
 			if (Stock.instance.GetMaterialCount(Sid.Gem) < speedPriceCount)
 			{
-				WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(3, WindowPriority.Count);
+				WindowManager.instance.helper.OpenSimpleAndPurchaseWindows(Sid.Gem, WindowPriority.Count);
 				return;
 			}
 				
-				WindowManager.instance.helper.OpenConfirmWindow(3, speedPriceCount, SpeedUp);
+				WindowManager.instance.helper.OpenConfirmWindow(Sid.Gem, speedPriceCount, SpeedUp);
 		}
 		
 		private void CreateHand()
 		{
 			Unit unit = pickedUnit.GetComponent<Unit>();
-			Hand.instance.CreateHand(unit as IHandCallerV2, 384.ToString());
+			Hand.instance.CreateHand(unit as IHandCallerV2, Sid.Manure.ToString());
 		}
 		
 		public override void RefreshTime()

@@ -437,11 +437,11 @@ public class StatisticsCollector : MonoBehaviour
 	{
 		switch(sid){
 
-		case 2://userMoney
-		case 3://bullMoney
-		case 7://userExp
-		case 349://shovelcount
-		case 384://premiumtickets
+		case Sid.Coin://userMoney
+		case Sid.Gem://bullMoney
+		case Sid.Energy://userExp
+		case Sid.GuestAction://shovelcount
+		case Sid.Manure://premiumtickets
 			return true;
 		}
 		return false;

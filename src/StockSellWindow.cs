@@ -235,7 +235,7 @@ public class StockSellWindow : Window
 		var treasureCreator = UITreasure.CreateSpawner(priceCountLabel.transform.position);
 		// At most 5 coin visuals fly, whatever the price. The amount itself is added on the next
 		// line.
-		treasureCreator.GenerateTreasure<UIDropItem>(2, Mathf.Min(sellPrice, 5));
+		treasureCreator.GenerateTreasure<UIDropItem>(Sid.Coin, Mathf.Min(sellPrice, 5));
         Stock.instance.Add(Sid.Coin, sellPrice);
 
         Stock.instance.Take(sid,SellCount);

@@ -76,7 +76,7 @@ public class WindowManagerHelper
                 }
                 break;
             case Sid.Energy:
-                List<int> energy_packs = DataUtility.energy.GetPacksWithThisSid(7);
+                List<int> energy_packs = DataUtility.energy.GetPacksWithThisSid(Sid.Energy);
                 SearchUnitFarm.GoToShop(energy_packs);
                 break;
             default:
@@ -273,7 +273,7 @@ public class WindowManagerHelper
     /// The window is always queued OverOtherWindows. Sid and count are sent as strings, and the
     /// delegate may be null.
     /// </summary>
-    public void OpenConfirmWindow(int sid = 3, int count = 1,
+    public void OpenConfirmWindow(int sid = Sid.Gem, int count = 1,
         ConfirmWindow.ConfirmWindowDelegate confirmDelegate = null)
     {
         Hashtable data = new Hashtable();
