@@ -2,15 +2,9 @@ using UnityEngine;
 
 public class GuestBonusButton : RewardItem {
 
-    void Awake()
-    {
-        // Subscribes in Awake and OnEnable and unsubscribes in OnDisable.
-        GuestBonusManager.instance.OnButtonViewUpdate += UpdateView;
-    }
-
     void OnEnable()
     {
-        GuestBonusManager.instance.OnButtonViewUpdate -= UpdateView;
+        // Subscribes in OnEnable and unsubscribes in OnDisable.
         GuestBonusManager.instance.OnButtonViewUpdate += UpdateView;
     }
 

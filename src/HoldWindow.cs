@@ -248,11 +248,7 @@ public class HoldWindow : Window
 	{        
 		
 		base.CloseWindow(CascadeClose);
-		
-		for (int i = 0; i < buttonsGO.Count; ++i)
-		{
-			Destroy(buttonsGO[i]);
-		}
+		DestroyButtons();
 
         EventHandler<SimpleArgs> CloseHandler = CloseSimpleEvent;
         if (CloseHandler != null)

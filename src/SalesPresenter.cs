@@ -18,8 +18,6 @@ public class SalesPresenter : MonoBehaviour
     public GameObject salesGrid;
     public ScrollRect scroll;
 
-    private SaleScrollItem bankActionItemInScroll;
-
     public event EventHandler<SaleEventArg> SaleItemAddEvent;
 
     public List<SaleScrollItem> SaleScrollItems = new List<SaleScrollItem>();
