@@ -316,8 +316,9 @@ public class StatisticsCollector : MonoBehaviour
 	public void TrySentDataWebRequest ()
 	{
 		bool internetExists = NetworkManager.checkInternetQuick ();
-		// Skipped while offline or while AddToStat is merging.
+		// Skipped while offline or while AddToStat is merging; the next resume tries again.
 		if ((!internetExists) || isBusy) {
+			sendStatistics = false;
 			return;
 		}
 		if (statLog.Count <= 0) {
@@ -326,9 +327,10 @@ public class StatisticsCollector : MonoBehaviour
 		Dictionary<string, object>	container		= new Dictionary<string, object> ();
 
 		// The payload shape is {day: {"Android": record}}. A day repeated in statLog makes
-		// container.Add throw.
+		// container.Add throw. The one stored record is the day's that was stored last with it.
+		string recordDay = PrefsManager.GetObj (PrefsTypes.StatisticsLog).ToString ().Split (',').Last ();
 		foreach (int num in statLog) {
-			if (string.IsNullOrEmpty (PrefsManager.GetObj (PrefsTypes.CurStatLog).ToString ())) {
+			if (string.IsNullOrEmpty (PrefsManager.GetObj (PrefsTypes.CurStatLog).ToString ()) || num.ToString () != recordDay) {
 				continue;
 			}
 			var smallDict = new Dictionary<string, object> ();
@@ -374,9 +376,12 @@ public class StatisticsCollector : MonoBehaviour
 
 	void WebRequestPost_RequestComplete (object sender, WebRequestResult e)
 	{
-		// Any finished request ends the cycle. Both stored keys and the in-memory log are cleared,
-		// and a new record for today is started.
+		// Any finished request ends the cycle. After a sent one, both stored keys and the in-memory
+		// log are cleared, and a new record for today is started; a failed one keeps them.
 		sendStatistics = false;
+		if (e.resultString == "ERROR") {
+			return;
+		}
 		PrefsManager.SetObj(PrefsTypes.StatisticsLog, string.Empty);
 		PrefsManager.SetObj(PrefsTypes.CurStatLog, string.Empty);
 		statLog.Clear();
