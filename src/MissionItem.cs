@@ -363,14 +363,14 @@ public class MissionItem : MonoBehaviour, IMissionItem
 
     public void ConfirmedSkip()
     {
-        StatData stat = new StatData { StatType = StatisticType.Action, Controller = "quests", Action = "skip" };
-        Stock.instance.Take(Stock.GEMS, skipPrice, stat);
-
         if (!QuestManager.instance.openQuests.ContainsKey(questId.ToString()))
         {
             Debug.LogError("Квест который пытаешся скипнуть уже пройден");
             return;
         }
+
+        StatData stat = new StatData { StatType = StatisticType.Action, Controller = "quests", Action = "skip" };
+        Stock.instance.Take(Stock.GEMS, skipPrice, stat);
 
         // Sets the mission count to 99999, so have >= need holds for any smaller need.
         QuestManager.instance.openQuests[questId.ToString()].missionAndCount[missionId] = 99999;
