@@ -296,7 +296,7 @@ public class MegaField : Unit,IProduct
         //set in animation
         animator.SetTrigger("Product");
         animator2.SetTrigger("Product");
-        // Both handlers stay attached until EndCycle removes them.
+        // Both handlers stay attached until EndCycle or OnDestroy removes them.
         Timer.OnTick += Tick;
         UnixTime.OnServerTimeSync += RefreshTime;
         //sample
@@ -459,6 +459,8 @@ public class MegaField : Unit,IProduct
 
     protected override void OnDestroy()
     {
+        Timer.OnTick -= Tick;
+        UnixTime.OnServerTimeSync -= RefreshTime;
         base.OnDestroy();
     }
 
