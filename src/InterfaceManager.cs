@@ -101,11 +101,9 @@ public class InterfaceManager : MonoBehaviour {
 		        foreach (InterFaceGroup group in InterfaceGroup) {
 		            if (group.isHide && !group.NeedHide) {
 		                ShowGroup(group, true, instantly);
-		                _showList.Add(true);
 		            }
 		            else if (!group.isHide && group.NeedHide) {
 		                ShowGroup(group, false, instantly);
-		                _showList.Add(false);
 		            }
 		        }
 		        // ShowGroup must fill _selectPanels first; PlayTweens only plays what was
@@ -214,6 +212,7 @@ public class InterfaceManager : MonoBehaviour {
 					tween.gameObject.SetActive(false); 
                 } else {
 					_selectPanels.Add(tween.gameObject);
+					_showList.Add(false);
 					// Only the first hiding tween of a switch gets the callback. When it finishes,
 					// HidePanel deactivates every panel marked hidden.
 					if (!_isTweenSelected){
@@ -225,6 +224,7 @@ public class InterfaceManager : MonoBehaviour {
 				// Shown panels are activated before tweening so the slide-in is visible.
 				tween.gameObject.SetActive(true);
 				_selectPanels.Add(tween.gameObject);
+				_showList.Add(true);
 			}
 		}
 	}
