@@ -234,7 +234,8 @@ public class AssetBundleLoader : MonoBehaviour
 		
         downloadingProgress.Add(www);
 
-        float maxTime = Time.time;
+        // _maxTimeWait is in minutes: a download on a working connection warns only after it.
+        float maxTime = Time.time + _maxTimeWait * 60;
         float time = Time.timeSinceLevelLoad;
         // Every CHECK_INTERNET_PERIOD (10) seconds of waiting, this may show the no-connection
         // warning. Outside PreGameScene it opens a window; inside it, the scene's
