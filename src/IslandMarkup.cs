@@ -57,6 +57,9 @@ public class IslandMarkup : MonoBehaviour
             GameObject g = new GameObject("Grid Container");
             g.transform.parent = island.transform;
             IslandGridSwitcher switcher = island.gameObject.AddComponent<IslandGridSwitcher>();
+            Grid grid = new Grid { island = island };
+            containers.Add(grid);
+            switcher.Initialize(grid, this);
         }
     }
 
