@@ -444,6 +444,12 @@ public class ViralFriendsGift : MonoBehaviour
                 continue;
             }
             showAllFriends.Add(pair.Key, pair.Value);
+            // A friend in the game is listed under a user id other than the social id, as
+            // SelectFriend tells them apart.
+            if (pair.Key != pair.Value.uid)
+            {
+                showAppFriends.Add(pair.Key, pair.Value);
+            }
         }
     }
 
