@@ -1,3 +1,4 @@
+using System.Reflection;
 using Start;
 using Xunit;
 
@@ -144,6 +145,21 @@ namespace Game.Tests
             Assert.Equal(8, Stock.instance.GetMaterialCount(40));
             Assert.False(field.needCollect);
             Assert.Empty(errors);
+        }
+
+        // A planted field that is destroyed no longer listens to the clock's ticks and syncs.
+        [Fact]
+        public void ADestroyedPlantedFieldStopsCounting()
+        {
+            WorldWithStock("\"1\": 0, \"2\": 15");
+            var field = Host.Find("4_1/254(Clone)").GetComponent<MegaField>();
+            Host.Command("frames 60");
+            Host.Command("click 4_1/254(Clone)");
+            Host.Command("click canvas/MegaFieldWindow(Clone)/Grid/MegaFieldItem(Clone)");
+            UnityEngine.Object.Destroy(field.gameObject);
+            Host.Command("frames 1");
+            foreach (var e in new[] { typeof(Timer).GetField("OnTick", BindingFlags.NonPublic | BindingFlags.Static), typeof(UnixTime).GetField("OnServerTimeSync", BindingFlags.NonPublic | BindingFlags.Static) })
+                Assert.DoesNotContain(((System.Delegate)e.GetValue(null)).GetInvocationList(), handler => handler.Target == field);
         }
     }
 }

@@ -46,5 +46,23 @@ namespace Game.Tests
             Assert.False(WaitToLoadWindow.instance.window.activeSelf);
             Assert.True(WindowManager.instance.IsWindowInQueue<SimpleWindow>());
         }
+
+        // A queued window destroyed meanwhile leaves the queue, and the next window is still queued.
+        [Fact]
+        public void AWindowAddedAfterAQueuedWindowWasDestroyedIsQueued()
+        {
+            Load(Start.Scenes.PreGame);
+            LoadWindows(typeof(SimpleWindow), typeof(ConfirmWindow), typeof(HoldWindow));
+            var simple = WindowManager.instance.GetWindow<SimpleWindow>();
+            simple.titleLabel = simple.messageLabel = simple.gameObject.AddComponent<TextMeshProUGUI>();
+            WindowManager.instance.AddWindowToQueue<SimpleWindow>(WindowPriority.Normal, new Hashtable { { "message", "m" } });
+            WindowManager.instance.AddWindowToQueue<ConfirmWindow>(WindowPriority.Normal);
+            Object.DestroyImmediate(WindowManager.instance.GetWindow<ConfirmWindow>().gameObject);
+
+            WindowManager.instance.AddWindowToQueue<HoldWindow>(WindowPriority.Normal);
+
+            Assert.False(WindowManager.instance.IsWindowInQueue<ConfirmWindow>());
+            Assert.True(WindowManager.instance.IsWindowInQueue<HoldWindow>());
+        }
     }
 }
