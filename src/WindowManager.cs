@@ -133,10 +133,10 @@ public class WindowManager : MonoBehaviour
             return;
         }
 
-        // Queue order: index 0 is the window being shown. A new window goes before the first entry
-        // whose WindowPriority value is lower, so equal priorities keep arrival order.
         // The count is taken after the check has removed destroyed windows from the queue.
         WindowsQueue = WindowErrorsController.CheckWindowsQueue(WindowsQueue);
+        // Queue order: index 0 is the window being shown. A new window goes before the first entry
+        // whose WindowPriority value is lower, so equal priorities keep arrival order.
         int butfirstElement = WindowsQueue.Count;
 
         WindowQueueObject wnd = new WindowQueueObject(lastWindowId, typeof(WindowType), priority, wndType, contentParams);

@@ -11,7 +11,8 @@ namespace Game.Tests
     public class StatisticsTests : PlayerWithServer
     {
         const string Record = "{\"total\":{\"2\":100},\"actions\":{},\"objects\":{},\"session\":{},\"FB\":{}}";
-        static readonly int Today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400);
+        static readonly int Today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400);
+        static string Key { get { return "statistics/" + User.StaticUserID; } }
 
         static void StoredRecordOf(int day)
         {
@@ -19,19 +20,20 @@ namespace Game.Tests
             PrefsManager.SetObj(PrefsTypes.CurStatLog, Record);
         }
 
-        bool Sent() { lock (server.Store) return server.Store.ContainsKey("statistics/" + User.StaticUserID); }
+        bool Sent() { lock (server.Store) return server.Store.ContainsKey(Key); }
 
         protected override void Restore() { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
 
         [Fact]
         public void ARecordStoredOnAnEarlierDayIsSentUnderThatDayAlone()
         {
+            string yesterday = (Today - 86400).ToString();
             StoredRecordOf(Today - 86400);
             StartTheGame();
             RunFramesUntil(Sent);
-            var days = (JObject)JArray.Parse(server.Store["statistics/" + User.StaticUserID])[0]["data"];
-            Assert.Equal(new[] { (Today - 86400).ToString() }, days.Properties().Select(day => day.Name));
-            Assert.Equal(100, (int)days[(Today - 86400).ToString()]["Android"]["total"]["2"]);
+            var days = (JObject)JArray.Parse(server.Store[Key])[0]["data"];
+            Assert.Equal(new[] { yesterday }, days.Properties().Select(day => day.Name));
+            Assert.Equal(100, (int)days[yesterday]["Android"]["total"]["2"]);
         }
 
         // A failed upload keeps the record; a try while offline leaves the next resume to send it.
